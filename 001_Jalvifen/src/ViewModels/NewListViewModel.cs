@@ -1,0 +1,18 @@
+using Jalvifen.Utils;
+
+namespace Jalvifen.ViewModels
+{
+    /// <summary>
+    /// Holds the description typed for a new user list.
+    /// </summary>
+    public class NewListViewModel : BaseViewModel
+    {
+        public string Description { get; set; }
+
+        public NewListViewModel()
+        {
+            Title = TextResources.LblAddListItem;
+        }
+
+    }
+}

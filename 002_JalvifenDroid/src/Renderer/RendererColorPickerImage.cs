@@ -1,0 +1,159 @@
+using Android.Content;
+using Xamarin.Forms.Platform.Android;
+using Android.Widget;
+using Android.Graphics;
+using Android.Views;
+using System;
+using Jalvifen.Controls;
+using Jalvifen.Droid.Implementation;
+
+namespace Jalvifen.Droid.Renderer
+{
+    /// <summary>
+    /// Image renderer that sends the color under the finger to the ColorPickerImage element on
+    /// down, move and up.
+    /// </summary>
+    public class RendererColorPickerImage : ImageRenderer
+    {
+        public RendererColorPickerImage(Context ctx) : base(ctx) { }
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Image> e)
+        {
+            base.OnElementChanged(e);
+
+            var customImage = e.NewElement as ColorPickerImage;
+
+            var navHeigth = PixelHelper.GetNavBarHeight();
+
+
+            var imageView = Control;
+
+
+            // Each touch samples the view's drawing cache, so the bitmap matches the image as
+            // drawn on screen.
+            imageView.Touch += (sender, args) =>
+            {
+                ImageView view = (ImageView)sender;
+                view.BuildDrawingCache(true);
+                var bitmap = view.GetDrawingCache(true);
+                view.BuildDrawingCache(false);
+                customImage.PressedX = (int)PixelHelper.DpFromPxStatic(args.Event.RawX);
+                customImage.PressedY = (int)PixelHelper.DpFromPxStatic(args.Event.RawY) - (int)PixelHelper.DpFromPxStatic(PixelHelper.GetNavBarHeight() - PixelHelper.StatusBarHeight()); //Converting the Raw Pixels to Density-Independent Pixels and subtract the RawSpace fpr the Statusbar so that we get the difference between.
+
+                if (args.Event.Action == MotionEventActions.Down)
+                {
+                    ProcessCoordinates(args, bitmap, customImage);
+                    // OnPressed gets the new color, or the previous one when the touch fell
+                    // outside the bitmap.
+                    customImage.OnPressed(customImage.HEXValue);
+                }
+
+                else if (args.Event.Action == MotionEventActions.Move)
+                {
+                    ProcessCoordinates(args, bitmap, customImage);
+                    customImage.OnPressed(customImage.HEXValue);
+                }
+                else if (args.Event.Action == MotionEventActions.Up)
+                {
+                    ProcessCoordinates(args, bitmap, customImage);
+                    customImage.OnPressed(customImage.HEXValue);
+                }
+            };
+
+        }
+
+        /// <summary>
+        /// Maps raw screen coordinates to bitmap pixels and stores the sampled color as #RRGGBB in
+        /// HEXValue. Touches outside the bitmap keep the previous value.
+        /// </summary>
+        public void ProcessCoordinates(View.TouchEventArgs args, Bitmap bitmap, ColorPickerImage customImage)
+        {
+            int Xaxis = (int)args.Event.RawX;
+            int Yaxis = (int)args.Event.RawY; //there comes the extra space for the navbar, but we will clear that later when we cut the bitmap ourselves.
+            // Shifts Y by the nav bar height minus the status bar height. For example, raw 500,
+            // nav 120 and status 60 give 440.
+            Yaxis = Yaxis - Convert.ToInt32(new PixelHelper().NavBarHeight);
+            Yaxis = Yaxis + PixelHelper.StatusBarHeight();
+
+            if ((Xaxis <= bitmap.Width) && (Yaxis <= bitmap.Height) && (Xaxis >= 0) && (Yaxis >= 0))
+            {
+                int Red;
+                int Green;
+                int Blue;
+                GetAverageColor(Xaxis, Yaxis, bitmap, out Red, out Green, out Blue);
+
+                // X2 pads each 0 to 255 channel to two hex digits, so 255, 8, 0 gives #FF0800.
+                customImage.HEXValue = string.Format("#{0:X2}{1:X2}{2:X2}", Red, Green, Blue);
+            }
+            else
+            {
+                //if the color was not to be selected set the old color
+                customImage.HEXValue = customImage.HEXValue;
+            }
+        }
+
+
+
+        /// <summary>
+        /// Samples the single pixel at (x, y) and falls back to black when Rgb cannot read it.
+        /// </summary>
+        public void GetAverageColor(int x, int y, Bitmap bitmap, out int colorR, out int colorG, out int colorB)
+        {
+
+            Rgb(x, y, bitmap, out int? r, out int? g, out int? b);
+
+            if (r == null || g == null || b == null)
+            {
+                colorR = 0;
+                colorG = 0;
+                colorB = 0;
+            }
+            else
+            {
+                colorR = r.Value;
+                colorG = g.Value;
+                colorB = b.Value;
+            }
+        }
+
+        /// <summary>
+        /// Gives nulls instead of throwing when x or y is at or past the edge. Only the upper
+        /// bounds are checked here; the caller rejects negatives.
+        /// </summary>
+        public void Rgb(int x, int y, Bitmap bitmap, out int? r, out int? g, out int? b)
+        {
+            r = b = g = null;
+
+            // This is not an expection as such, we choose to return (null, null, null) if the method failed. The whole color computing process becomes redundant as a result. (0,0,0) can still
+            // be returned.
+            if (x >= bitmap.Width || y >= bitmap.Height)
+            {
+                return;
+            }
+
+            // GetPixel returns packed ARGB; the alpha channel is dropped.
+            int color = bitmap.GetPixel(x, y);
+            r = Color.GetRedComponent(color);
+            g = Color.GetGreenComponent(color);
+            b = Color.GetBlueComponent(color);
+        }
+
+        /// <summary>
+        /// Formats one pixel as #RRGGBB, keeping the element's current color when the point is past
+        /// the bitmap.
+        /// </summary>
+        public string getHexValue(int rX, int rY, Bitmap bitmap, ColorPickerImage customImage)
+        {
+            string color = "#000000";
+            if ((rX < bitmap.Width) && (rY < bitmap.Height))
+            {
+                int hex = bitmap.GetPixel(rX, rY);
+                color = string.Format("#{0:X2}{1:X2}{2:X2}", Color.GetRedComponent(hex), Color.GetGreenComponent(hex), Color.GetBlueComponent(hex));
+            }
+            else
+            {
+                color = customImage.HEXValue;
+            }
+            return color;
+        }
+    }
+}

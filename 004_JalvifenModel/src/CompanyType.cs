@@ -1,0 +1,8 @@
+namespace Jalvifen.Model
+{
+    public enum CompanyType
+    {
+        Grower,
+        Breeder
+    }
+}
