@@ -32,7 +32,7 @@ namespace Jalvifen
 
         public const MaskType LoadingMaskType = MaskType.Black;
 
-        public static Omgeving Omgeving => Omgeving.PROD;
+        public static Omgeving Omgeving => Omgeving.Production;
 
         public static NavigationPage RootNavigationPage => Instance?.MainPage as NavigationPage;
 

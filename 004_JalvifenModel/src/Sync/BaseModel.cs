@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Jalvifen.Helpers.Extensions;
-using Jalvifen.Services.Logging;
 using SQLite;
 
 namespace Jalvifen.Model.Sync

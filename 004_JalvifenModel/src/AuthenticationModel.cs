@@ -1,0 +1,29 @@
+namespace Jalvifen.Model
+{
+    /// <summary>
+    /// The user as the backend sends and receives it.
+    /// </summary>
+    public class AuthenticationModel
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string EmailAddress { get; set; }
+        public string Occupation { get; set; }
+    }
+
+    /// <summary>
+    /// A user who signs in through a social media account, with its profile picture as base64 text.
+    /// </summary>
+    public class SocialMediaAuthenticatioModel : AuthenticationModel
+    {
+        public string PictureBytes { get; set; }
+    }
+
+    public class FacebookAuthenticationModel : SocialMediaAuthenticatioModel { }
+
+    public class InstagramAuthenticationModel : SocialMediaAuthenticatioModel { }
+
+    public class LinkedinAuthenticationModel : SocialMediaAuthenticatioModel { }
+}
