@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace Jalvifen.Tests
+{
+    /// <summary>
+    /// Starts the backend stand-in on a free port and gives the app a home folder of its own;
+    /// tests that use the backend or the stored settings share it.
+    /// </summary>
+    public sealed class BackendFixture : IDisposable
+    {
+        readonly WebApplication _server;
+
+        public BackendFixture()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "jalvifen-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, ".local", "share"));
+            _server = JalvifenServer.Server.Start("http://127.0.0.1:0");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", _server.Urls.First());
+        }
+
+        public void Dispose() => _server.StopAsync().Wait();
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<BackendFixture> { }
+}
