@@ -76,7 +76,7 @@ namespace Jalvifen.Database
                     case CompanyType.Grower:
                         companies = companies.Where(r => r.IsGrower == true).ToList();
                         break;
-                    case CompanyType.Breeders:
+                    case CompanyType.Breeder:
                         companies = companies.Where(r => r.IsBreeder == true).ToList();
                         break;
                     default:

@@ -45,7 +45,7 @@ namespace Jalvifen.Database
         {
             var sql =
                 @"SELECT P.* FROM " +
-                nameof(ProductGroupProduct) +
+                nameof(ProductGroupProductModel) +
                 " UP " +
                 "INNER JOIN " +
                 nameof(ProductModel) +

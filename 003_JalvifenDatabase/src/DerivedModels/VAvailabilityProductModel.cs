@@ -26,7 +26,7 @@ namespace Jalvifen.Database.DerivedModels
             {
                 // The array reference is handed to SetValue as is, so later changes to the same
                 // array by the caller are not guarded against here.
-                SetValue<byte[]>("ProductThumbnail", value);
+                SetValue<byte[]>(value, "ProductThumbnail");
             }
         }
 
@@ -44,7 +44,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("ProductName", value);
+                SetValue<string>(value, "ProductName");
             }
         }
 
@@ -62,7 +62,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("ProductCommonName", value);
+                SetValue<string>(value, "ProductCommonName");
             }
         }
 
@@ -78,7 +78,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("ProductDescription", value);
+                SetValue<string>(value, "ProductDescription");
             }
         }
 
@@ -99,7 +99,7 @@ namespace Jalvifen.Database.DerivedModels
             {
                 // Each month holds a code string, not a flag, so a month can carry more than two
                 // states; null is passed through unchanged.
-                SetValue<string>("AvailabilityTypeCodeJan", value);
+                SetValue<string>(value, "AvailabilityTypeCodeJan");
             }
         }
 
@@ -117,7 +117,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeFeb", value);
+                SetValue<string>(value, "AvailabilityTypeCodeFeb");
             }
         }
 
@@ -133,7 +133,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeMar", value);
+                SetValue<string>(value, "AvailabilityTypeCodeMar");
             }
         }
 
@@ -149,7 +149,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeApr", value);
+                SetValue<string>(value, "AvailabilityTypeCodeApr");
             }
         }
 
@@ -165,7 +165,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeMay", value);
+                SetValue<string>(value, "AvailabilityTypeCodeMay");
             }
         }
 
@@ -183,7 +183,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeJun", value);
+                SetValue<string>(value, "AvailabilityTypeCodeJun");
             }
         }
 
@@ -199,7 +199,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeJul", value);
+                SetValue<string>(value, "AvailabilityTypeCodeJul");
             }
         }
 
@@ -215,7 +215,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeAug", value);
+                SetValue<string>(value, "AvailabilityTypeCodeAug");
             }
         }
 
@@ -231,7 +231,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeSep", value);
+                SetValue<string>(value, "AvailabilityTypeCodeSep");
             }
         }
 
@@ -247,7 +247,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeOct", value);
+                SetValue<string>(value, "AvailabilityTypeCodeOct");
             }
         }
 
@@ -263,7 +263,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeNov", value);
+                SetValue<string>(value, "AvailabilityTypeCodeNov");
             }
         }
 
@@ -281,7 +281,7 @@ namespace Jalvifen.Database.DerivedModels
             }
             set
             {
-                SetValue<string>("AvailabilityTypeCodeDec", value);
+                SetValue<string>(value, "AvailabilityTypeCodeDec");
             }
         }
         

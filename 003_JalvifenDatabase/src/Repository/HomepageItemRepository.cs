@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Jalvifen.Database.Repository
 {
-    public class HomepageItemRepository : AppTableRepository
+    public class HomepageItemRepository : AppTableRepository<HomepageItemModel>
     {
         private HomepageItemRepository() { }
 
@@ -20,7 +20,7 @@ namespace Jalvifen.Database.Repository
                 int homepageItemTypeId = homepageItemType.Id;
                 // The Id is copied into a local so the SQLite-net expression tree sees a plain int
                 // value rather than a member of the fetched model.
-                return await AppTableRepository.Invoke(async () => await 
+                return await Invoke(async () => await 
                     Connection.Table<HomepageItemModel>().Where(p => p.HomepageItemTypeId != homepageItemTypeId).OrderByDescending(a => a.SequenceNumber).ThenByDescending(a => a.PublishedOn).ToListAsync());
             }
             else
@@ -35,13 +35,13 @@ namespace Jalvifen.Database.Repository
         /// </summary>
         public static async Task<List<HomepageItemModel>> Get(IEnumerable<int> itemIds)
         {
-            return await AppTableRepository.Invoke(async () => await
+            return await Invoke(async () => await
                   Connection.Table<HomepageItemModel>().Where(p => itemIds.Contains(p.Id)).OrderByDescending(a => a.SequenceNumber).ToListAsync());
         }
 
         public static async Task<HomepageItemModel> GetOneById(int id)
         {
-            return await AppTableRepository.Invoke(async () => await Connection.Table<HomepageItemModel>().FirstAsync(f => f.Id == id));
+            return await Invoke(async () => await Connection.Table<HomepageItemModel>().FirstAsync(f => f.Id == id));
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Jalvifen.Database.Repository
         #region By Campaign
         public static async Task<List<HomepageItemModel>> GetCampaignHomepageItems(string campaignId)
         {
-            return await AppTableRepository.Invoke(async () =>
+            return await Invoke(async () =>
             {
                 string sql = "SELECT HI.* FROM HomepageItemModel HI " +
                               "INNER JOIN HomepageItemHomepageSetModel HS ON HI.Id = HS.HomepageItemId " +
@@ -69,7 +69,7 @@ namespace Jalvifen.Database.Repository
 
         public static async Task<List<HomepageItemModel>> GetWithoutCampaign()
         {
-            return await AppTableRepository.Invoke(async () =>
+            return await Invoke(async () =>
             {
                 // The left join keeps only items with no row at all in
                 // HomepageItemHomepageSetModel, meaning items in no homepage set.

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Jalvifen.Database.Repository
 {
-    public class NotificationRepository : AppTableRepository
+    public class NotificationRepository : AppTableRepository<NotificationModel>
     {
         private NotificationRepository() { }
 

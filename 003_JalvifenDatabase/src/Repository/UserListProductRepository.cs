@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace Jalvifen.Database.Repository
 {
-    public class UserListProductRepository : AppTableRepository
+    public class UserListProductRepository : AppTableRepository<UserListProductModel>
     {
         private UserListProductRepository() { }
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Jalvifen.Database.Repository
 {
-    public class UserListRepository : AppTableRepository
+    public class UserListRepository : AppTableRepository<UserListModel>
     {
         private UserListRepository() { }
 
