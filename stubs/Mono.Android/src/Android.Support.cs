@@ -1,0 +1,124 @@
+// Stand-in for Android.Manifest, Android.Locations and Android.Support.V4.Content
+// (ContextCompat, LocalBroadcastManager): permissions, location providers and in-app broadcasts
+// as plain state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Content.PM;
+
+namespace Android
+{
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
+        }
+    }
+}
+
+namespace Android.Locations
+{
+    public class Location : Java.Lang.Object
+    {
+        public Location(string provider) { Provider = provider; }
+        public string Provider { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    public interface ILocationListener
+    {
+        void OnLocationChanged(Location location);
+        void OnProviderDisabled(string provider);
+        void OnProviderEnabled(string provider);
+    }
+
+    // Providers are switched on and off with SetProviderEnabled (which broadcasts
+    // PROVIDERS_CHANGED) and report positions with SetLocation.
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string ProvidersChangedAction = "android.location.PROVIDERS_CHANGED";
+        internal static readonly LocationManager Shared = new LocationManager();
+
+        readonly Dictionary<string, bool> providers = new Dictionary<string, bool> { [GpsProvider] = true };
+        readonly Dictionary<string, Location> lastKnown = new Dictionary<string, Location>();
+        readonly List<(string Provider, ILocationListener Listener)> requests = new List<(string, ILocationListener)>();
+
+        public IReadOnlyList<(string Provider, ILocationListener Listener)> Requests { get { lock (requests) return requests.ToArray(); } }
+
+        public bool IsProviderEnabled(string provider) { lock (providers) return providers.TryGetValue(provider, out var on) && on; }
+
+        public void SetProviderEnabled(Context context, string provider, bool enabled)
+        {
+            lock (providers) providers[provider] = enabled;
+            foreach (var r in Requests.Where(r => r.Provider == provider))
+                if (enabled) r.Listener.OnProviderEnabled(provider); else r.Listener.OnProviderDisabled(provider);
+            context.SendBroadcast(new Intent(ProvidersChangedAction));
+        }
+
+        public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
+        {
+            lock (requests) requests.Add((provider, listener));
+        }
+
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            lock (requests) requests.RemoveAll(r => r.Listener == listener);
+        }
+
+        public Location GetLastKnownLocation(string provider) { lock (lastKnown) return lastKnown.TryGetValue(provider, out var l) ? l : null; }
+
+        public void SetLocation(Location location)
+        {
+            lock (lastKnown) lastKnown[location.Provider] = location;
+            if (IsProviderEnabled(location.Provider))
+                foreach (var r in Requests.Where(r => r.Provider == location.Provider))
+                    r.Listener.OnLocationChanged(location);
+        }
+    }
+}
+
+namespace Android.Support.V4.Content
+{
+    public static class ContextCompat
+    {
+        public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
+    }
+
+    // Broadcasts inside the app: delivered to the receivers registered here, in the order
+    // registered.
+    public class LocalBroadcastManager : Java.Lang.Object
+    {
+        static readonly LocalBroadcastManager instance = new LocalBroadcastManager();
+        readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
+        Context context;
+
+        // One instance per app; receivers get the application context (or the first one given).
+        public static LocalBroadcastManager GetInstance(Context context)
+        {
+            instance.context ??= Android.App.Application.Context ?? context;
+            return instance;
+        }
+
+        public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (receivers) receivers.Add((receiver, filter));
+        }
+
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (receivers) receivers.RemoveAll(r => r.Receiver == receiver);
+        }
+
+        public bool SendBroadcast(Intent intent)
+        {
+            List<BroadcastReceiver> targets;
+            lock (receivers) targets = receivers.Where(r => r.Filter.HasAction(intent.Action)).Select(r => r.Receiver).ToList();
+            foreach (var r in targets) r.OnReceive(context, intent);
+            return targets.Count > 0;
+        }
+    }
+}
