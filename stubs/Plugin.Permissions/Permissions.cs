@@ -45,6 +45,9 @@ namespace Plugin.Permissions
             return Task.FromResult(results);
         }
 
+        // Requests are answered when they are made, so no request waits for this result.
+        public void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
+
         public bool OpenAppSettings()
         {
             Console.WriteLine("[permissions] app settings opened");

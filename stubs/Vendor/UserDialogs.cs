@@ -1,0 +1,48 @@
+// Stand-in for the Acr.UserDialogs library: loading indicators and toasts are printed, and a confirm
+// is an alert of the platform stand-in (printed, and answered as its alerts are).
+using System;
+using System.Threading.Tasks;
+using Android.App;
+using Xamarin.Forms.Platform.Android;
+
+namespace Acr.UserDialogs
+{
+    public enum MaskType { Black }
+
+    public class ConfirmConfig
+    {
+        public string Title { get; set; }
+        public string Message { get; set; }
+        public string OkText { get; set; }
+        public string CancelText { get; set; }
+    }
+
+    public class UserDialogs
+    {
+        public static UserDialogs Instance { get; } = new UserDialogs();
+
+        static Func<Activity> topActivity;
+
+        public static void Init(Func<Activity> topActivityFunc) => topActivity = topActivityFunc;
+
+        public IDisposable Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
+        {
+            if (show) ShowLoading(title);
+            return new Hider();
+        }
+
+        public void ShowLoading(string title = null) => HeadlessPlatform.Print($"[loading] {title}");
+
+        public void HideLoading() => HeadlessPlatform.Print("[loading] hidden");
+
+        public void Toast(string message, TimeSpan dismissTimer) => HeadlessPlatform.Print($"[toast] {message}");
+
+        public Task<bool> ConfirmAsync(ConfirmConfig config) =>
+            HeadlessPlatform.Alert(config.Title, config.Message, config.OkText, config.CancelText);
+
+        class Hider : IDisposable
+        {
+            public void Dispose() => Instance.HideLoading();
+        }
+    }
+}
