@@ -1,5 +1,6 @@
 // Stand-in for the Acr.UserDialogs library: loading indicators and toasts are printed, and a confirm
-// is an alert of the platform stand-in (printed, and answered as its alerts are).
+// is an alert of the platform stand-in (printed, and answered as its alerts are); the login prompt
+// takes its texts from the same answers.
 using System;
 using System.Threading.Tasks;
 using Android.App;
@@ -15,6 +16,22 @@ namespace Acr.UserDialogs
         public string Message { get; set; }
         public string OkText { get; set; }
         public string CancelText { get; set; }
+    }
+
+    public class LoginConfig
+    {
+        public string Title { get; set; }
+        public string LoginPlaceholder { get; set; }
+        public string PasswordPlaceholder { get; set; }
+        public string OkText { get; set; }
+        public string CancelText { get; set; }
+    }
+
+    public class LoginResult
+    {
+        public bool Ok { get; set; }
+        public string LoginText { get; set; }
+        public string Password { get; set; }
     }
 
     public class UserDialogs
@@ -39,6 +56,17 @@ namespace Acr.UserDialogs
 
         public Task<bool> ConfirmAsync(ConfirmConfig config) =>
             HeadlessPlatform.Alert(config.Title, config.Message, config.OkText, config.CancelText);
+
+        /// <summary>
+        /// The login prompt takes the next two answers of the platform stand-in as the login text
+        /// and the password; with none queued it is cancelled.
+        /// </summary>
+        public Task<LoginResult> LoginAsync(LoginConfig config)
+        {
+            var ok = HeadlessPlatform.Answers.TryDequeue(out var login) & HeadlessPlatform.Answers.TryDequeue(out var password);
+            HeadlessPlatform.Print($"[login] {config.Title}: {config.LoginPlaceholder}={login} -> {(ok ? config.OkText : config.CancelText)}");
+            return Task.FromResult(new LoginResult { Ok = ok, LoginText = login, Password = password });
+        }
 
         class Hider : IDisposable
         {

@@ -21,7 +21,7 @@ namespace Jalvifen.Utils
             {
                 return;
             }
-            App.HandleException(this, handledByUser: false);
+            App.HandleException(this, showMessage: false);
 
             string msg = string.Empty;
 

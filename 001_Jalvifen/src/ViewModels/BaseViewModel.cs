@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
-using Jalvifen.Model.Interaction;
 using Jalvifen.Model.Sync;
 using Jalvifen.Services;
 using Jalvifen.Services.Service;
@@ -439,7 +438,7 @@ namespace Jalvifen.ViewModels
         /// A key that was never set yields the type's default, so IsBusy starts false and Title
         /// null. A stored value of another type makes the cast throw.
         /// </summary>
-        protected TValue GetValue<TValue>(string key)
+        protected TValue GetValue<TValue>([CallerMemberName] string key = null)
         {
             if (BoundProperties.ContainsKey(key))
             {
@@ -457,6 +456,8 @@ namespace Jalvifen.ViewModels
             BoundProperties[key] = value;
             OnPropertyChanged(key);
         }
+
+        protected void SetValue(object value, [CallerMemberName] string key = null) => SetValue<object>(key, value);
 
         public event PropertyChangedEventHandler PropertyChanged;
 

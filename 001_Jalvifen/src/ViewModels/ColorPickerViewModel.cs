@@ -7,17 +7,13 @@ using Acr.UserDialogs;
 using Jalvifen.Model;
 using Jalvifen.Model.Sync;
 using Jalvifen.Services;
-using Jalvifen.Services.Settings;
 using Jalvifen.Utils;
 using Jalvifen.Utils.Enums;
 using Jalvifen.Utils.Interfaces;
-using Jalvifen.Model.Sync.Result;
-using Jalvifen.Services.Settings.User;
 using Exception = System.Exception;
 using Jalvifen.Controls;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Database.Repository;
-using SkiaSharp;
 
 namespace Jalvifen.ViewModels
 {

@@ -5,8 +5,6 @@ using Jalvifen.Services;
 using Jalvifen.Utils;
 using Jalvifen.Utils.Enums;
 using Jalvifen.Model;
-using Jalvifen.Services.Settings;
-using Jalvifen.Services.Settings.User;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Model.Sync;
 using System.Collections.ObjectModel;
@@ -130,7 +128,7 @@ namespace Jalvifen.ViewModels
             {
                 var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
                 {
-                    SaveToAlbum = AppSettings.SaveImages,
+                    SaveToAlbum = Settings.User.AppSettings.SaveImages,
                     CompressionQuality = 64,
                     PhotoSize = PhotoSize.Medium
                 });

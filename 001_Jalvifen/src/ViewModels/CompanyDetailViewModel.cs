@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Jalvifen;
 using Jalvifen.Model;
 using Acr.UserDialogs;
-using Jalvifen.Model.Common;
 using Jalvifen.Model.Sync;
 using System.Collections.ObjectModel;
 using Jalvifen.Database.Images;

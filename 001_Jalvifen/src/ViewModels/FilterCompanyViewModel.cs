@@ -1,7 +1,6 @@
 using Jalvifen;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
-using Jalvifen.Model.Common;
 using Jalvifen.Model.Sync;
 using Jalvifen.Utils;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Jalvifen;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
-using Jalvifen.Model.Common;
 using Jalvifen.Model.Sync;
 using Jalvifen.Utils;
 using Jalvifen.Views.PopupPages;

@@ -27,6 +27,8 @@ namespace Jalvifen.ViewModels
 
         public Command LoadItemsCommand { get; set; }
 
+        public ICommand LoadAllItemsCommand => new Command(async () => await ExecuteLoadAllItemsCommand());
+
         public ListsViewModel()
         {
             Items = new ObservableCollection<UserListModel>();

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Jalvifen.Database.Repository;
 using Jalvifen.Database;
-using Jalvifen.Model.EventArguments;
 using Jalvifen.Model;
 using Acr.UserDialogs;
 using System.Collections.Generic;
@@ -647,7 +646,7 @@ namespace Jalvifen.ViewModels
                 SyncProgressText = TextResources.LblSyncingProducts ?? "";
                 resultProducten = await SyncService.SyncProductModels(
                             skip: products.Count,
-                            top: ApiPageSize,
+                            take: ApiPageSize,
                             lastSyncDateTime,
                             languageCode: languageCode,
                             httpClient: httpClient);
@@ -680,7 +679,7 @@ namespace Jalvifen.ViewModels
 
                     resultProducten = await SyncService.SyncProductModels(
                         skip: products.Count,
-                        top: ApiPageSize,
+                        take: ApiPageSize,
                         lastSyncDateTime,
                         languageCode: languageCode,
                         httpClient: httpClient);

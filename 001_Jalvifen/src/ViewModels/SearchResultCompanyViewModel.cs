@@ -9,8 +9,6 @@ using Acr.UserDialogs;
 using Jalvifen.Database;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model.Sync;
-using Jalvifen.Services.DataModels;
-using Jalvifen.Services.Request;
 using Jalvifen.Services.Service;
 using Jalvifen.Services.Utils;
 using Jalvifen.Utils;

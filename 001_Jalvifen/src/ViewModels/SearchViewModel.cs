@@ -11,7 +11,7 @@ using Jalvifen.Model.Sync;
 using Jalvifen.Services.Utils;
 using Jalvifen.Utils;
 using Jalvifen.Views;
-using Jalvifen.Views.CellTemplates;
+using MenuItem = Jalvifen.Utils.MenuItem;
 using Jalvifen.Views.DetailPages;
 using Stormlion.PhotoBrowser;
 using Xamarin.Forms;

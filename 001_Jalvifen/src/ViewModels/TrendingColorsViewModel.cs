@@ -2,7 +2,6 @@ using Jalvifen.Database.Repository;
 using Jalvifen.Model.Sync;
 using Jalvifen.Services.Utils;
 using Jalvifen.Utils;
-using Jalvifen.Views.CellTemplates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;

@@ -136,7 +136,7 @@ namespace Jalvifen.ViewModels.Authentication
                     }
                     catch (Exception exception)
                     {
-                        App.HandleException(exception, showDialog: false);
+                        App.HandleException(exception, showMessage: false);
                     }
                     if (authenticationAction == AuthenticationAction.LinkAccount)
                     {
@@ -179,7 +179,7 @@ namespace Jalvifen.ViewModels.Authentication
                 }));
                 Settings.Logout();
 
-                App.HandleException(exception, showDialog: false);
+                App.HandleException(exception, showMessage: false);
                 OnAuthenticationFailed(_authenticationFailedCount);
                 if (_authenticationFailedCount == FailedRetryLimit)
                     _authenticationFailedCount = 0;

@@ -50,7 +50,7 @@ namespace Jalvifen.Views.ContentViews
 
                 // The sender is the outer tile, whose Tag is bound to ProductId; inner views are
                 // input-transparent so taps reach it.
-                Product p = await ProductRepository.GetOneById(Convert.ToInt32(((CustomStackLayout)sender).Tag));
+                var p = await ProductRepository.GetOneById(Convert.ToInt32(((CustomStackLayout)sender).Tag));
                 ProductDetailViewModel vm = new ProductDetailViewModel(p);
                 await Utils.NavigationService.PushAsync(new ProductDetailPageNoSwipe(vm));
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Jalvifen.Database.TimeLogItem;
 using Jalvifen.Model;
 using Jalvifen.Services;
-using Jalvifen.Services.Notification;
 using Jalvifen.Utils;
 using Jalvifen.ViewModels;
 using Jalvifen.Views;
@@ -13,7 +11,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Jalvifen.Database.Images;
 using Jalvifen.Controls;
-using Plugin.Connectivity;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 using Stormlion.PhotoBrowser;

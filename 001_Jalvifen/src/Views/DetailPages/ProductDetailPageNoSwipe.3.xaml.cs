@@ -3,24 +3,26 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
 using Jalvifen.Controls;
-using Jalvifen.Views.ProductDetail;
-using Jalvifen.Graphics;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 
 namespace Jalvifen.Views.DetailPages
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ProductDetailPageNoSwipe : ContentPage
     {       
         private bool OnGrowerStore = false;
 
-        public ProductDetailPageNoSwipe()
+        /// <summary>
+        /// Fills the item templates that the XAML leaves empty.
+        /// </summary>
+        private void SetItemTemplates()
         {
-            InitializeComponent();
             // The template is set right after InitializeComponent, because carousel does not exist
             // before that call.
             carousel.ItemTemplate = CreateImageTemplate();
+            assortmentList.ItemTemplate = new DataTemplate(CreateAvailabilityCell);
+            growerList.ItemTemplate = CreateCompanyItemTemplate();
+            flowerCareList.ItemTemplate = CreateFlowerCareItemTemplate();
         }
 
         /// <summary>

@@ -1,51 +1,13 @@
+using Xamarin.Forms;
+
 namespace Jalvifen.Views.DetailPages {
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\DetailPages\\ProductDetailPageNoSwipe.xaml")]
     public partial class ProductDetailPageNoSwipe : global::Xamarin.Forms.ContentPage {
-        global::Jalvifen.Controls.CustomImage _image;
-        
-        global::Xamarin.Forms.Label _codea;
-        
-        global::Xamarin.Forms.Label _codej;
-        
-        global::Xamarin.Forms.Label _codeaa;
-        
-        global::Xamarin.Forms.Label _coded;
-        
-        global::Xamarin.Forms.Label _codeo;
-        
-        global::Xamarin.Forms.Label _coden;
-        
-        global::Xamarin.Forms.Label _codeju;
-        
-        global::Xamarin.Forms.Label _codejju;
-        
-        global::Xamarin.Forms.Label _codea1;
-        
-        global::Xamarin.Forms.Label _codes;
-        
         /// <summary>
         /// Order sets the column: index 0 is the leftmost box. Each entry is appended to
         /// "AvailabilityTypeCode" to form a binding path, so a renamed entry binds to a different
         /// property.
         /// </summary>
         private static readonly string[] AvailabilityMonths = { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-        private void InitializeComponent() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(ProductDetailPageNoSwipe));
-            _image = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Jalvifen.Controls.CustomImage>(this, "_image");
-            _codea = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codea");
-            _codej = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codej");
-            _codeaa = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codeaa");
-            _coded = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_coded");
-            _codeo = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codeo");
-            _coden = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_coden");
-            _codeju = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codeju");
-            _codejju = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codejju");
-            _codea1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codea1");
-            _codes = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "_codes");
-        }
         
         /// <summary>
         /// Builds one list row: a logo in a fixed 48-unit column, then twelve equal-width month

@@ -30,11 +30,13 @@ namespace Jalvifen.Views.DetailPages
         public ProductDetailPageNoSwipe()
         {
             InitializeComponent();
+            SetItemTemplates();
         }
 
         public ProductDetailPageNoSwipe(ProductDetailViewModel viewmodel)
         {
             InitializeComponent();
+            SetItemTemplates();
 
             BindingContext = viewmodel;
         }

@@ -44,6 +44,7 @@ namespace Jalvifen.Views.DetailPages
 			InitializeComponent();
 
 			BindingContext = new SearchResultCompanyViewModel(searchViewModel, companies);
+			_searchFilter = searchViewModel.SearchFilter;
 			// Must follow the BindingContext assignment, because ViewModel is a cast of it and
 			// would be null before.
 			ViewModel.Page = this;

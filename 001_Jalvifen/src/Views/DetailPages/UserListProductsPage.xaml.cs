@@ -15,7 +15,7 @@ namespace Jalvifen.Views.DetailPages
         public UserListProductsPage()
         {
             InitializeComponent();
-            BindingContext = ViewModel;
+            ViewModel = BindingContext as UserListProductsViewModel;
         }
 
         public UserListProductsPage(UserListProductsViewModel viewModel)

@@ -107,9 +107,9 @@ namespace Jalvifen.Views.RootPages
 
         private async void ConfirmCallBack(object sender, EventArgs e)
         {
-            // Only the ticked months become the filter; an empty selection still opens the result
-            // page.
-            ViewModel.SearchFilter.AvailabilitySearch = availabilityViewModel.Months.Where(a => a.IsSelected).ToList();
+            // All twelve months go in order, as the search reads them by position; an empty
+            // selection still opens the result page.
+            ViewModel.SearchFilter.AvailabilitySearch = availabilityViewModel.Months.ToList();
 
             await NavigationService.PushAsync(new SearchResultPage(ViewModel));
             await NavigationService.PopAllPopupAsync();

@@ -28,7 +28,7 @@ namespace Jalvifen.Views.ViewCells
 
             // A null thumbnail clears the image, so a recycled cell never keeps the previous
             // product's picture.
-            icon.Source = viewModel.Thumbnail != null ? Service.BaseService.GetImageSource(viewModel.Thumbnail) : null;
+            icon.Source = viewModel.Thumbnail != null ? Services.Service.BaseService.GetImageSource(viewModel.Thumbnail) : null;
             Title.Text = viewModel.Title;
         }
 

@@ -1,0 +1,11 @@
+using System;
+
+namespace Jalvifen.Utils.Args
+{
+    public class EmailEnteredEventArgs : EventArgs
+    {
+        public EmailEnteredEventArgs(string emailAddress) => EmailAddress = emailAddress;
+
+        public string EmailAddress { get; }
+    }
+}

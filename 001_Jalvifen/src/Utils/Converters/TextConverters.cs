@@ -1,0 +1,34 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace Jalvifen.Utils.Converters
+{
+    /// <summary>Shortens a long text to its first 150 characters.</summary>
+    public class TruncateTextConverter : IValueConverter
+    {
+        const int MaxLength = 150;
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is string text && text.Length > MaxLength ? text.Substring(0, MaxLength).TrimEnd() + "..." : value;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>The common name shown after the product name, in brackets.</summary>
+    public class CommonNameConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            string.IsNullOrEmpty(value as string) ? value : $"({value})";
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    public class DateTimeToStringConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is DateTime date ? date.ToString("g", culture) : value;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}

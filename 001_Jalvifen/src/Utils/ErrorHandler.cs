@@ -1,0 +1,17 @@
+using System;
+using Xamarin.Forms;
+
+namespace Jalvifen.Utils
+{
+    public static class ErrorHandler
+    {
+        /// <summary>Shows the error's message on the page when asked; App reports it.</summary>
+        public static void HandleException(Exception exception, Page page, bool showMessage)
+        {
+            if (showMessage && page != null)
+                page.DisplayAlert(TextResources.LblError, GetErrorMessage(exception), TextResources.BtnOk);
+        }
+
+        public static string GetErrorMessage(Exception exception) => exception.Message;
+    }
+}

@@ -1,0 +1,4 @@
+namespace Jalvifen.Utils
+{
+    public enum SyncMode { All, Campaign, Product, Company }
+}

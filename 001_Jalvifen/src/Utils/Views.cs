@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace Jalvifen.Utils
+{
+    /// <summary>A list inside a popup.</summary>
+    public class PopupListView : ListView { }
+
+    public class BorderlessPicker : Picker { }
+}
