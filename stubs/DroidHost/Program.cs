@@ -1,19 +1,30 @@
 // Stand-in for the Android host process: it loads the app's Android head (the DroidApp assembly), starts its
 // [Application] class (ctor(IntPtr, JniHandleOwnership), OnCreate), then its [Activity] (OnCreate, OnStart,
-// OnResume) on a main loop, and runs until standard input closes; then the activity pauses and stops.
+// OnResume) on a main loop, and runs until standard input closes; then the activity pauses and stops. An app
+// that ships an AndroidManifest.xml (embedded resource) is first installed as the package it declares.
 using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using Android.App;
+using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
 using Xamarin.Forms.Platform.Android;
 
 var name = Assembly.GetEntryAssembly().GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DroidApp").Value;
-var types = Assembly.Load(name).GetTypes();
+var assembly = Assembly.Load(name);
+var types = assembly.GetTypes();
 var applicationType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute)));
 var activityType = types.First(t => t.IsDefined(typeof(ActivityAttribute)));
+if (assembly.GetManifestResourceStream("AndroidManifest.xml") is System.IO.Stream stream)
+{
+    var manifest = XDocument.Load(stream).Root;
+    XNamespace android = "http://schemas.android.com/apk/res/android";
+    PackageManager.Install((string)manifest.Attribute("package"), (string)manifest.Attribute(android + "versionName"),
+        (long)manifest.Attribute(android + "versionCode"), activityType);
+}
 
 var loop = new MainLoop();
 Activity activity = null;

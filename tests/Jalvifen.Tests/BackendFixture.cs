@@ -16,13 +16,22 @@ namespace Jalvifen.Tests
 
         public BackendFixture()
         {
+            UseTempHome();
+            _server = JalvifenServer.Server.Start("http://127.0.0.1:0");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", _server.Urls.First());
+        }
+
+        static readonly Lazy<string> Home = new Lazy<string>(() =>
+        {
             var home = Path.Combine(Path.GetTempPath(), "jalvifen-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, ".local", "share"));
-            _server = JalvifenServer.Server.Start("http://127.0.0.1:0");
-            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", _server.Urls.First());
-        }
+            return home;
+        });
+
+        /// <summary>One temp home folder for the whole test run (settings, the app's files and database).</summary>
+        public static string UseTempHome() => Home.Value;
 
         public void Dispose() => _server.StopAsync().Wait();
     }

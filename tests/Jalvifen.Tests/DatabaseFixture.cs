@@ -1,35 +1,37 @@
 using System;
-using System.IO;
 using System.Reflection;
 using Jalvifen.Database;
+using Jalvifen.Droid.Implementation;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xunit;
 
 namespace Jalvifen.Tests
 {
     /// <summary>
-    /// Gives the repositories a fresh temp database file per test run, as the Droid part's
-    /// ISqliteHelper gives the app's file.
+    /// Gives the repositories the Droid part's database file (a file in the app's files folder)
+    /// under the test run's temp home.
     /// </summary>
-    public class DatabaseFixture : ISqliteHelper
+    public class DatabaseFixture
     {
-        static readonly string TempPath = Path.Combine(Path.GetTempPath(), $"jalvifen-{Guid.NewGuid():N}.db3");
-
-        public string DatabasePath => TempPath;
-
         /// <summary>DependencyService.Get asks the platform for the assemblies to scan; with no platform started this one has none.</summary>
         public class NoPlatform : DispatchProxy
         {
             protected override object Invoke(MethodInfo method, object[] args) => Array.Empty<Assembly>();
         }
 
-        static DatabaseFixture() => AppDomain.CurrentDomain.ProcessExit += (s, e) => File.Delete(TempPath);
-
         public DatabaseFixture()
         {
+            BackendFixture.UseTempHome();
+            if (Android.App.Application.Context == null)
+                new Android.App.Application();
             try { _ = Device.PlatformServices; }
             catch (InvalidOperationException) { Device.PlatformServices = DispatchProxy.Create<IPlatformServices, NoPlatform>(); }
-            DependencyService.RegisterSingleton<ISqliteHelper>(this);
+            DependencyService.RegisterSingleton<ISqliteHelper>(new SqliteHelper());
         }
     }
+
+    // One static connection: the database tests run alone, after the collections that run in parallel.
+    [CollectionDefinition("Database", DisableParallelization = true)]
+    public class DatabaseCollection { }
 }

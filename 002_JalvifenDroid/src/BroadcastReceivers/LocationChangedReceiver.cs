@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Locations;
 using Android.Support.V4.Content;
-using Android.Views.Animations;
 using Android.Widget;
 using Jalvifen.Services;
 

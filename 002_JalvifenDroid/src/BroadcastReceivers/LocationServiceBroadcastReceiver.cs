@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Support.V4.Content;
-using Android.Views.Animations;
 using Android.Widget;
 using Jalvifen.Droid.Implementation;
 using Jalvifen.Services;

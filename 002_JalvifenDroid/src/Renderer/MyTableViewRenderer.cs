@@ -3,6 +3,8 @@ using Android.Runtime;
 using Android.Views;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Jalvifen.Controls.NoScrollTableView), typeof(Jalvifen.Droid.Renderer.MyTableViewRenderer))]
+
 namespace Jalvifen.Droid.Renderer
 {
     public class MyTableViewRenderer : TableViewRenderer

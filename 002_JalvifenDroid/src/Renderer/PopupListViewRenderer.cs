@@ -1,5 +1,8 @@
 using Xamarin.Forms.Platform.Android;
 using Android.Content;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Jalvifen.Utils.PopupListView), typeof(Jalvifen.Droid.Renderer.PopupListViewRenderer))]
+
 namespace Jalvifen.Droid.Renderer
 {
     public class PopupListViewRenderer : ListViewRenderer

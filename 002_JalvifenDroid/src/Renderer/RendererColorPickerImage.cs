@@ -7,6 +7,8 @@ using System;
 using Jalvifen.Controls;
 using Jalvifen.Droid.Implementation;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Jalvifen.Controls.ColorPickerImage), typeof(Jalvifen.Droid.Renderer.RendererColorPickerImage))]
+
 namespace Jalvifen.Droid.Renderer
 {
     /// <summary>

@@ -5,6 +5,8 @@ using System;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Jalvifen.Droid.Renderer.RendererExtendedListView))]
+
 namespace Jalvifen.Droid.Renderer
 {
     public class RendererExtendedListView : ListViewRenderer
