@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Content.PM;
+using Android.Runtime;
+using Jalvifen.Droid;
+using Jalvifen.Model;
+using Jalvifen.Services;
+using Jalvifen.Services.Service;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Jalvifen.Tests
+{
+    /// <summary>
+    /// Starts the app as the host starts the Droid head (package installed, MainApplication, then
+    /// the launch activity on a main loop) and drives its screens as a user would, on that loop.
+    /// </summary>
+    public sealed class AppDriver : IDisposable
+    {
+        readonly MainLoop _loop = new MainLoop();
+
+        public AppDriver()
+        {
+            PackageManager.Install("com.privitro.jalvifen", "1.0", 1, typeof(MainActivity));
+            new Thread(_loop.Run) { IsBackground = true }.Start();
+            Run(() =>
+            {
+                var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+                application.OnCreate();
+                application.StartActivity(application.PackageManager.GetLaunchIntentForPackage(application.PackageName));
+            });
+        }
+
+        /// <summary>Signs up a new user on the backend stand-in; the app is not signed in.</summary>
+        public static AuthenticationModel NewAccount(string password = "secret")
+        {
+            var email = $"{Guid.NewGuid():N}@example.com";
+            var account = new AuthenticationModel { EmailAddress = email, Username = email, Name = "Anna", Password = password, Occupation = "Florist" };
+            UserService.Signup(account).Wait();
+            account.Password = password;
+            return account;
+        }
+
+        public T Run<T>(Func<T> func)
+        {
+            if (Environment.CurrentManagedThreadId == _loop.ThreadId) return func();
+            var result = new TaskCompletionSource<T>();
+            _loop.Post(_ => { try { result.SetResult(func()); } catch (Exception e) { result.SetException(e); } }, null);
+            return result.Task.Result;
+        }
+
+        public void Run(Action action) => Run(() => { action(); return 0; });
+
+        /// <summary>Runs the work on the main loop and waits for it to finish.</summary>
+        public void Run(Func<Task> work) => Run<Task>(work).Wait(TimeSpan.FromSeconds(30));
+
+        /// <summary>Waits until the condition, read on the main loop, holds.</summary>
+        public bool WaitFor(Func<bool> condition, int milliseconds = 15000) =>
+            SpinWait.SpinUntil(() => Run(condition), milliseconds);
+
+        /// <summary>The page in front: the top popup, else the top page of the navigation stack (its current tab).</summary>
+        public Page Current => Run(() =>
+        {
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            if (popup != null) return popup;
+            Page page = ((NavigationPage)Application.Current.MainPage).CurrentPage;
+            while (page is MultiPage<Page> tabs) page = tabs.CurrentPage is NavigationPage nav ? nav.CurrentPage : tabs.CurrentPage;
+            return page;
+        });
+
+        public T Page<T>() where T : Page => WaitFor(() => Current is T) ? (T)Current : throw new InvalidOperationException($"{typeof(T).Name} is not shown; {Current?.GetType().Name} is");
+
+        /// <summary>All elements of a type under an element (the page in front by default).</summary>
+        public List<T> All<T>(Element root = null) where T : Element => Run(() =>
+        {
+            var found = new List<T>();
+            void Walk(Element e)
+            {
+                if (e is T t) found.Add(t);
+                foreach (var child in ((IElementController)e).LogicalChildren) Walk(child);
+            }
+            Walk(root ?? Current);
+            return found;
+        });
+
+        public Button Button(string text) => All<Button>().First(b => b.Text == text);
+
+        public Entry Entry(string placeholder) => All<Entry>().First(e => e.Placeholder == placeholder);
+
+        /// <summary>Types into an entry and leaves it, as the keyboard does.</summary>
+        public void Type(Entry entry, string text) => Run(() =>
+        {
+            entry.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            entry.Text = text;
+            ((IEntryController)entry).SendCompleted();
+            entry.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        });
+
+        public void Click(Button button) => Run(() => ((IButtonController)button).SendClicked());
+
+        /// <summary>Taps a view: its tap gestures, else those of the nearest parent that has one.</summary>
+        public void Tap(View view) => Run(() =>
+        {
+            Element e = view;
+            while (e is View v && !v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) e = e.Parent;
+            foreach (var tap in ((View)e).GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped((View)e);
+        });
+
+        /// <summary>Taps the row of a list that shows the item.</summary>
+        public void TapItem(ListView list, object item) => Run(() => list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null));
+
+        public void Dispose()
+        {
+            Run(() => { MainActivity.Instance?.Finish(); PopupNavigation.Instance.PopAllAsync(false); });
+            _loop.Quit();
+            Settings.Logout();
+        }
+    }
+}
