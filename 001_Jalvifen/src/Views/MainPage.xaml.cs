@@ -43,10 +43,10 @@ namespace Jalvifen.Views
         {
             base.OnAppearing();
 
-            if (Settings.User != null)
+            if (Settings.User?.LastSyncDateTime != null)
             {
-                // Update checks need an earlier sync; a missing user means first download instead.
-                if (Settings.User.LastSyncDateTime.HasValue && !BaseViewModel.IsCheckingForUpdates)
+                // Update checks need an earlier sync; a user who never synced gets the first download instead.
+                if (!BaseViewModel.IsCheckingForUpdates)
                 {
                     BaseViewModel.AutoCheckForUpdates();
                 }
