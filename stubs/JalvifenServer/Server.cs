@@ -64,11 +64,11 @@ namespace JalvifenServer
             builder.WebHost.UseUrls(url);
             builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
             builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
-            var app = builder.Build();
-
             var seed = seedFile != null ? File.ReadAllText(seedFile)
                 : new StreamReader(typeof(Server).Assembly.GetManifestResourceStream("JalvifenServer.seed.json")).ReadToEnd();
             var catalogue = JsonNode.Parse(seed).AsObject();
+            builder.Services.AddSingleton(catalogue); // tests change the catalogue as the backend's editors would (lock it)
+            var app = builder.Build();
             var users = new List<Account>();
 
             // Sign-up, and the checks made before sign-in, need no credentials.

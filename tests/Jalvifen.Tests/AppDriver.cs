@@ -115,6 +115,8 @@ namespace Jalvifen.Tests
 
         public void Dispose()
         {
+            // Lets a running check for updates or sync end, or its static busy flag outlives this app.
+            WaitFor(() => !Jalvifen.ViewModels.BaseViewModel.IsCheckingForUpdates && !Jalvifen.ViewModels.RefreshViewModel.IsSyncing);
             Run(() => { MainActivity.Instance?.Finish(); PopupNavigation.Instance.PopAllAsync(false); });
             _loop.Quit();
             Settings.Logout();

@@ -33,6 +33,9 @@ namespace Jalvifen.Tests
         /// <summary>One temp home folder for the whole test run (settings, the app's files and database).</summary>
         public static string UseTempHome() => Home.Value;
 
+        /// <summary>The backend's catalogue (seed.json's tables); lock it to change rows.</summary>
+        public System.Text.Json.Nodes.JsonObject Catalogue => (System.Text.Json.Nodes.JsonObject)_server.Services.GetService(typeof(System.Text.Json.Nodes.JsonObject));
+
         public void Dispose() => _server.StopAsync().Wait();
     }
 
