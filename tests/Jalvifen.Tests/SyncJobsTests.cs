@@ -11,6 +11,8 @@ using Jalvifen.Utils;
 using Jalvifen.Views.Authentication;
 using Jalvifen.Views.PopupPages;
 using Jalvifen.Views.RootPages;
+using Jalvifen.Views.DetailPages;
+using Jalvifen.ViewModels.Home;
 using Jalvifen.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -170,6 +172,52 @@ namespace Jalvifen.Tests
             app.Click(app.Button(TextResources.LblUpdate));
             Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
+        }
+
+        /// <summary>Taps the home feed banner with the title (a row's cell is made as the list's renderer makes it).</summary>
+        static void TapBanner(AppDriver app, string title) => app.Run(() =>
+        {
+            var list = app.Page<HomePage>().FindByName<ListView>("homepageitems");
+            var row = list.ItemsSource.Cast<HomePageListModel>().ToList().FindIndex(r => r.Models.Any(m => m.DataItem.HeaderTitle == title));
+            app.Tap(app.All<Label>(list.TemplatedItems[row]).First(l => l.Text == title));
+        });
+
+        static void Back(AppDriver app) => app.Run(() => App.RootNavigationPage.PopAsync());
+
+        [Fact]
+        public void TheHomeFeedListsItsBannersAndNewFlowersRefreshesAndOpensEachKind()
+        {
+            using var app = new AppDriver();
+            SignInAndSync(app);
+            var home = app.Page<HomePage>();
+            Assert.True(app.WaitFor(() => home.ViewModel.NewFlowers.Count == 3 && home.ViewModel.Items.Any()));
+            Assert.Equal("Tulipa Strong Gold", home.ViewModel.NewFlowers.First().Title);
+
+            TapBanner(app, "Rose of the month");
+            Assert.Equal("Rosa Avalanche", app.Page<ProductDetailPageNoSwipe>().ViewModel.Name);
+            Back(app);
+            TapBanner(app, "Meet the grower");
+            Assert.Equal("Bloemhof Kwekerij", app.Page<CompanyDetailPageNoSwipe>().ViewModel.Company.Name);
+            Back(app);
+            app.Tap(app.All<Label>(((IListViewController)home.FindByName<ListView>("homepageitems")).HeaderElement).First(l => l.Text == "Chrysanthemum Baltica"));
+            Assert.Equal("Chrysanthemum Baltica", app.Page<ProductDetailPageNoSwipe>().ViewModel.Name);
+            Back(app);
+
+            // The backend adds a campaign banner and a grower's banner; a pull brings both banners, but not the grower.
+            using var company = Change("CompanyModel", rows => rows.Add(new JsonObject { ["Id"] = 3, ["Name"] = "Nieuw", ["IsGrower"] = true, ["ChangedOn"] = DateTime.UtcNow }));
+            JsonObject Banner(int id, int type, string title) => new JsonObject
+            {
+                ["Id"] = id, ["HomepageItemTypeId"] = type, ["HeaderTitle"] = title, ["SequenceNumber"] = id, ["CompanyId"] = 3, ["VerticalAssetId"] = 5,
+                ["HorizontalAssetId"] = 5, ["StoryTitle1"] = "Tulips", ["StoryAssetId1"] = 17, ["PublishedOn"] = DateTime.UtcNow.AddDays(-1), ["ChangedOn"] = DateTime.UtcNow,
+            };
+            using var banners = Change("HomepageItemModel", rows => { rows.Add(Banner(5, 3, "New grower")); rows.Add(Banner(6, 2, "Tulip days")); });
+            var alerts = Alerts();
+            app.Run(() => ((IListViewController)home.FindByName<ListView>("homepageitems")).SendRefreshing());
+            Assert.True(app.WaitFor(() => !home.ViewModel.IsRefreshing && home.ViewModel.Items.Count(r => r.Models.Any(m => m.DataItem.Id > 4)) == 2));
+            TapBanner(app, "New grower");
+            Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
+            TapBanner(app, "Tulip days");
+            Assert.Equal("Tulip days", ((HomeCampaignDetailViewModel)app.Page<HomeCampaignDetailPage>().BindingContext).HomePageDataModel.DataItem.HeaderTitle);
         }
     }
 
