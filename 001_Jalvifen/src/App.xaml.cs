@@ -62,9 +62,13 @@ namespace Jalvifen
                 // Remove badge
                 await CampaignPushNotification.SetBadge(0);
 
-                // If was logged in: Reset app
+                // If was logged in: log out and reset the app (the current one: an activity
+                // started again makes a new App, and each App subscribes)
                 if (Settings.IsLoggedIn)
-                    Reset();
+                {
+                    Settings.Logout();
+                    Instance.Reset();
+                }
             };
 
             // A zero timeout makes every new connection resolve the host name again instead of

@@ -1,0 +1,233 @@
+using System;
+using System.IO;
+using System.Linq;
+using Jalvifen.Database.Repository;
+using Jalvifen.Model;
+using Jalvifen.Services;
+using Jalvifen.Services.Service;
+using Jalvifen.Utils;
+using Jalvifen.ViewModels;
+using Jalvifen.Views;
+using Jalvifen.Views.Authentication;
+using Jalvifen.Views.DetailPages;
+using Jalvifen.Views.RootPages;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Jalvifen.Tests
+{
+    /// <summary>Issue 11: signing in and up, the password, the account and logging out, through the app's screens.</summary>
+    [Collection("App")]
+    public class AccountJobsTests
+    {
+        /// <summary>What the platform stand-ins print (pages, alerts, toasts) while it is in use.</summary>
+        sealed class Output : IDisposable
+        {
+            readonly TextWriter _old = Console.Out;
+            readonly StringWriter _text = new StringWriter();
+            public Output() => Console.SetOut(_text);
+            public bool Shows(string text) => SpinWaitFor(() => _text.ToString().Contains(text));
+            public void Dispose() => Console.SetOut(_old);
+        }
+
+        static bool SpinWaitFor(Func<bool> condition) => System.Threading.SpinWait.SpinUntil(condition, 15000);
+
+        static View Text(AppDriver app, string text) => app.All<Label>().First(l => l.Text == text);
+
+        /// <summary>
+        /// Signs in from the login page as job 1 does; the first change of tab then downloads the
+        /// data (RefreshPage), after which the app starts again on Home.
+        /// </summary>
+        static void SignIn(AppDriver app, AuthenticationModel account)
+        {
+            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
+            HeadlessPlatform.Answers.Enqueue(account.Password);
+            app.Tap(Text(app, TextResources.LblEmailAddressPassword));
+            app.Page<HomePage>();
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());
+            Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime != null && app.Current is HomePage, 60000));
+        }
+
+        /// <summary>Opens the More tab and taps one of its rows.</summary>
+        static void More(AppDriver app, string item)
+        {
+            app.Run(() => App.Mainpage.SelectTab<UserMenuPage>());
+            Assert.True(app.WaitFor(() => !BaseViewModel.IsCheckingForUpdates && !RefreshViewModel.IsSyncing));
+            var list = app.All<ListView>(app.Page<UserMenuPage>()).Single();
+            app.TapItem(list, app.Run(() => list.ItemsSource.Cast<IMenuItem>().First(m => m.Title == item)));
+        }
+
+        static int Products(AppDriver app) => app.Run(() => ProductRepository.Get(0, 100)).Result.Count;
+
+        [Fact]
+        public void FacebookLoginIsDeclinedAndTheLoginPageStays()
+        {
+            using var output = new Output();
+            using var app = new AppDriver();
+            app.Page<LoginPage>();
+            app.Tap(Text(app, TextResources.LblFacebook));
+            Assert.True(output.Shows("[auth] login declined"));
+            Assert.False(Settings.IsLoggedIn);
+            Assert.IsType<LoginPage>(app.Current);
+        }
+
+        [Fact]
+        public void SignUpByEmail()
+        {
+            var taken = AppDriver.NewAccount();
+            using var output = new Output();
+            using var app = new AppDriver();
+            app.Click(app.Button(TextResources.LblSignUp));
+            app.Page<SignupChoicePage>();
+            app.Tap(Text(app, TextResources.LblEmailAddressPassword));
+            app.Page<SignUpPage>();
+            var email = $"{Guid.NewGuid():N}@example.com";
+            app.Type(app.Entry(TextResources.LblName), "Bea");
+            app.Type(app.Entry(TextResources.LblEmailAddress), taken.EmailAddress);
+            Assert.True(output.Shows(TextResources.ErrEmailAddressExists));
+            app.Type(app.Entry(TextResources.LblEmailAddress), email);
+            app.Type(app.Entry(TextResources.LblPassword), "pw1");
+            app.Type(app.Entry(TextResources.LblPasswordRepeat), "pw2");
+            app.Run(() => app.All<Picker>().Single().SelectedIndex = 0);
+            var signUp = app.All<Button>().Last();
+            Assert.False(app.Run(() => signUp.IsEnabled));
+            app.Type(app.Entry(TextResources.LblPasswordRepeat), "pw1");
+            Assert.True(app.WaitFor(() => signUp.IsEnabled));
+            app.Click(signUp);
+            Assert.True(app.WaitFor(() => Settings.IsLoggedIn && app.Current is HomePage));
+            Assert.Equal(email, Settings.User.Email);
+        }
+
+        [Fact]
+        public void SignUpWithFacebookRunsToTheDecliningSignIn()
+        {
+            using var output = new Output();
+            using var app = new AppDriver();
+            app.Click(app.Button(TextResources.LblSignUp));
+            app.Page<SignupChoicePage>();
+            app.Tap(Text(app, TextResources.LblFacebook));
+            app.Page<SignupDetailSocialPage>();
+            var submit = app.All<Button>().Single();
+            Assert.False(app.Run(() => submit.IsEnabled));
+            app.Run(() => app.All<Picker>().Single().SelectedIndex = 1);
+            Assert.True(app.Run(() => submit.IsEnabled));
+            app.Click(submit);
+            Assert.True(output.Shows("[auth] login declined"));
+            Assert.False(Settings.IsLoggedIn);
+            Assert.True(app.WaitFor(() => app.Current is LoginPage));
+        }
+
+        [Fact]
+        public void InstagramDetailsGiveTheEmailOnlyWhenItIsFree()
+        {
+            var taken = AppDriver.NewAccount();
+            using var output = new Output();
+            using var app = new AppDriver();
+            var details = new SignupDetailsInstagramPage();
+            string entered = null;
+            details.EmailEntered += (s, e) => entered = e.EmailAddress;
+            app.Run(() => NavigationService.PushPopupAsync(details));
+            app.Run(() => app.All<Picker>().Single().SelectedIndex = 2);
+            app.Type(app.Entry(TextResources.LblEmailAddress), taken.EmailAddress);
+            app.Click(app.All<Button>().Single());
+            Assert.True(output.Shows(TextResources.ErrEmailAddressExists));
+            Assert.Null(entered);
+            var free = $"{Guid.NewGuid():N}@example.com";
+            app.Type(app.Entry(TextResources.LblEmailAddress), free);
+            app.Click(app.All<Button>().Single());
+            Assert.True(app.WaitFor(() => entered == free));
+        }
+
+        [Fact]
+        public void LostPasswordRefusesAnUnknownEmailAndSendsToAKnownOne()
+        {
+            var account = AppDriver.NewAccount();
+            using var output = new Output();
+            using var app = new AppDriver();
+            app.Page<LoginPage>();
+            app.Run(() => NavigationService.PushPopupAsync(new ResendPasswordPage()));
+            app.Page<ResendPasswordPage>();
+            app.Type(app.Entry(TextResources.LblEmailAddress), "nobody@example.com");
+            app.Click(app.Button(TextResources.BtnSendPassword));
+            Assert.True(output.Shows(TextResources.ErrUserNotExists));
+            app.Type(app.Entry(TextResources.LblEmailAddress), account.EmailAddress);
+            app.Click(app.Button(TextResources.BtnSendPassword));
+            Assert.True(output.Shows(TextResources.LblPasswordSent));
+            Assert.IsType<LoginPage>(app.Current);
+        }
+
+        [Fact]
+        public void ThePrivacyStatementOpensFromTheLoginPageAndFromMore()
+        {
+            using var app = new AppDriver();
+            app.Click(app.Button(TextResources.LblPrivacyStatement));
+            app.Page<PrivacyPolicyPage>();
+            app.Run(() => NavigationService.PopAsync());
+            SignIn(app, AppDriver.NewAccount());
+            More(app, TextResources.LblPrivacyStatement);
+            app.Page<PrivacyPolicyPage>();
+        }
+
+        [Fact]
+        public void AccountPageSavesEmailOccupationAndPasswordAndDeletesTheAccount()
+        {
+            var account = AppDriver.NewAccount();
+            var other = AppDriver.NewAccount();
+            using var output = new Output();
+            using var app = new AppDriver();
+            SignIn(app, account);
+            More(app, TextResources.LblAccount);
+            app.Page<AccountPage>();
+            app.Type(app.Entry(TextResources.LblEmailAddress), other.EmailAddress);
+            app.Click(app.Button(TextResources.LblSave));
+            Assert.True(output.Shows(TextResources.ErrEmailAddressExists));
+            var email = $"{Guid.NewGuid():N}@example.com";
+            app.Type(app.Entry(TextResources.LblEmailAddress), email);
+            app.Run(() => app.All<Picker>().Single().SelectedIndex = 3);
+            app.Click(app.Button(TextResources.LblSave));
+            Assert.True(app.WaitFor(() => Settings.User.Email == email));
+            var occupation = OccupationHelper.Occupations[3];
+            Assert.Equal(occupation, Settings.User.Occupation);
+            app.Type(app.Entry(TextResources.LblPassword), "new");
+            app.Type(app.Entry(TextResources.LblPasswordRepeat), "new");
+            app.Click(app.Button(TextResources.LblChangePassword));
+            Assert.True(app.WaitFor(() => Settings.User.Password == "new"));
+            var stored = UserService.Get().Result;
+            Assert.Equal((email, occupation), (stored.Email, stored.Occupation));
+
+            app.Click(app.Button(TextResources.LblDeleteAccount));
+            app.Page<LoginPage>();
+            Assert.False(Settings.IsLoggedIn);
+            Assert.False(UserService.EmailExists(email).Result);
+        }
+
+        [Fact]
+        public void LogoutFromMoreAsksFirstThenClearsTheDatabase()
+        {
+            using var app = new AppDriver();
+            SignIn(app, AppDriver.NewAccount());
+            Assert.NotEqual(0, Products(app));
+            HeadlessPlatform.Answers.Enqueue(TextResources.BtnCancel);
+            More(app, TextResources.LblLogout);
+            Assert.False(app.WaitFor(() => app.Current is LoginPage, 1000));
+            More(app, TextResources.LblLogout);
+            app.Page<LoginPage>();
+            Assert.False(Settings.IsLoggedIn);
+            Assert.Equal(0, Products(app));
+        }
+
+        [Fact]
+        public void ARefusedSignInEmptiesTheDatabaseAndReturnsToTheLoginPage()
+        {
+            using var app = new AppDriver();
+            SignIn(app, AppDriver.NewAccount());
+            Assert.NotEqual(0, Products(app));
+            Assert.True(UserService.Delete().Result); // as from another phone: the backend no longer knows the user
+            More(app, TextResources.LblSync);
+            app.Page<LoginPage>();
+            Assert.False(Settings.IsLoggedIn);
+            Assert.Equal(0, Products(app));
+        }
+    }
+}
