@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
 using Jalvifen.Services;
@@ -21,17 +24,17 @@ namespace Jalvifen.Tests
     [Collection("App")]
     public class AccountJobsTests
     {
-        /// <summary>What the platform stand-ins print (pages, alerts, toasts) while it is in use.</summary>
-        sealed class Output : IDisposable
+        /// <summary>The lines the platform stand-ins print (pages, alerts, toasts) while it is in use.</summary>
+        sealed class Output : TextWriter
         {
             readonly TextWriter _old = Console.Out;
-            readonly StringWriter _text = new StringWriter();
-            public Output() => Console.SetOut(_text);
-            public bool Shows(string text) => SpinWaitFor(() => _text.ToString().Contains(text));
-            public void Dispose() => Console.SetOut(_old);
+            readonly ConcurrentQueue<string> _lines = new ConcurrentQueue<string>();
+            public Output() => Console.SetOut(this);
+            public override Encoding Encoding => Encoding.UTF8;
+            public override void WriteLine(string value) => _lines.Enqueue(value);
+            public bool Shows(string text) => SpinWait.SpinUntil(() => _lines.Any(l => l.Contains(text)), 15000);
+            protected override void Dispose(bool disposing) => Console.SetOut(_old);
         }
-
-        static bool SpinWaitFor(Func<bool> condition) => System.Threading.SpinWait.SpinUntil(condition, 15000);
 
         static View Text(AppDriver app, string text) => app.All<Label>().First(l => l.Text == text);
 
