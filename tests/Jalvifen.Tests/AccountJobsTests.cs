@@ -38,18 +38,13 @@ namespace Jalvifen.Tests
 
         static View Text(AppDriver app, string text) => app.All<Label>().First(l => l.Text == text);
 
-        /// <summary>
-        /// Signs in from the login page as job 1 does; the first change of tab then downloads the
-        /// data (RefreshPage), after which the app starts again on Home.
-        /// </summary>
+        /// <summary>Signs in from the login page as job 1 does, and lets the first download finish.</summary>
         static void SignIn(AppDriver app, AuthenticationModel account)
         {
             HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
             HeadlessPlatform.Answers.Enqueue(account.Password);
             app.Tap(Text(app, TextResources.LblEmailAddressPassword));
-            app.Page<HomePage>();
-            app.Run(() => App.Mainpage.SelectTab<ListsPage>());
-            Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime != null && app.Current is HomePage, 60000));
+            Assert.True(app.WaitFor(() => Settings.User?.LastSyncDateTime != null && app.Current is HomePage && !BaseViewModel.IsCheckingForUpdates, 60000));
         }
 
         /// <summary>Opens the More tab and taps one of its rows.</summary>
