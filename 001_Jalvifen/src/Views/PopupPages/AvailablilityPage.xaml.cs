@@ -35,10 +35,6 @@ namespace Jalvifen.Views.PopupPages
 				var result = saveAvailabilityViewModel.Months.Single(m => m.Description == selectedMonth.Description);
 				result.IsSelected = selectedMonth.IsSelected;
 			}
-
-			// The caller's view model now holds the same Month objects as
-			// saveAvailabilityViewModel, so every tap changes both.
-			availabilityViewModel.Months = saveAvailabilityViewModel.Months;
 			this.BindingContext = availabilityViewModel;
 		}
 

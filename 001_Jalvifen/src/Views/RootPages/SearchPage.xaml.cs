@@ -112,14 +112,12 @@ namespace Jalvifen.Views.RootPages
             ViewModel.SearchFilter.AvailabilitySearch = availabilityViewModel.Months.ToList();
 
             await NavigationService.PushAsync(new SearchResultPage(ViewModel));
-            await NavigationService.PopAllPopupAsync();
         }
 
         private async void ConfirmProductGroupCallBack(object sender, EventArgs e)
         {
             ViewModel.SelectedProductGroups = productGroupViewModel.GetSelectedProductGroups();
             ViewModel.SearchFilter.ProductGroupSearch = productGroupViewModel.selectedProductGroups;
-            await NavigationService.PopAllPopupAsync();
             await NavigationService.PushAsync(new SearchResultPage(ViewModel));
         }
 
