@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Forms.Init: installs a headless platform (no native views):
-// Device.PlatformServices with main-thread work and timers posted to the activity's main loop, Device.Info,
-// an ISystemResourcesProvider, and the [assembly: ExportRenderer] and [assembly: Dependency] registrations.
+// Device.PlatformServices with main-thread work and timers posted to the activity's main loop, isolated storage
+// in a folder, Device.Info, an ISystemResourcesProvider, and the [assembly: ExportRenderer] and [assembly: Dependency]
+// registrations.
 using System;
 using System.IO;
 using System.Linq;
@@ -70,7 +71,8 @@ namespace Xamarin.Forms
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("isolated storage");
+        public IIsolatedStorageFile GetUserStoreForApplication() =>
+            new FolderStore(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "isolated"));
 
         public void OpenUriAction(Uri uri) => HeadlessPlatform.Print($"[open] {uri}");
 
@@ -109,6 +111,20 @@ namespace Xamarin.Forms
         public override Size PixelScreenSize => _pixels;
         public override Size ScaledScreenSize => new Size(_pixels.Width / _density, _pixels.Height / _density);
         public override double ScalingFactor => _density;
+    }
+
+    // The app's isolated storage (Forms keeps its image cache there): a folder in the app's data.
+    class FolderStore : IIsolatedStorageFile
+    {
+        readonly string _root;
+        public FolderStore(string root) => _root = root;
+        string At(string path) => Path.Combine(_root, path);
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(At(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(At(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(At(path), mode, access, share));
     }
 
     class SystemResourcesProvider : ISystemResourcesProvider

@@ -1,8 +1,11 @@
 // Stand-in for the renderer base classes of Xamarin.Forms.Platform.Android that 002's renderers derive from:
 // a renderer gets its element, a stand-in native control (created before the element is handed on, as the
-// real renderers do), OnElementChanged and the element's property changes.
+// real renderers do), OnElementChanged and the element's property changes; an image view gets the image's pixels.
 using System;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
+using Android.Graphics;
 using Android.Content;
 using Android.Support.V4.Widget;
 using Android.Views;
@@ -114,6 +117,23 @@ namespace Xamarin.Forms.Platform.Android
             if (Control == null && e.NewElement != null)
                 SetNativeControl(new AImageView(Context));
             base.OnElementChanged(e);
+            UpdateBitmap();
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == Image.SourceProperty.PropertyName)
+                UpdateBitmap();
+        }
+
+        // The view shows the source's pixels: a stream source is read, a file names a drawable of the app.
+        void UpdateBitmap()
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", "drawable", (Element?.Source as FileImageSource)?.File ?? "");
+            using var stream = Element?.Source is StreamImageSource source ? source.Stream(CancellationToken.None).Result
+                : File.Exists(file) ? File.OpenRead(file) : null;
+            Control?.SetImageBitmap(stream == null ? null : BitmapFactory.DecodeStream(stream));
         }
     }
 }
