@@ -62,10 +62,10 @@ namespace Jalvifen.Tests
         public bool WaitFor(Func<bool> condition, int milliseconds = 15000) =>
             SpinWait.SpinUntil(() => Run(condition), milliseconds);
 
-        /// <summary>The page in front: the top popup, else the top page of the navigation stack (its current tab).</summary>
+        /// <summary>The page in front: the top visible popup, else the top page of the navigation stack (its current tab).</summary>
         public Page Current => Run(() =>
         {
-            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault(p => p.IsVisible);
             if (popup != null) return popup;
             Page page = ((NavigationPage)Application.Current.MainPage).CurrentPage;
             while (page is MultiPage<Page> tabs) page = tabs.CurrentPage is NavigationPage nav ? nav.CurrentPage : tabs.CurrentPage;

@@ -54,8 +54,7 @@ namespace Jalvifen.Views.RootPages
             // The filter is rebuilt every time the page appears, for example when returning from a
             // result page. Only the typed text carries over, so colour, months, product groups and
             // company type start empty again.
-            ViewModel.SearchFilter = new SearchFilter();
-            ViewModel.SearchFilter.TextSearch = textSearch;
+            ViewModel.SearchFilter = new SearchFilter { TextSearch = textSearch };
             await ViewModel.Refresh();
         }
 
