@@ -142,9 +142,8 @@ namespace Jalvifen.Tests
         public void TouchingAGalleryPhotoPicksTheColourUnderTheFingerToCopyAndToSearchFlowersByColourDistance()
         {
             // A photo in the device's pictures folder: gold on the left half, cream on the right.
-            var pictures = Path.Combine(BackendFixture.UseTempHome(), ".jalvifen-droid", "pictures");
+            var pictures = System.Environment.GetEnvironmentVariable("JALVIFEN_MEDIA_DIR") ?? Path.Combine(BackendFixture.UseTempHome(), ".jalvifen-droid", "pictures");
             Directory.CreateDirectory(pictures);
-            System.Environment.SetEnvironmentVariable("JALVIFEN_MEDIA_DIR", pictures);
             using (var photo = new SKBitmap(20, 10))
             using (var canvas = new SKCanvas(photo))
             using (var file = File.Create(Path.Combine(pictures, "photo.png")))
@@ -179,6 +178,7 @@ namespace Jalvifen.Tests
             Assert.Equal("Chrysanthemum Baltica, Rosa Avalanche", Results(app));
             app.Run(() => sort.SelectedIndex = 0); // relevance: the nearest colour first
             Assert.Equal("Rosa Avalanche, Chrysanthemum Baltica", Results(app));
+            File.Delete(Path.Combine(pictures, "photo.png"));
         }
 
         [Fact]
