@@ -54,8 +54,7 @@ namespace Jalvifen.Views.RootPages
             // The filter is rebuilt every time the page appears, for example when returning from a
             // result page. Only the typed text carries over, so colour, months, product groups and
             // company type start empty again.
-            ViewModel.SearchFilter = new SearchFilter();
-            ViewModel.SearchFilter.TextSearch = textSearch;
+            ViewModel.SearchFilter = new SearchFilter { TextSearch = textSearch };
             await ViewModel.Refresh();
         }
 
@@ -112,14 +111,12 @@ namespace Jalvifen.Views.RootPages
             ViewModel.SearchFilter.AvailabilitySearch = availabilityViewModel.Months.ToList();
 
             await NavigationService.PushAsync(new SearchResultPage(ViewModel));
-            await NavigationService.PopAllPopupAsync();
         }
 
         private async void ConfirmProductGroupCallBack(object sender, EventArgs e)
         {
             ViewModel.SelectedProductGroups = productGroupViewModel.GetSelectedProductGroups();
             ViewModel.SearchFilter.ProductGroupSearch = productGroupViewModel.selectedProductGroups;
-            await NavigationService.PopAllPopupAsync();
             await NavigationService.PushAsync(new SearchResultPage(ViewModel));
         }
 
