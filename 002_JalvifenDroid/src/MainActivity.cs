@@ -167,13 +167,13 @@ namespace Jalvifen.Droid
                 }
                 BindService(new Intent(this, typeof(LocationUpdatesService)),
                     _serviceConnection, Bind.AutoCreate);
-                LocalBroadcastManager.GetInstance(this).RegisterReceiver(_locationChangedReceiver,
+                RegisterReceiver(_locationChangedReceiver,
                     new IntentFilter("android.location.PROVIDERS_CHANGED"));
             }
         }
         protected override void OnPause()
         {
-            LocalBroadcastManager.GetInstance(this).UnregisterReceiver(_locationChangedReceiver);
+            if (Bound) UnregisterReceiver(_locationChangedReceiver);
             base.OnPause();
         }
         protected override void OnStop()

@@ -1,5 +1,6 @@
-// Stand-in for the Plugin.Permissions library: the device grants a permission when it is requested;
-// a test may set another answer (RequestAnswer) or the current states (Status).
+// Stand-in for the Plugin.Permissions library: the device grants a permission when it is requested
+// (a granted Location is the Android fine-location permission too); a test may set another answer
+// (RequestAnswer) or the current states (Status).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -40,7 +41,8 @@ namespace Plugin.Permissions
             var results = new Dictionary<Permission, PermissionStatus>();
             lock (Status)
                 foreach (var permission in permissions)
-                    results[permission] = Status[permission] = RequestAnswer(permission);
+                    if ((results[permission] = Status[permission] = RequestAnswer(permission)) == PermissionStatus.Granted && permission == Permission.Location)
+                        Android.Content.Context.Grant(Android.Manifest.Permission.AccessFineLocation);
             Console.WriteLine($"[permissions] requested: {string.Join(", ", results)}");
             return Task.FromResult(results);
         }

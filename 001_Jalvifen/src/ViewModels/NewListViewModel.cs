@@ -5,7 +5,7 @@ namespace Jalvifen.ViewModels
     /// <summary>
     /// Holds the description typed for a new user list.
     /// </summary>
-    public class NewListViewModel : BaseViewModel
+    public class NewListViewModel : BasePopupViewModel
     {
         public string Description { get; set; }
 

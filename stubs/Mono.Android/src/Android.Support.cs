@@ -1,6 +1,5 @@
 // Stand-in for Android.Manifest, Android.Locations and Android.Support.V4.Content
-// (ContextCompat, LocalBroadcastManager): permissions, location providers and in-app broadcasts
-// as plain state.
+// (ContextCompat): permissions and location providers as plain state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,39 +85,5 @@ namespace Android.Support.V4.Content
     public static class ContextCompat
     {
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
-    }
-
-    // Broadcasts inside the app: delivered to the receivers registered here, in the order
-    // registered.
-    public class LocalBroadcastManager : Java.Lang.Object
-    {
-        static readonly LocalBroadcastManager instance = new LocalBroadcastManager();
-        readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
-        Context context;
-
-        // One instance per app; receivers get the application context (or the first one given).
-        public static LocalBroadcastManager GetInstance(Context context)
-        {
-            instance.context ??= Android.App.Application.Context ?? context;
-            return instance;
-        }
-
-        public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
-        {
-            lock (receivers) receivers.Add((receiver, filter));
-        }
-
-        public void UnregisterReceiver(BroadcastReceiver receiver)
-        {
-            lock (receivers) receivers.RemoveAll(r => r.Receiver == receiver);
-        }
-
-        public bool SendBroadcast(Intent intent)
-        {
-            List<BroadcastReceiver> targets;
-            lock (receivers) targets = receivers.Where(r => r.Filter.HasAction(intent.Action)).Select(r => r.Receiver).ToList();
-            foreach (var r in targets) r.OnReceive(context, intent);
-            return targets.Count > 0;
-        }
     }
 }
