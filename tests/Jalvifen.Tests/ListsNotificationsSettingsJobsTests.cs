@@ -22,18 +22,10 @@ namespace Jalvifen.Tests
     [Collection("App")]
     public class ListsNotificationsSettingsJobsTests
     {
-        /// <summary>Starts the app, signs a new user in on the login page and runs the first download.</summary>
         static AppDriver SignedIn()
         {
-            var account = AppDriver.NewAccount();
             var app = new AppDriver();
-            var login = app.Page<LoginPage>();
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue(account.Password);
-            app.Run(() => login.ViewModel.PromptUsernamePasswordLogin.Execute(null));
-            Assert.True(app.WaitFor(() => Settings.IsLoggedIn && app.Current is HomePage));
-            // TEMP until the sync works: pretend the first download ran
-            Settings.User.LastSyncDateTime = DateTime.Now;
+            SyncJobsTests.SignInAndSync(app);
             return app;
         }
 
@@ -79,6 +71,32 @@ namespace Jalvifen.Tests
             app.Run(() => UserListRepository.Save(new UserListModel { Description = "Lilies " + name, CreateDateTime = DateTime.Now }));
             app.Run(() => list_.BeginRefresh());
             Assert.True(app.WaitFor(() => vm.Items.Any(l => l.Description == "Lilies " + name) && !list_.IsRefreshing));
+        }
+
+        [Fact]
+        public void AListShowsItsProductsWhichOpenAndAreRemovedAndTheEmptyListLeadsToSearch()
+        {
+            using var app = SignedIn();
+            app.Run(async () => { await UserListProductRepository.AddToFavourites(1); await UserListProductRepository.AddToFavourites(2); });
+            var lists = Tab<ListsPage>(app);
+            app.TapItem(lists.FindByName<ListView>("ItemsListView"), ((ListsViewModel)lists.BindingContext).Items.Single(l => l.Description == ""));
+            var page = app.Page<UserListProductsPage>();
+            var list = app.All<ListView>().Single();
+            Assert.Equal(new[] { "Rosa Avalanche", "Tulipa Strong Gold" }, page.ViewModel.SearchResults.Select(p => p.Title).OrderBy(t => t));
+
+            app.TapItem(list, page.ViewModel.SearchResults.First());
+            app.Page<ProductDetailPageNoSwipe>();
+            app.Run(() => app.Current.Navigation.PopAsync());
+
+            HeadlessPlatform.Answers.Enqueue(TextResources.BtnCancel);
+            foreach (var left in new[] { 2, 1, 0 })
+            {
+                app.Run(() => ((IMenuItemController)Row(app, list, page.ViewModel.SearchResults.First()).ContextActions.Single()).Activate());
+                Assert.True(app.WaitFor(() => page.ViewModel.SearchResults.Count == left));
+            }
+            Assert.True(page.ViewModel.ShowAddNewButton);
+            app.Click(app.All<Button>((Element)list.Header).Single(b => b.Text == TextResources.LblDiscoverFlowers));
+            app.Page<SearchPage>();
         }
     }
 }
