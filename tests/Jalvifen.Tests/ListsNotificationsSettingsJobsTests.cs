@@ -98,5 +98,51 @@ namespace Jalvifen.Tests
             app.Click(app.All<Button>((Element)list.Header).Single(b => b.Text == TextResources.LblDiscoverFlowers));
             app.Page<SearchPage>();
         }
+
+        static T OpenFromMore<T>(AppDriver app, string item) where T : Page
+        {
+            var more = Tab<UserMenuPage>(app);
+            app.TapItem(app.All<ListView>().Single(), more.ViewModel.Items.Single(i => i.Title == item));
+            return app.Page<T>();
+        }
+
+        [Fact]
+        public void SettingsAreStoredAndLocationAsksThePermissionAndStartsAndStopsTheLocationService()
+        {
+            using var app = SignedIn();
+            var page = OpenFromMore<SettingsPageAndroid>(app, TextResources.LblSettings);
+            var cells = app.Run(() => page.FindByName<TableView>("table").Root.SelectMany(s => s).OfType<SwitchCell>().ToList());
+            app.Run(() => { cells[0].On = false; cells[1].On = true; });
+
+            CrossPermissions.Current.RequestAnswer = _ => PermissionStatus.Denied;
+            app.Run(() => cells[2].On = true);
+            Assert.True(app.WaitFor(() => !cells[2].On));
+            CrossPermissions.Current.RequestAnswer = _ => PermissionStatus.Granted;
+            Assert.False(MainActivity.Instance.Bound);
+
+            app.Run(() => cells[2].On = true);
+            var gps = (LocationManager)MainActivity.Instance.GetSystemService(Context.LocationService);
+            bool Tracking() => gps.Requests.Any(r => r.Listener == MainActivity.Instance.Service);
+            Assert.True(app.WaitFor(() => MainActivity.Instance.Bound && Tracking()));
+            app.Run(() => gps.SetProviderEnabled(MainActivity.Instance, LocationManager.GpsProvider, false));
+            Assert.False(Tracking());
+            app.Run(() => gps.SetProviderEnabled(MainActivity.Instance, LocationManager.GpsProvider, true));
+            Assert.True(Tracking());
+            app.Run(() => cells[2].On = false);
+            Assert.False(Tracking());
+
+            app.Run(() => page.Navigation.PopAsync());
+            var stored = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Jalvifen", "settings.json")))["User"]["AppSettings"];
+            Assert.Equal((false, true, false), ((bool)stored["CheckForUpdates"], (bool)stored["SaveImages"], (bool)stored["LocationActive"]));
+        }
+
+        [Fact]
+        public void AboutShowsTheInstalledVersionAndBuild()
+        {
+            using var app = SignedIn();
+            OpenFromMore<AboutPage>(app, TextResources.LblAbout);
+            Assert.Contains(app.All<Label>(), l => l.Text == "v1.0 (build 1)");
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.OS;
+using Jalvifen.Services;
 
 namespace Jalvifen.Droid.Location
 {
@@ -12,6 +13,9 @@ namespace Jalvifen.Droid.Location
         {
             Activity.Service = ((LocationUpdatesService.LocalBinder)service).Service;
             Activity.Bound = true;
+            // ConfigLocationSync asks for updates before the binding is made, when Service is still null.
+            if (Settings.IsLoggedIn && Settings.User.AppSettings.LocationActive)
+                Activity.Service.RequestLocationUpdates();
         }
 
         public void OnServiceDisconnected(ComponentName name)
