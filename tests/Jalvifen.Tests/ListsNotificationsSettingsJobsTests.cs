@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Android.Content;
 using Android.Locations;
+using Com.Symetec.Android;
 using Jalvifen.Database.Repository;
 using Jalvifen.Droid;
 using Jalvifen.Model.Sync;
@@ -11,6 +12,7 @@ using Jalvifen.Views.Authentication;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Views.PopupPages;
 using Jalvifen.Views.RootPages;
+using Org.Json;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
@@ -143,6 +145,39 @@ namespace Jalvifen.Tests
             using var app = SignedIn();
             OpenFromMore<AboutPage>(app, TextResources.LblAbout);
             Assert.Contains(app.All<Label>(), l => l.Text == "v1.0 (build 1)");
+        }
+
+        static Intent Push(string action, long id, string data) => new Intent("com.symetec.push." + action).PutExtra("com.symetec.push.message",
+            new PushMessage { Id = id, Title = "Spring " + id, Message = "Tulips", TimeSent = id, Data = data == null ? null : new JSONObject(data) });
+
+        [Fact]
+        public void PushesAreStoredCountedOpenedAndListedWithTheirReadState()
+        {
+            using var app = SignedIn();
+            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"";
+            app.Run(() =>
+            {
+                MainActivity.Instance.SendBroadcast(Push("RECEIVED", 1, campaign + "}"));
+                MainActivity.Instance.SendBroadcast(Push("RECEIVED", 2, campaign + ",\"EndDate\":\"01-01-2020\"}"));
+                MainActivity.Instance.SendBroadcast(Push("RECEIVED", 3, null));
+            });
+            var tab = app.Run(() => (Page)App.Mainpage.GetTab<NotificationPage>().Parent);
+            Assert.True(app.WaitFor(() => tab.Title == TextResources.LblNotifications + " (2)"));
+
+            app.Run(() => MainActivity.Instance.SendBroadcast(Push("OPENED", 1, campaign + "}")));
+            app.Page<HomeCampaignDetailPage>();
+            app.Run(() => app.Current.Navigation.PopAsync());
+            var page = Tab<NotificationPage>(app);
+            var vm = (NotificationViewModel)page.BindingContext;
+            Assert.True(app.WaitFor(() => vm.Items.Count == 2));
+            Assert.Equal(new[] { true, false }, vm.Items.OrderBy(n => n.MsgId).Select(n => n.IsRead));
+
+            var list = app.All<ListView>().Single();
+            app.TapItem(list, vm.Items.Single(n => n.MsgId == "2"));
+            Assert.True(app.WaitFor(() => vm.Items.All(n => n.IsRead)));
+            Assert.IsType<NotificationPage>(app.Current);
+            app.TapItem(list, vm.Items.Single(n => n.MsgId == "1"));
+            app.Page<HomeCampaignDetailPage>();
         }
     }
 }
