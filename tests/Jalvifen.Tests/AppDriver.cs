@@ -9,6 +9,7 @@ using Jalvifen.Droid;
 using Jalvifen.Model;
 using Jalvifen.Services;
 using Jalvifen.Services.Service;
+using Jalvifen.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -115,6 +116,7 @@ namespace Jalvifen.Tests
 
         public void Dispose()
         {
+            WaitFor(() => !BaseViewModel.IsCheckingForUpdates && !RefreshViewModel.IsSyncing);
             Run(() => { MainActivity.Instance?.Finish(); PopupNavigation.Instance.PopAllAsync(false); });
             _loop.Quit();
             Settings.Logout();

@@ -80,8 +80,9 @@ namespace Jalvifen.Tests
         {
             using var app = SignedIn();
             app.Run(async () => { await UserListProductRepository.AddToFavourites(1); await UserListProductRepository.AddToFavourites(2); });
-            var lists = Tab<ListsPage>(app);
-            app.TapItem(lists.FindByName<ListView>("ItemsListView"), ((ListsViewModel)lists.BindingContext).Items.Single(l => l.Description == ""));
+            var lists = (ListsViewModel)Tab<ListsPage>(app).BindingContext;
+            Assert.True(app.WaitFor(() => lists.Items.Any(l => l.Description == "")));
+            app.TapItem(app.All<ListView>().Single(), lists.Items.Single(l => l.Description == ""));
             var page = app.Page<UserListProductsPage>();
             var list = app.All<ListView>().Single();
             Assert.Equal(new[] { "Rosa Avalanche", "Tulipa Strong Gold" }, page.ViewModel.SearchResults.Select(p => p.Title).OrderBy(t => t));
