@@ -64,15 +64,15 @@ namespace Jalvifen.Tests
                 Assert.True(app.WaitFor(() => app.Current is ListsPage && vm.Items.Any(l => l.Description == list)));
             }
 
-            var list_ = page.FindByName<ListView>("ItemsListView");
-            Assert.Empty(Row(app, list_, vm.Items.Single(l => l.Description == "")).ContextActions);
-            var delete = Row(app, list_, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single();
+            var rows = page.FindByName<ListView>("ItemsListView");
+            Assert.Empty(Row(app, rows, vm.Items.Single(l => l.Description == "")).ContextActions);
+            var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single();
             app.Run(() => ((IMenuItemController)delete).Activate());
             Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name)));
 
             app.Run(() => UserListRepository.Save(new UserListModel { Description = "Lilies " + name, CreateDateTime = DateTime.Now }));
-            app.Run(() => list_.BeginRefresh());
-            Assert.True(app.WaitFor(() => vm.Items.Any(l => l.Description == "Lilies " + name) && !list_.IsRefreshing));
+            app.Run(() => rows.BeginRefresh());
+            Assert.True(app.WaitFor(() => vm.Items.Any(l => l.Description == "Lilies " + name) && !rows.IsRefreshing));
         }
 
         [Fact]
