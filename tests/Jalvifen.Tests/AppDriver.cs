@@ -82,6 +82,8 @@ namespace Jalvifen.Tests
             {
                 if (e is T t) found.Add(t);
                 foreach (var child in ((IElementController)e).LogicalChildren) Walk(child);
+                if (e is IListViewController list) // a list's header and footer are shown, though not its logical children
+                    foreach (var part in new[] { list.HeaderElement, list.FooterElement }.OfType<Element>()) Walk(part);
             }
             Walk(root ?? Current);
             return found;

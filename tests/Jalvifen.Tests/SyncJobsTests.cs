@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json.Nodes;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model.Sync;
@@ -199,7 +201,7 @@ namespace Jalvifen.Tests
             TapBanner(app, "Meet the grower");
             Assert.Equal("Bloemhof Kwekerij", app.Page<CompanyDetailPageNoSwipe>().ViewModel.Company.Name);
             Back(app);
-            app.Tap(app.All<Label>(((IListViewController)home.FindByName<ListView>("homepageitems")).HeaderElement).First(l => l.Text == "Chrysanthemum Baltica"));
+            app.Tap(app.All<Label>(home).First(l => l.Text == "Chrysanthemum Baltica"));
             Assert.Equal("Chrysanthemum Baltica", app.Page<ProductDetailPageNoSwipe>().ViewModel.Name);
             Back(app);
 
@@ -218,6 +220,175 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
             TapBanner(app, "Tulip days");
             Assert.Equal("Tulip days", ((HomeCampaignDetailViewModel)app.Page<HomeCampaignDetailPage>().BindingContext).HomePageDataModel.DataItem.HeaderTitle);
+        }
+
+        /// <summary>Whether the platform prints the line (photo browser, opened links) after the action runs on the main loop.</summary>
+        static bool Prints(AppDriver app, string line, Action action)
+        {
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(printed));
+            try
+            {
+                app.Run(action);
+                return app.WaitFor(() => printed.ToString().Contains(line));
+            }
+            finally { Console.SetOut(console); }
+        }
+
+        [Fact]
+        public void ACampaignShowsItsStoriesOpensItsPhotoAndLinkAndPlaysItsVideo()
+        {
+            using var app = new AppDriver();
+            SignInAndSync(app);
+            using var banner = Change("HomepageItemModel", rows => rows.Add(new JsonObject
+            {
+                ["Id"] = 6, ["HomepageItemTypeId"] = 2, ["HeaderTitle"] = "Tulip days", ["SequenceNumber"] = 6, ["HorizontalAssetId"] = 17,
+                ["VerticalAssetId"] = 17, ["PublishedOn"] = DateTime.UtcNow.AddDays(-1), ["ChangedOn"] = DateTime.UtcNow,
+                ["StoryTitle1"] = "In the field", ["Story1"] = "Yellow everywhere.", ["StoryAssetId1"] = 17,
+                ["StoryTitle2"] = "The film", ["StoryAssetId2"] = 15, ["StoryTitle3"] = "Read more", ["StoryAssetId3"] = 14,
+            }));
+            var home = app.Page<HomePage>();
+            app.Run(() => ((IListViewController)home.FindByName<ListView>("homepageitems")).SendRefreshing());
+            Assert.True(app.WaitFor(() => !home.ViewModel.IsRefreshing && home.ViewModel.Items.Any(r => r.Models.Any(m => m.DataItem.Id == 6))));
+            TapBanner(app, "Tulip days");
+            var page = app.Page<HomeCampaignDetailPage>();
+
+            Assert.Equal(new[] { "Tulip days", "In the field", "Yellow everywhere.", "The film", "Read more", "https://www.example.com/flowercare" },
+                app.All<Label>(page).Where(l => l.IsVisible && l.Text != null).Select(l => l.Text));
+            var photo = app.All<Controls.CustomImage>(page).Single(i => i.IsVisible && i.Tag != null);
+            Assert.True(Prints(app, "[photos] from 0: " + Constants.AmazonS3BaseUrl + "home-spring.M.jpg", () => app.Tap(photo)));
+            var link = app.All<Label>(page).Single(l => l.Text == "https://www.example.com/flowercare");
+            Assert.True(Prints(app, "[open] https://www.example.com/flowercare", () => app.Tap(link)));
+            var video = app.All<WebView>(page).Single(w => w.IsVisible);
+            Assert.Equal("https://www.example.com/video/care?&showinfo=0", ((UrlWebViewSource)video.Source).Url);
+        }
+
+        /// <summary>Makes a user list on the Lists tab, as its user does.</summary>
+        static UserListModel NewList(AppDriver app, string name)
+        {
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());
+            var lists = app.Page<ListsPage>();
+            app.Click(app.Button(TextResources.LblAddNew));
+            app.Page<NewListPage>();
+            app.Type(app.Entry(TextResources.PlhNewListItem), name);
+            app.Click(app.Button("Ok"));
+            Assert.True(app.WaitFor(() => app.Current is ListsPage));
+            return ((ListsViewModel)lists.BindingContext).Items.Single(l => l.Description == name);
+        }
+
+        /// <summary>Opens the add-to-list popup, lets its rows read whether the product is in their list (as shown rows do), ticks the lists and ends with the button.</summary>
+        static void AddToLists(AppDriver app, ProductDetailPageNoSwipe page, string button, params UserListModel[] lists)
+        {
+            app.Tap(app.All<Image>(page).Single(i => i.Source is FileImageSource f && f.File == "icon_list_text.png"));
+            var popup = app.Page<AddProductToListPage>();
+            var rows = app.All<ListView>(popup).Single();
+            var shown = (AddProductToListViewModel)popup.BindingContext;
+            Assert.True(app.WaitFor(() => lists.All(l => shown.Items.Any(i => i.Id == l.Id))));
+            var items = shown.Items;
+            var read = new HashSet<UserListModel>();
+            app.Run(() =>
+            {
+                foreach (var item in items) item.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(item.IsSelected)) read.Add(item); };
+                for (var row = 0; row < items.Count; row++) _ = rows.TemplatedItems[row];
+            });
+            Assert.True(app.WaitFor(() => read.Count == items.Count));
+            foreach (var list in lists) app.TapItem(rows, items.Single(i => i.Id == list.Id));
+            app.Click(app.Button(button));
+            Assert.True(app.WaitFor(() => app.Current == page));
+        }
+
+        [Fact]
+        public async Task AProductShowsItsDetailsTogglesAsFavouriteAndGoesIntoTheTickedLists()
+        {
+            using var app = new AppDriver();
+            SignInAndSync(app);
+            var (bunch, vase) = (NewList(app, "Bunch " + Guid.NewGuid()), NewList(app, "Vase " + Guid.NewGuid()));
+            app.Run(() => App.Mainpage.SelectTab<HomePage>());
+            TapBanner(app, "Rose of the month");
+            var page = app.Page<ProductDetailPageNoSwipe>();
+            var product = page.ViewModel;
+            Assert.True(app.WaitFor(() => product.FlowerCareItems != null && product.FaveIcon == "circle.png"));
+
+            Assert.Equal(("Rosa Avalanche", "(Rose)", "MONTH_UNAVAILABLE", "MONTH_LIMITED_AVAILABILITY", "MONTH_AVAILABLE"),
+                (product.Name, app.All<Label>(page)[1].Text, product.AvailabilityTypeCodeJan, product.AvailabilityTypeCodeMar, product.AvailabilityTypeCodeApr));
+            Assert.True(Prints(app, "[photos] from 0: " + Constants.AmazonS3BaseUrl + "rose-avalanche.M.jpg 'Avalanche'", () => app.Tap(app.All<Controls.CustomImage>(page.FindByName<View>("carousel")).Single())));
+            Assert.False(app.All<Label>(page).Single(l => l.Text == TextResources.LblReadLess).IsVisible);
+            app.Tap(app.All<Label>(page).First(l => l.Text == TextResources.LblReadMore));
+            Assert.True(app.All<Label>(page).Single(l => l.Text == TextResources.LblReadLess).IsVisible);
+            app.Tap(page.FindByName<View>("gAvailability"));
+            Assert.Equal(("Bloemhof Kwekerij", "MONTH_LIMITED_AVAILABILITY"), product.GrowerAssortmentShadow.Select(g => (g.CompanyName, g.AvailabilityTypeCodeMar)).Single());
+            Assert.Equal(1, app.All<Controls.CustomStackLayout>(page.FindByName<View>("flowerCareList")).Single().Tag);
+
+            app.Tap(app.All<Image>(page).Single(i => i.Source is FileImageSource f && f.File == "circle.png"));
+            Assert.True(app.WaitFor(() => product.FaveIcon == "check.png"));
+            Assert.True(await UserListProductRepository.IsFavourite(1));
+
+            AddToLists(app, page, "Cancel", bunch);                 // ticked, then cancelled: no list gets it
+            Assert.False(await UserListProductRepository.IsInList(1, bunch.Id));
+            AddToLists(app, page, "Ok", bunch, vase);
+            Assert.True(SpinWait.SpinUntil(() => UserListProductRepository.IsInList(1, bunch.Id).Result && UserListProductRepository.IsInList(1, vase.Id).Result, 15000));
+            Assert.True(await UserListProductRepository.IsFavourite(1));
+        }
+
+        [Fact]
+        public void ACompanyShowsItsLogoHeaderDescriptionInspirationsCertificatesProductsAndWebsite()
+        {
+            using var app = new AppDriver();
+            SignInAndSync(app);
+            TapBanner(app, "Meet the grower");
+            var page = app.Page<CompanyDetailPageNoSwipe>();
+            var company = page.ViewModel;
+            Assert.True(app.WaitFor(() => company.AssetsLoaded));
+            var images = Constants.AmazonS3BaseUrl;
+            Assert.Equal((images + "bloemhof-header.M.jpg", images + "bloemhof-logo.S.jpg", "bloemhof-certificate.jpg"),
+                (company.CompanyHeaderUri, company.CompanyLogoUri, company.CompanyCertificateItems.Single()));
+            Assert.True(app.WaitFor(() => page.FindByName<Image>("companyHeader").Source != null && page.FindByName<Image>("companyLogo").Source != null));
+            Assert.Equal(new[] { "Bloemhof Kwekerij", "Rose and tulip grower" }, app.All<Label>(page).Take(2).Select(l => l.Text));
+            Assert.True(Prints(app, "[photos] from 0: " + images + "bloemhof-inspiration.M.jpg", () => app.Tap(app.All<Controls.CustomImage>(page.FindByName<View>("carousel")).Single())));
+            Assert.True(Prints(app, "[open] https://www.example.com/bloemhof", () => app.Tap(app.All<Label>(page).First(l => l.Text == "Bloemhof Kwekerij"))));
+            Assert.True(app.WaitFor(() => app.Current == page));
+
+            var products = page.FindByName<ListView>("flowList");
+            app.Tap(app.All<Label>(app.Run(() => products.TemplatedItems[0])).Single(l => l.Text == "Tulipa Strong Gold"));
+            Assert.Equal("Tulipa Strong Gold", app.Page<ProductDetailPageNoSwipe>().ViewModel.Name);
+        }
+
+        /// <summary>Opens the product's page from the home feed and its flower-care tile.</summary>
+        static FlowerCareDetailPageNoSwipe OpenFlowerCare(AppDriver app, Action openProduct)
+        {
+            openProduct();
+            var product = app.Page<ProductDetailPageNoSwipe>();
+            Assert.True(app.WaitFor(() => product.ViewModel.FlowerCareItems != null));
+            app.Tap(app.All<Controls.CustomStackLayout>(product.FindByName<View>("flowerCareList")).Single());
+            var page = app.Page<FlowerCareDetailPageNoSwipe>();
+            Assert.True(app.WaitFor(() => page.ViewModel?.LoadedData == true));
+            return page;
+        }
+
+        [Fact]
+        public void FlowerCareShowsItsHeaderItemsLogoVideoAndWebsite()
+        {
+            using var app = new AppDriver();
+            SignInAndSync(app);
+            var roses = OpenFlowerCare(app, () => TapBanner(app, "Rose of the month"));
+            var care = roses.ViewModel;
+            var images = Constants.AmazonS3BaseUrl;
+            Assert.Equal((images + "care-rose-header.S.jpg", images + "care-rose-logo.S.jpg"), (care.FlowerCareHeaderUri, care.FlowerCareLogoUri));
+            Assert.True(app.WaitFor(() => roses.FindByName<Image>("flowercareHeader").Source != null && roses.FindByName<Image>("flowercareLogo").Source != null));
+            Assert.Equal(new[] { "Roses", "Caring for roses", "Lasts up to ten days", "Cut the stems at an angle" },
+                app.All<Label>(roses).Select(l => l.Text).Intersect(new[] { "Roses", "Caring for roses", "Lasts up to ten days", "Cut the stems at an angle" }));
+            Assert.True(Prints(app, "[photos] from 0: " + images + "care-rose-info.S.jpg", () => app.Tap(app.All<Controls.CustomImage>(roses.FindByName<View>("carousel")).Single())));
+            Assert.True(app.WaitFor(() => roses.FindByName<WebView>("wvVideo") is { IsVisible: true, Source: UrlWebViewSource { Url: "https://www.example.com/video/care?&showinfo=0" } }));
+            Assert.True(Prints(app, "[open] https://www.example.com/flowercare", () => app.Tap(app.All<Label>(roses).First(l => l.Text == "Roses"))));
+
+            // Tulips have no pictures, video or website: the page shows their texts only.
+            Back(app);
+            Back(app);
+            var tulips = OpenFlowerCare(app, () => app.Tap(app.All<Label>(app.Page<HomePage>()).First(l => l.Text == "Tulipa Strong Gold")));
+            Assert.Equal("Use cold water", tulips.ViewModel.FlowerCare.ConsumerTips);
+            Assert.False(tulips.FindByName<WebView>("wvVideo").IsVisible);
+            Assert.Empty(tulips.ViewModel.FlowerCareImages);
         }
     }
 
