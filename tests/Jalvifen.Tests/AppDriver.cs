@@ -9,7 +9,6 @@ using Jalvifen.Droid;
 using Jalvifen.Model;
 using Jalvifen.Services;
 using Jalvifen.Services.Service;
-using Jalvifen.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -83,6 +82,8 @@ namespace Jalvifen.Tests
             {
                 if (e is T t) found.Add(t);
                 foreach (var child in ((IElementController)e).LogicalChildren) Walk(child);
+                if (e is IListViewController list) // a list's header and footer are shown, though not its logical children
+                    foreach (var part in new[] { list.HeaderElement, list.FooterElement }.OfType<Element>()) Walk(part);
             }
             Walk(root ?? Current);
             return found;
@@ -116,7 +117,8 @@ namespace Jalvifen.Tests
 
         public void Dispose()
         {
-            WaitFor(() => !BaseViewModel.IsCheckingForUpdates && !RefreshViewModel.IsSyncing);
+            // Lets a running check for updates or sync end, or its static busy flag outlives this app.
+            WaitFor(() => !Jalvifen.ViewModels.BaseViewModel.IsCheckingForUpdates && !Jalvifen.ViewModels.RefreshViewModel.IsSyncing);
             Run(() => { MainActivity.Instance?.Finish(); PopupNavigation.Instance.PopAllAsync(false); });
             _loop.Quit();
             Settings.Logout();
