@@ -122,6 +122,7 @@ namespace Jalvifen.Tests
             Run(() => { MainActivity.Instance?.Finish(); PopupNavigation.Instance.PopAllAsync(false); });
             _loop.Quit();
             Settings.Logout();
+            HeadlessPlatform.Answers.Clear();
         }
     }
 }

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
-using Android.App;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
 using Jalvifen.Model.Sync;
 using Jalvifen.Services;
-using Jalvifen.Utils.Interfaces;
 using Jalvifen.ViewModels;
 using Xamarin.Forms;
 using Xunit;
@@ -21,12 +18,6 @@ namespace Jalvifen.Tests
     [Collection("App")]
     public class PagesTests : IClassFixture<DatabaseFixture>
     {
-        class AppVersion : IAppVersionAndBuild
-        {
-            public string GetVersionNumber() => "1.0";
-            public string GetBuildNumber() => "1";
-        }
-
         static object Argument(Type type) =>
             type == typeof(int) ? 1 :
             type == typeof(string) ? "anna@example.com" :
@@ -41,19 +32,17 @@ namespace Jalvifen.Tests
             Activator.CreateInstance(type);
 
         [Fact]
-        public async Task EveryPageAndPopupIsBuiltWithEachConstructor()
+        public void EveryPageAndPopupIsBuiltWithEachConstructor()
         {
-            Forms.Init(new Activity(), null);
-            DependencyService.RegisterSingleton<IAppVersionAndBuild>(new AppVersion());
-            await BaseRepository.CreateTables();
             Settings.Save(new User { Name = "Anna", Email = "anna@example.com", Occupation = "Florist", LastSyncDateTime = DateTime.Now });
-            try
+            using var app = new AppDriver();
+            app.Run(() => BaseRepository.CreateTables());
+            var constructors = typeof(App).Assembly.GetTypes()
+                .Where(t => typeof(Page).IsAssignableFrom(t) && !t.IsAbstract)
+                .SelectMany(t => t.GetConstructors()).ToList();
+            var failures = app.Run(() =>
             {
-                new App();
-                var constructors = typeof(App).Assembly.GetTypes()
-                    .Where(t => typeof(Page).IsAssignableFrom(t) && !t.IsAbstract)
-                    .SelectMany(t => t.GetConstructors()).ToList();
-                var failures = new List<string>();
+                var failed = new List<string>();
                 foreach (var constructor in constructors)
                 {
                     try
@@ -62,16 +51,13 @@ namespace Jalvifen.Tests
                     }
                     catch (Exception e)
                     {
-                        failures.Add($"{constructor.DeclaringType.Name}({constructor.GetParameters().Length}): {e.InnerException ?? e}");
+                        failed.Add($"{constructor.DeclaringType.Name}({constructor.GetParameters().Length}): {e.InnerException ?? e}");
                     }
                 }
-                Assert.Empty(failures);
-                Assert.True(constructors.Count > 40);
-            }
-            finally
-            {
-                Settings.Logout();
-            }
+                return failed;
+            });
+            Assert.Empty(failures);
+            Assert.True(constructors.Count > 40);
         }
     }
 }
