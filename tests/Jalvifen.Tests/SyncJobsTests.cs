@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json.Nodes;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using Jalvifen.Database.Repository;
@@ -46,9 +46,9 @@ namespace Jalvifen.Tests
 
         sealed class Undo : IDisposable
         {
-            readonly Action _undo;
+            Action _undo;
             public Undo(Action undo) => _undo = undo;
-            public void Dispose() => _undo();
+            public void Dispose() { _undo?.Invoke(); _undo = null; }
         }
 
         static void TapMenu(AppDriver app, string title)
@@ -62,12 +62,17 @@ namespace Jalvifen.Tests
         /// (and the check for updates that follows it is done).</summary>
         internal static void SignInAndSync(AppDriver app)
         {
+            SignIn(app);
+            Assert.True(app.WaitFor(() => Settings.User?.LastSyncDateTime != null && app.Current is HomePage && !BaseViewModel.IsCheckingForUpdates, 30000));
+        }
+
+        static void SignIn(AppDriver app)
+        {
             var account = AppDriver.NewAccount();
             var login = app.Page<LoginPage>();
             HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
             HeadlessPlatform.Answers.Enqueue(account.Password);
             app.Run(() => login.ViewModel.PromptUsernamePasswordLogin.Execute(null));
-            Assert.True(app.WaitFor(() => Settings.User?.LastSyncDateTime != null && app.Current is HomePage && !BaseViewModel.IsCheckingForUpdates, 30000));
         }
 
         /// <summary>The messages of the alerts shown from now on.</summary>
@@ -91,28 +96,24 @@ namespace Jalvifen.Tests
 
             using var app = new AppDriver();
             var texts = new List<string>();
-            var closed = true;
-            var account = AppDriver.NewAccount();
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue(account.Password);
-            app.Run(() => app.Page<LoginPage>().ViewModel.PromptUsernamePasswordLogin.Execute(null));
+            var stillOpen = false;
+            SignIn(app);
             var refresh = app.Page<RefreshPage>();
             app.Run(() =>
             {
                 refresh.ViewModel.PropertyChanged += (_, e) => { if (e.PropertyName == "SyncProgressText") texts.Add(refresh.ViewModel.SyncProgressText); };
                 refresh.SendBackgroundClick();
                 Jalvifen.Droid.MainActivity.Instance.OnBackPressed();
-                closed = Settings.User.LastSyncDateTime == null && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Contains(refresh);
+                stillOpen = Settings.User.LastSyncDateTime == null && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Contains(refresh);
             });
             Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime != null && app.Current is HomePage));
 
-            Assert.False(closed);
+            Assert.True(stillOpen);
             Assert.Equal(TextResources.LblInsertingData, texts.Last());
             Assert.Contains(TextResources.LblSyncingProducts, texts);
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
             Assert.Equal(2, await SyncRepository.RecordCount<CompanyModel>());
         }
-    
 
         [Fact]
         public async Task ASyncFromMoreFetchesOnlyWhatChangedAndPrunesWhatTheBackendDropped()
@@ -149,14 +150,13 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime > lastSync && app.Current is HomePage));
             Assert.Equal(new[] { "Rosa Avalanche", "Tulipa Gold" }, (await ProductRepository.Get(new[] { 1, 2, 3 })).OrderBy(p => p.Id).Select(p => p.Name));
         }
-    
 
         [Fact]
         public async Task AProductSyncPagesThroughTheChangedProductsByTheirCountAndAFullSyncPrunesThemAgain()
         {
             using var app = new AppDriver();
             SignInAndSync(app);
-            var added = Change("ProductModel", rows =>
+            using var added = Change("ProductModel", rows =>
             {
                 for (var id = 1001; id <= 2500; id++)
                     rows.Add(new JsonObject { ["Id"] = id, ["Name"] = $"Rose {id}", ["ChangedOn"] = DateTime.UtcNow });
@@ -176,13 +176,14 @@ namespace Jalvifen.Tests
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
         }
 
-        /// <summary>Taps the home feed banner with the title (a row's cell is made as the list's renderer makes it).</summary>
-        static void TapBanner(AppDriver app, string title) => app.Run(() =>
+        /// <summary>Taps the home feed banner with the title once it is listed (its row's cell is made as the list's renderer makes it).</summary>
+        static void TapBanner(AppDriver app, string title)
         {
             var list = app.Page<HomePage>().FindByName<ListView>("homepageitems");
-            var row = list.ItemsSource.Cast<HomePageListModel>().ToList().FindIndex(r => r.Models.Any(m => m.DataItem.HeaderTitle == title));
-            app.Tap(app.All<Label>(list.TemplatedItems[row]).First(l => l.Text == title));
-        });
+            var row = -1;
+            Assert.True(app.WaitFor(() => (row = list.ItemsSource?.Cast<HomePageListModel>().ToList().FindIndex(r => r.Models.Any(m => m.DataItem.HeaderTitle == title)) ?? -1) >= 0));
+            app.Tap(app.All<Label>(app.Run(() => list.TemplatedItems[row])).First(l => l.Text == title));
+        }
 
         static void Back(AppDriver app) => app.Run(() => App.RootNavigationPage.PopAsync());
 
@@ -376,8 +377,8 @@ namespace Jalvifen.Tests
             var images = Constants.AmazonS3BaseUrl;
             Assert.Equal((images + "care-rose-header.S.jpg", images + "care-rose-logo.S.jpg"), (care.FlowerCareHeaderUri, care.FlowerCareLogoUri));
             Assert.True(app.WaitFor(() => roses.FindByName<Image>("flowercareHeader").Source != null && roses.FindByName<Image>("flowercareLogo").Source != null));
-            Assert.Equal(new[] { "Roses", "Caring for roses", "Lasts up to ten days", "Cut the stems at an angle" },
-                app.All<Label>(roses).Select(l => l.Text).Intersect(new[] { "Roses", "Caring for roses", "Lasts up to ten days", "Cut the stems at an angle" }));
+            var texts = new[] { "Roses", "Caring for roses", "Lasts up to ten days", "Cut the stems at an angle" };
+            Assert.Equal(texts, app.All<Label>(roses).Select(l => l.Text).Intersect(texts));
             Assert.True(Prints(app, "[photos] from 0: " + images + "care-rose-info.S.jpg", () => app.Tap(app.All<Controls.CustomImage>(roses.FindByName<View>("carousel")).Single())));
             Assert.True(app.WaitFor(() => roses.FindByName<WebView>("wvVideo") is { IsVisible: true, Source: UrlWebViewSource { Url: "https://www.example.com/video/care?&showinfo=0" } }));
             Assert.True(Prints(app, "[open] https://www.example.com/flowercare", () => app.Tap(app.All<Label>(roses).First(l => l.Text == "Roses"))));
