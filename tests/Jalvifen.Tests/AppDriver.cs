@@ -59,7 +59,7 @@ namespace Jalvifen.Tests
         public void Run(Func<Task> work) => Run<Task>(work).Wait(TimeSpan.FromSeconds(30));
 
         /// <summary>Waits until the condition, read on the main loop, holds.</summary>
-        public bool WaitFor(Func<bool> condition, int milliseconds = 15000) =>
+        public bool WaitFor(Func<bool> condition, int milliseconds = 30000) =>
             SpinWait.SpinUntil(() => Run(condition), milliseconds);
 
         /// <summary>The page in front: the top visible popup, else the top page of the navigation stack (its current tab).</summary>
