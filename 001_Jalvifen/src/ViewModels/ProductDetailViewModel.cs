@@ -8,7 +8,7 @@ using Jalvifen.Database.DerivedModels;
 using Jalvifen.Database.Images;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model.Sync;
-using Jalvifen.Services;
+using Jalvifen.Services.Utils;
 using Jalvifen.Utils;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Views.PopupPages;
@@ -180,7 +180,7 @@ namespace Jalvifen.ViewModels
                     {
                         Index = Images.Count,
                         Title = asset.Name,
-                        Url = $"{Constants.AmazonS3BaseUrl}{asset.FileName.Replace(".jpg", "")}.S.jpg"
+                        Url = ProductImage.GetThumbnail(asset.FileName.Replace(".jpg", ""))
                     });
                 }
 
