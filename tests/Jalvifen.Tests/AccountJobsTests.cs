@@ -50,10 +50,9 @@ namespace Jalvifen.Tests
         /// <summary>Opens the More tab and taps one of its rows.</summary>
         static void More(AppDriver app, string item)
         {
-            app.Run(() => App.Mainpage.SelectTab<UserMenuPage>());
+            app.Tab<UserMenuPage>();
             Assert.True(app.WaitFor(() => !BaseViewModel.IsCheckingForUpdates && !RefreshViewModel.IsSyncing));
-            var list = app.All<ListView>(app.Page<UserMenuPage>()).Single();
-            app.TapItem(list, app.Run(() => list.ItemsSource.Cast<IMenuItem>().First(m => m.Title == item)));
+            app.TapMenu(item);
         }
 
         static int Products(AppDriver app) => app.Run(() => ProductRepository.Get(0, 100)).Result.Count;

@@ -115,6 +115,20 @@ namespace Jalvifen.Tests
         /// <summary>Taps the row of a list that shows the item.</summary>
         public void TapItem(ListView list, object item) => Run(() => list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null));
 
+        /// <summary>Selects the main page's tab that shows the page.</summary>
+        public T Tab<T>() where T : ContentPage, new()
+        {
+            Run(() => App.Mainpage.SelectTab<T>());
+            return Page<T>();
+        }
+
+        /// <summary>Opens the More tab and taps its row with the title.</summary>
+        public void TapMenu(string title)
+        {
+            var more = Tab<Jalvifen.Views.RootPages.UserMenuPage>();
+            TapItem(All<ListView>(more).Single(), Run(() => more.ViewModel.Items.Single(i => i.Title == title)));
+        }
+
         public void Dispose()
         {
             // Lets a running check for updates or sync end, or its static busy flag outlives this app.

@@ -31,12 +31,6 @@ namespace Jalvifen.Tests
             return app;
         }
 
-        static T Tab<T>(AppDriver app) where T : ContentPage, new()
-        {
-            app.Run(() => App.Mainpage.SelectTab<T>());
-            return app.Page<T>();
-        }
-
         static Cell Row(AppDriver app, ListView list, object item) => app.Run(() =>
             ((ITemplatedItemsView<Cell>)list).TemplatedItems[list.ItemsSource.Cast<object>().ToList().IndexOf(item)]);
 
@@ -44,7 +38,7 @@ namespace Jalvifen.Tests
         public void ListsAreAddedNamedAndDeletedButNotTheFavourites()
         {
             using var app = SignedIn();
-            var page = Tab<ListsPage>(app);
+            var page = app.Tab<ListsPage>();
             var vm = (ListsViewModel)page.BindingContext;
             var name = Guid.NewGuid().ToString("N");
 
@@ -80,7 +74,7 @@ namespace Jalvifen.Tests
         {
             using var app = SignedIn();
             app.Run(async () => { await UserListProductRepository.AddToFavourites(1); await UserListProductRepository.AddToFavourites(2); });
-            var lists = (ListsViewModel)Tab<ListsPage>(app).BindingContext;
+            var lists = (ListsViewModel)app.Tab<ListsPage>().BindingContext;
             Assert.True(app.WaitFor(() => lists.Items.Any(l => l.Description == "")));
             app.TapItem(app.All<ListView>().Single(), lists.Items.Single(l => l.Description == ""));
             var page = app.Page<UserListProductsPage>();
@@ -104,8 +98,7 @@ namespace Jalvifen.Tests
 
         static T OpenFromMore<T>(AppDriver app, string item) where T : Page
         {
-            var more = Tab<UserMenuPage>(app);
-            app.TapItem(app.All<ListView>().Single(), more.ViewModel.Items.Single(i => i.Title == item));
+            app.TapMenu(item);
             return app.Page<T>();
         }
 
@@ -168,7 +161,7 @@ namespace Jalvifen.Tests
             app.Run(() => MainActivity.Instance.SendBroadcast(Push("OPENED", 1, campaign + "}")));
             app.Page<HomeCampaignDetailPage>();
             app.Run(() => app.Current.Navigation.PopAsync());
-            var page = Tab<NotificationPage>(app);
+            var page = app.Tab<NotificationPage>();
             var vm = (NotificationViewModel)page.BindingContext;
             Assert.True(app.WaitFor(() => vm.Items.Count == 2));
             Assert.Equal(new[] { true, false }, vm.Items.OrderBy(n => n.MsgId).Select(n => n.IsRead));

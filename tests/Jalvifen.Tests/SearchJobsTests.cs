@@ -25,8 +25,7 @@ namespace Jalvifen.Tests
         static SearchPage SearchTab(AppDriver app)
         {
             SyncJobsTests.SignInAndSync(app);
-            app.Run(() => App.Mainpage.SelectTab<SearchPage>());
-            return app.Page<SearchPage>();
+            return app.Tab<SearchPage>();
         }
 
         static string Titles(IEnumerable items) => string.Join(", ", items.Cast<object>().Select(i => i is ProductGroupModel g ? g.Name + (g.IsSelected ? "*" : "") : ((IMenuItem)i).Title));

@@ -51,13 +51,6 @@ namespace Jalvifen.Tests
             public void Dispose() { _undo?.Invoke(); _undo = null; }
         }
 
-        static void TapMenu(AppDriver app, string title)
-        {
-            app.Run(() => App.Mainpage.SelectTab<UserMenuPage>());
-            var menu = app.Page<UserMenuPage>();
-            app.TapItem(app.All<ListView>(menu).Single(), menu.ViewModel.Items.Single(i => i.Title == title));
-        }
-
         /// <summary>Signs a new user in on the login page and waits until the first download has put the catalogue in SQLite
         /// (and the check for updates that follows it is done).</summary>
         internal static void SignInAndSync(AppDriver app)
@@ -132,12 +125,12 @@ namespace Jalvifen.Tests
             // Without a connection the manual sync says so.
             var alerts = Alerts();
             Connections.InternetAvailable = false;
-            TapMenu(app, TextResources.LblSync);
+            app.TapMenu(TextResources.LblSync);
             Assert.True(app.WaitFor(() => alerts.Contains(TextResources.MsgInternetRequired)));
             Connections.InternetAvailable = true;
 
             // More > Sync offers the new data; the user starts it and cancels: nothing changes.
-            TapMenu(app, TextResources.LblSync);
+            app.TapMenu(TextResources.LblSync);
             var refresh = app.Page<RefreshPage>();
             app.Run(() => { app.Click(app.Button(TextResources.LblUpdate)); app.Click(app.Button(TextResources.BtnCancel)); });
             // The check for updates as the main page shows again offers it anew.
@@ -268,8 +261,7 @@ namespace Jalvifen.Tests
         /// <summary>Makes a user list on the Lists tab, as its user does.</summary>
         static UserListModel NewList(AppDriver app, string name)
         {
-            app.Run(() => App.Mainpage.SelectTab<ListsPage>());
-            var lists = app.Page<ListsPage>();
+            var lists = app.Tab<ListsPage>();
             app.Click(app.Button(TextResources.LblAddNew));
             app.Page<NewListPage>();
             app.Type(app.Entry(TextResources.PlhNewListItem), name);
@@ -305,7 +297,7 @@ namespace Jalvifen.Tests
             using var app = new AppDriver();
             SignInAndSync(app);
             var (bunch, vase) = (NewList(app, "Bunch " + Guid.NewGuid()), NewList(app, "Vase " + Guid.NewGuid()));
-            app.Run(() => App.Mainpage.SelectTab<HomePage>());
+            app.Tab<HomePage>();
             TapBanner(app, "Rose of the month");
             var page = app.Page<ProductDetailPageNoSwipe>();
             var product = page.ViewModel;
