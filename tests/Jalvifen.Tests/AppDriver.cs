@@ -50,13 +50,15 @@ namespace Jalvifen.Tests
             if (Environment.CurrentManagedThreadId == _loop.ThreadId) return func();
             var result = new TaskCompletionSource<T>();
             _loop.Post(_ => { try { result.SetResult(func()); } catch (Exception e) { result.SetException(e); } }, null);
+            // Work that the main loop starts (a Task) is waited for too, so the next step sees its result.
+            (result.Task.Result as Task)?.Wait(TimeSpan.FromSeconds(30));
             return result.Task.Result;
         }
 
         public void Run(Action action) => Run(() => { action(); return 0; });
 
         /// <summary>Runs the work on the main loop and waits for it to finish.</summary>
-        public void Run(Func<Task> work) => Run<Task>(work).Wait(TimeSpan.FromSeconds(30));
+        public void Run(Func<Task> work) => Run<Task>(work);
 
         /// <summary>Waits until the condition, read on the main loop, holds.</summary>
         public bool WaitFor(Func<bool> condition, int milliseconds = 30000) =>

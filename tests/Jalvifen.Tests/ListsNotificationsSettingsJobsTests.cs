@@ -58,13 +58,15 @@ namespace Jalvifen.Tests
                 Assert.True(app.WaitFor(() => app.Current is ListsPage && vm.Items.Any(l => l.Description == list)));
             }
 
+            // A reload still running would drop the one that follows the delete (the view model runs one at a time).
+            Assert.True(app.WaitFor(() => !vm.IsBusy));
             var rows = page.FindByName<ListView>("ItemsListView");
             Assert.Empty(Row(app, rows, vm.Items.Single(l => l.Description == "")).ContextActions);
             var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single();
             app.Run(() => ((IMenuItemController)delete).Activate());
-            Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name)));
+            Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name) && !vm.IsBusy));
 
-            app.Run(() => UserListRepository.Save(new UserListModel { Description = "Lilies " + name, CreateDateTime = DateTime.Now }));
+            app.Run(async () => { await UserListRepository.Save(new UserListModel { Description = "Lilies " + name, CreateDateTime = DateTime.Now }); });
             app.Run(() => rows.BeginRefresh());
             Assert.True(app.WaitFor(() => vm.Items.Any(l => l.Description == "Lilies " + name) && !rows.IsRefreshing));
         }

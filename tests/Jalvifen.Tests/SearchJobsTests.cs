@@ -174,9 +174,9 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => app.Current is SearchResultPage && Results(app) == "Rosa Avalanche, Chrysanthemum Baltica"));
             var sort = app.All<Picker>().Single();
             app.Run(() => sort.SelectedIndex = 1);
-            Assert.Equal("Chrysanthemum Baltica, Rosa Avalanche", Results(app));
+            Assert.True(app.WaitFor(() => Results(app) == "Chrysanthemum Baltica, Rosa Avalanche"));
             app.Run(() => sort.SelectedIndex = 0); // relevance: the nearest colour first
-            Assert.Equal("Rosa Avalanche, Chrysanthemum Baltica", Results(app));
+            Assert.True(app.WaitFor(() => Results(app) == "Rosa Avalanche, Chrysanthemum Baltica"));
             File.Delete(Path.Combine(pictures, "photo.png"));
         }
 
