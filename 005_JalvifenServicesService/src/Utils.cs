@@ -34,6 +34,9 @@ namespace Jalvifen.Services.Utils
     {
         public static string GetThumbnail(string fileNameWithoutJpg) => $"{Constants.AmazonS3BaseUrl}{fileNameWithoutJpg}.S.jpg";
 
-        public static string GetHomePageItemThumbnail(string fileNameWithoutJpg) => $"{Constants.AmazonS3BaseUrl}{fileNameWithoutJpg}.M.jpg";
+        /// <summary>
+        /// The plain file: the home feed and the campaign page make its ".S.jpg" variant themselves.
+        /// </summary>
+        public static string GetHomePageItemThumbnail(string fileNameWithoutJpg) => $"{Constants.AmazonS3BaseUrl}{fileNameWithoutJpg}.jpg";
     }
 }
