@@ -1,7 +1,9 @@
-// Stand-in for the Plugin.Share library: the share sheet prints what it is given and reports it shared.
+// Stand-in for the Plugin.Share library: the share sheet prints what it is given and reports it shared,
+// unless the next queued answer of the platform stand-in is "Cancel" (the user closes the sheet).
 using System;
 using System.Threading.Tasks;
 using Plugin.Share.Abstractions;
+using Xamarin.Forms.Platform.Android;
 
 namespace Plugin.Share.Abstractions
 {
@@ -25,8 +27,9 @@ namespace Plugin.Share
 
         public Task<bool> Share(ShareMessage message, ShareOptions options = null)
         {
-            Console.WriteLine($"[share] {options?.ChooserTitle}: {message.Title}\n{message.Text}");
-            return Task.FromResult(true);
+            HeadlessPlatform.Print($"[share] {options?.ChooserTitle}: {message.Title}\n{message.Text}");
+            var cancelled = HeadlessPlatform.Answers.TryPeek(out var answer) && answer == "Cancel" && HeadlessPlatform.Answers.TryDequeue(out _);
+            return Task.FromResult(!cancelled);
         }
     }
 }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Concurrent;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
@@ -13,6 +10,7 @@ using Jalvifen.ViewModels;
 using Jalvifen.Views;
 using Jalvifen.Views.Authentication;
 using Jalvifen.Views.DetailPages;
+using Jalvifen.Views.PopupPages;
 using Jalvifen.Views.RootPages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -24,18 +22,6 @@ namespace Jalvifen.Tests
     [Collection("App")]
     public class AccountJobsTests
     {
-        /// <summary>The lines the platform stand-ins print (pages, alerts, toasts) while it is in use.</summary>
-        sealed class Output : TextWriter
-        {
-            readonly TextWriter _old = Console.Out;
-            readonly ConcurrentQueue<string> _lines = new ConcurrentQueue<string>();
-            public Output() => Console.SetOut(this);
-            public override Encoding Encoding => Encoding.UTF8;
-            public override void WriteLine(string value) => _lines.Enqueue(value);
-            public bool Shows(string text) => SpinWait.SpinUntil(() => _lines.Any(l => l.Contains(text)), 15000);
-            protected override void Dispose(bool disposing) => Console.SetOut(_old);
-        }
-
         static View Text(AppDriver app, string text) => app.All<Label>().First(l => l.Text == text);
 
         /// <summary>Signs in from the login page as job 1 does, and lets the first download finish.</summary>
@@ -97,22 +83,26 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
-        public void SignUpWithFacebookRunsToTheDecliningSignIn()
+        public void SignUpWithFacebookOrLinkedInRunsToTheDecliningSignIn()
         {
             using var output = new Output();
             using var app = new AppDriver();
-            app.Click(app.Button(TextResources.LblSignUp));
-            app.Page<SignupChoicePage>();
-            app.Tap(Text(app, TextResources.LblFacebook));
-            app.Page<SignupDetailSocialPage>();
-            var submit = app.All<Button>().Single();
-            Assert.False(app.Run(() => submit.IsEnabled));
-            app.Run(() => app.All<Picker>().Single().SelectedIndex = 1);
-            Assert.True(app.Run(() => submit.IsEnabled));
-            app.Click(submit);
-            Assert.True(output.Shows("[auth] login declined"));
-            Assert.False(Settings.IsLoggedIn);
-            Assert.True(app.WaitFor(() => app.Current is LoginPage));
+            foreach (var provider in new[] { TextResources.LblFacebook, TextResources.LblLinkedIn })
+            {
+                app.Click(app.Button(TextResources.LblSignUp));
+                app.Page<SignupChoicePage>();
+                app.Tap(Text(app, provider));
+                app.Page<SignupDetailSocialPage>();
+                var submit = app.All<Button>().Single();
+                Assert.False(app.Run(() => submit.IsEnabled));
+                app.Run(() => app.All<Picker>().Single().SelectedIndex = 1);
+                Assert.True(app.Run(() => submit.IsEnabled));
+                app.Click(submit);
+                Assert.True(output.Shows("[auth] login declined"));
+                Assert.False(Settings.IsLoggedIn);
+                Assert.True(app.WaitFor(() => app.Current is LoginPage));
+                output.Clear();
+            }
         }
 
         [Fact]
@@ -142,8 +132,7 @@ namespace Jalvifen.Tests
             var account = AppDriver.NewAccount();
             using var output = new Output();
             using var app = new AppDriver();
-            app.Page<LoginPage>();
-            app.Run(() => NavigationService.PushPopupAsync(new ResendPasswordPage()));
+            app.Click(app.Button(TextResources.LblLostPassword));
             app.Page<ResendPasswordPage>();
             app.Type(app.Entry(TextResources.LblEmailAddress), "nobody@example.com");
             app.Click(app.Button(TextResources.BtnSendPassword));
@@ -192,6 +181,12 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => Settings.User.Password == "new"));
             var stored = UserService.Get().Result;
             Assert.Equal((email, occupation), (stored.Email, stored.Occupation));
+
+            app.Click(app.Button(TextResources.LblLinkSocialAccount));
+            var link = app.Page<LinkSocialPage>();
+            app.TapItem(app.All<ListView>(link).Single(), app.Run(() => link.ViewModel.Items.Single(i => i.Title == TextResources.LblFacebook)));
+            Assert.True(output.Shows("[auth] login declined"));
+            Assert.True(app.WaitFor(() => app.Current is AccountPage));
 
             app.Click(app.Button(TextResources.LblDeleteAccount));
             app.Page<LoginPage>();

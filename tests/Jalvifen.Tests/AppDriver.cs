@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Content.PM;
@@ -140,5 +143,18 @@ namespace Jalvifen.Tests
             Settings.Logout();
             HeadlessPlatform.Answers.Clear();
         }
+    }
+
+    /// <summary>The lines the platform stand-ins print (pages, alerts, toasts, shares, photos, links) while it is in use.</summary>
+    public sealed class Output : TextWriter
+    {
+        readonly TextWriter _old = Console.Out;
+        readonly ConcurrentQueue<string> _lines = new ConcurrentQueue<string>();
+        public Output() => Console.SetOut(this);
+        public override Encoding Encoding => Encoding.UTF8;
+        public override void WriteLine(string value) => _lines.Enqueue(value);
+        public bool Shows(string text) => SpinWait.SpinUntil(() => _lines.Any(l => l.Contains(text)), 15000);
+        public void Clear() => _lines.Clear();
+        protected override void Dispose(bool disposing) => Console.SetOut(_old);
     }
 }

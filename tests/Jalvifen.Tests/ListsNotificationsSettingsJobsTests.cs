@@ -62,9 +62,22 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => !vm.IsBusy));
             var rows = page.FindByName<ListView>("ItemsListView");
             Assert.Empty(Row(app, rows, vm.Items.Single(l => l.Description == "")).ContextActions);
-            var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single();
+            var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single(m => m.Text == TextResources.LblDelete);
             app.Run(() => ((IMenuItemController)delete).Activate());
             Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name) && !vm.IsBusy));
+
+            // A list is shared as its name and one line a product; a share the user cancels says so.
+            var tulips = vm.Items.Single(l => l.Description == "Tulips " + name);
+            app.Run(async () => { await UserListProductRepository.Save(new UserListProductModel { UserListId = tulips.Id, ProductId = 2 }); });
+            var share = Row(app, rows, tulips).ContextActions.Single(m => m.Text == TextResources.LblShare);
+            using (var output = new Output())
+            {
+                app.Run(() => ((IMenuItemController)share).Activate());
+                Assert.True(output.Shows("Tulips " + name + "\n\nTulipa Strong Gold ("));
+                HeadlessPlatform.Answers.Enqueue(TextResources.BtnCancel);
+                app.Run(() => ((IMenuItemController)share).Activate());
+                Assert.True(output.Shows("[toast] " + TextResources.MsgDidNotShareList));
+            }
 
             app.Run(async () => { await UserListRepository.Save(new UserListModel { Description = "Lilies " + name, CreateDateTime = DateTime.Now }); });
             app.Run(() => rows.BeginRefresh());

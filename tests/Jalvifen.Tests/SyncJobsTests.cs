@@ -250,7 +250,10 @@ namespace Jalvifen.Tests
 
             Assert.Equal(new[] { "Tulip days", "In the field", "Yellow everywhere.", "The film", "Read more", "https://www.example.com/flowercare" },
                 app.All<Label>(page).Where(l => l.IsVisible && l.Text != null).Select(l => l.Text));
-            var photo = app.All<Controls.CustomImage>(page).Single(i => i.IsVisible && i.Tag != null);
+            var header = page.FindByName<Controls.CustomImage>("header");
+            Assert.True(app.WaitFor(() => header.Tag != null));
+            Assert.True(Prints(app, "[photos] from 0: " + Constants.AmazonS3BaseUrl + "home-spring.M.jpg", () => app.Tap(header)));
+            var photo = app.All<Controls.CustomImage>(page).Single(i => i.IsVisible && i.Tag != null && i != header);
             Assert.True(Prints(app, "[photos] from 0: " + Constants.AmazonS3BaseUrl + "home-spring.M.jpg", () => app.Tap(photo)));
             var link = app.All<Label>(page).Single(l => l.Text == "https://www.example.com/flowercare");
             Assert.True(Prints(app, "[open] https://www.example.com/flowercare", () => app.Tap(link)));
@@ -338,6 +341,7 @@ namespace Jalvifen.Tests
                 (company.CompanyHeaderUri, company.CompanyLogoUri, company.CompanyCertificateItems.Single()));
             Assert.True(app.WaitFor(() => page.FindByName<Image>("companyHeader").Source != null && page.FindByName<Image>("companyLogo").Source != null));
             Assert.Equal(new[] { "Bloemhof Kwekerij", "Rose and tulip grower" }, app.All<Label>(page).Take(2).Select(l => l.Text));
+            Assert.True(app.WaitFor(() => app.All<Image>(page).Any(i => i.Source is UriImageSource u && u.Uri.ToString() == images + "bloemhof-certificate.jpg")));
             Assert.True(Prints(app, "[photos] from 0: " + images + "bloemhof-inspiration.M.jpg", () => app.Tap(app.All<Controls.CustomImage>(page.FindByName<View>("carousel")).Single())));
             Assert.True(Prints(app, "[open] https://www.example.com/bloemhof", () => app.Tap(app.All<Label>(page).First(l => l.Text == "Bloemhof Kwekerij"))));
             Assert.True(app.WaitFor(() => app.Current == page));

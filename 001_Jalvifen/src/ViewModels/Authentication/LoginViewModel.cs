@@ -13,7 +13,8 @@ using Xamarin.Forms;
 namespace Jalvifen.ViewModels.Authentication
 {
     /// <summary>
-    /// Login screen: e-mail and password or Facebook sign-in, the privacy statement and sign-up.
+    /// Login screen: e-mail and password or Facebook sign-in, the privacy statement, a lost
+    /// password and sign-up.
     /// </summary>
     public class LoginViewModel : BaseViewModel
     {
@@ -68,6 +69,11 @@ namespace Jalvifen.ViewModels.Authentication
         public ICommand SignUpCommand => new Command(async () =>
         {
             await NavigationService.PushPopupAsync(new SignupChoicePage());
+        });
+
+        public ICommand LostPasswordCommand => new Command(async () =>
+        {
+            await NavigationService.PushPopupAsync(new ResendPasswordPage());
         });
 
         /// <summary>
