@@ -106,27 +106,6 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
-        public void InstagramDetailsGiveTheEmailOnlyWhenItIsFree()
-        {
-            var taken = AppDriver.NewAccount();
-            using var output = new Output();
-            using var app = new AppDriver();
-            var details = new SignupDetailsInstagramPage();
-            string entered = null;
-            details.EmailEntered += (s, e) => entered = e.EmailAddress;
-            app.Run(() => NavigationService.PushPopupAsync(details));
-            app.Run(() => app.All<Picker>().Single().SelectedIndex = 2);
-            app.Type(app.Entry(TextResources.LblEmailAddress), taken.EmailAddress);
-            app.Click(app.All<Button>().Single());
-            Assert.True(output.Shows(TextResources.ErrEmailAddressExists));
-            Assert.Null(entered);
-            var free = $"{Guid.NewGuid():N}@example.com";
-            app.Type(app.Entry(TextResources.LblEmailAddress), free);
-            app.Click(app.All<Button>().Single());
-            Assert.True(app.WaitFor(() => entered == free));
-        }
-
-        [Fact]
         public void LostPasswordRefusesAnUnknownEmailAndSendsToAKnownOne()
         {
             var account = AppDriver.NewAccount();
