@@ -1,4 +1,4 @@
-// Stand-in for the Plugin.CurrentActivity library: keeps the activity it is given.
+// Stand-in for the Plugin.CurrentActivity library: nothing asks it for the activity it is given.
 using Android.App;
 using Android.OS;
 
@@ -8,8 +8,6 @@ namespace Plugin.CurrentActivity
     {
         public static CrossCurrentActivity Current { get; } = new CrossCurrentActivity();
 
-        Activity activity;
-
-        public void Init(Activity activity, Bundle bundle) => this.activity = activity;
+        public void Init(Activity activity, Bundle bundle) { }
     }
 }

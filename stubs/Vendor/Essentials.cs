@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials (the served build throws for Clipboard and has no Android
-// Platform): the clipboard keeps and prints its text; Platform keeps the activity.
+// Platform): the clipboard prints its text; Platform needs nothing of the activity.
 using System;
 using System.Threading.Tasks;
 using Android.App;
@@ -21,9 +21,7 @@ namespace Xamarin.Essentials
 
     public static class Platform
     {
-        static Activity current;
-
-        public static void Init(Activity activity, Bundle bundle) => current = activity;
+        public static void Init(Activity activity, Bundle bundle) { }
 
         // No Essentials permission request is ever pending here.
         public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }

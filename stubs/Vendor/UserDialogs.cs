@@ -38,9 +38,8 @@ namespace Acr.UserDialogs
     {
         public static UserDialogs Instance { get; } = new UserDialogs();
 
-        static Func<Activity> topActivity;
-
-        public static void Init(Func<Activity> topActivityFunc) => topActivity = topActivityFunc;
+        // The dialogs print on the platform stand-in: no activity is needed to show them.
+        public static void Init(Func<Activity> topActivityFunc) { }
 
         public IDisposable Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
         {

@@ -32,13 +32,6 @@ namespace Xamarin.Forms.Platform.Android
             return args.Result.Task;
         }
 
-        public static Task<string> ActionSheet(string title, string cancel, string destruction, params string[] buttons)
-        {
-            var args = new ActionSheetArguments(title, cancel, destruction, buttons);
-            ShowActionSheet(args);
-            return args.Result.Task;
-        }
-
         // For the popup stand-in: a popup shows over the current page, which does not disappear.
         public static void ShowPopup(Page page) => Show(page, "[popup]");
 

@@ -1,5 +1,3 @@
-using System.Collections.ObjectModel;
-
 namespace Jalvifen.ViewModels
 {
     /// <summary>
@@ -7,9 +5,5 @@ namespace Jalvifen.ViewModels
     /// </summary>
     public interface ICompanyViewModel
     {
-        ObservableCollection<CompanyDetailViewModel> DetailCompanyViewModels { get; }
-        int SelectedCompanyIndex { get; set; }
-        void SetSelectedCompanyIndex(int index);
-        void LoadCompanyDetails();
     }
 }

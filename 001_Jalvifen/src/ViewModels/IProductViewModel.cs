@@ -1,5 +1,3 @@
-using System.Collections.ObjectModel;
-
 namespace Jalvifen.ViewModels
 {
     /// <summary>
@@ -7,9 +5,5 @@ namespace Jalvifen.ViewModels
     /// </summary>
     public interface IProductViewModel
     {
-        ObservableCollection<ProductDetailViewModel> DetailViewModels { get; }
-        int SelectedIndex { get; set; }
-        void LoadDetails(bool clearPassedModels);
-        void SetSelectedIndex(int index);
     }
 }

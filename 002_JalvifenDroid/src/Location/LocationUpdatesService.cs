@@ -15,9 +15,6 @@ namespace Jalvifen.Droid.Location
 
         LocationManager _manager;
 
-        /// <summary>The last position reported, or null.</summary>
-        public Android.Locations.Location Location { get; private set; }
-
         public override void OnCreate()
         {
             base.OnCreate();
@@ -41,7 +38,7 @@ namespace Jalvifen.Droid.Location
 
         public void RemoveLocationUpdates() => _manager.RemoveUpdates(this);
 
-        public void OnLocationChanged(Android.Locations.Location location) => Location = location;
+        public void OnLocationChanged(Android.Locations.Location location) { }
 
         public void OnProviderDisabled(string provider) { }
 

@@ -38,13 +38,6 @@ namespace Android.App
             lock (running) running.Remove(this);
         }
 
-        // There is no user to ask: the permissions are granted and the result is delivered.
-        public void RequestPermissions(string[] permissions, int requestCode)
-        {
-            foreach (var p in permissions) Grant(p);
-            OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray());
-        }
-
         // An explicit intent for an activity class starts it (OnCreate, OnStart, OnResume); one that is not
         // launched "standard" and already runs gets OnNewIntent instead.
         internal static void Start(Context context, Intent intent)
@@ -79,27 +72,13 @@ namespace Android.App
         public virtual void OnCreate() { }
     }
 
-    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
-    public enum StartCommandResult { Sticky = 1, NotSticky = 2 }
-
-    // Started with Context.StartService, bound with Context.BindService; destroyed when it is
-    // neither started nor bound.
+    // Bound with Context.BindService; destroyed when it is no longer bound.
     public abstract partial class Service : Context
     {
-        internal bool Started;
-        internal int StartId;
-
         public virtual void OnCreate() { }
-        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public abstract IBinder OnBind(Intent intent);
         public virtual bool OnUnbind(Intent intent) => false;
         public virtual void OnDestroy() { }
-
-        public void StopSelf()
-        {
-            Started = false;
-            StopIfUnused(this);
-        }
     }
 
     public class Notification : Java.Lang.Object
@@ -158,30 +137,11 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags { OneShot = 0x40000000, UpdateCurrent = 0x08000000 }
 
-    // A broadcast to be sent later, e.g. when a notification is tapped.
+    // A broadcast to be sent later, when a notification is tapped (there is no user to tap it).
     public class PendingIntent : Java.Lang.Object
     {
-        readonly Context context;
-        readonly Intent intent;
-        readonly PendingIntentFlags flags;
-        bool sent;
-
-        PendingIntent(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-        {
-            this.context = context; RequestCode = requestCode; this.intent = intent; this.flags = flags;
-        }
-
-        public int RequestCode { get; }
-
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-            => new PendingIntent(context, requestCode, intent, flags);
-
-        public void Send()
-        {
-            if (sent && (flags & PendingIntentFlags.OneShot) != 0) throw new InvalidOperationException("PendingIntent was OneShot and has been sent");
-            sent = true;
-            context.SendBroadcast(intent);
-        }
+            => new PendingIntent();
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -210,9 +170,6 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public bool ContainsKey(string key) => values.ContainsKey(key);
-        public void PutString(string key, string value) => values[key] = value;
-        public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
         public void PutParcelable(string key, IParcelable value) => values[key] = value;
         public IParcelable GetParcelable(string key) => values.TryGetValue(key, out var v) ? v as IParcelable : null;
         public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(p => p.Key + "=" + p.Value)) + "}]";

@@ -107,23 +107,6 @@ namespace Android.Content
             return service;
         }
 
-        public virtual ComponentName StartService(Intent service)
-        {
-            var running = RunningService(service, true);
-            running.Started = true;
-            running.OnStartCommand(service, 0, ++running.StartId);
-            return new ComponentName(this, service.ComponentType);
-        }
-
-        public virtual bool StopService(Intent service)
-        {
-            var running = RunningService(service, false);
-            if (running == null) return false;
-            running.Started = false;
-            StopIfUnused(running);
-            return true;
-        }
-
         // Creates the service if asked (Bind.AutoCreate), calls its OnBind and hands the binder to
         // the connection's OnServiceConnected.
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags)
@@ -142,15 +125,9 @@ namespace Android.Content
             if (!connections.Values.Any(c => c.Service == bound.Service))
             {
                 bound.Service.OnUnbind(bound.Intent);
-                StopIfUnused(bound.Service);
+                services.Remove(bound.Service.GetType());
+                bound.Service.OnDestroy();
             }
-        }
-
-        internal static void StopIfUnused(Service service)
-        {
-            if (service.Started || connections.Values.Any(c => c.Service == service)) return;
-            services.Remove(service.GetType());
-            service.OnDestroy();
         }
     }
 
@@ -176,10 +153,7 @@ namespace Android.Content
         public Bundle Extras { get; } = new Bundle();
 
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
-        public Intent PutExtra(string name, string value) { Extras.PutString(name, value); return this; }
         public Intent PutExtra(string name, IParcelable value) { Extras.PutParcelable(name, value); return this; }
-        public bool HasExtra(string name) => Extras.ContainsKey(name);
-        public string GetStringExtra(string name) => Extras.GetString(name);
         public IParcelable GetParcelableExtra(string name) => Extras.GetParcelable(name);
 
         public override string ToString() => $"Intent {{ act={Action} pkg={Package} cmp={ComponentType?.FullName} extras={Extras} }}";

@@ -13,7 +13,6 @@ namespace Android.Graphics
 
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
 
-        public int ToArgb() => argb;
         public static int GetRedComponent(int color) => (color >> 16) & 0xFF;
         public static int GetGreenComponent(int color) => (color >> 8) & 0xFF;
         public static int GetBlueComponent(int color) => color & 0xFF;
@@ -38,12 +37,6 @@ namespace Android.Graphics
     public static class BitmapFactory
     {
         // null when the bytes are not an image, as on Android.
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
-        {
-            var bm = SKBitmap.Decode(new ReadOnlySpan<byte>(data, offset, length));
-            return bm == null ? null : new Bitmap(bm);
-        }
-
         public static Bitmap DecodeStream(Stream stream)
         {
             var bm = SKBitmap.Decode(stream);

@@ -19,13 +19,7 @@ namespace Android
 
 namespace Android.Locations
 {
-    public class Location : Java.Lang.Object
-    {
-        public Location(string provider) { Provider = provider; }
-        public string Provider { get; }
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
-    }
+    public class Location : Java.Lang.Object { }
 
     public interface ILocationListener
     {
@@ -35,7 +29,7 @@ namespace Android.Locations
     }
 
     // Providers are switched on and off with SetProviderEnabled (which broadcasts
-    // PROVIDERS_CHANGED) and report positions with SetLocation.
+    // PROVIDERS_CHANGED); there is no GPS to report a position.
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
@@ -43,7 +37,6 @@ namespace Android.Locations
         internal static readonly LocationManager Shared = new LocationManager();
 
         readonly Dictionary<string, bool> providers = new Dictionary<string, bool> { [GpsProvider] = true };
-        readonly Dictionary<string, Location> lastKnown = new Dictionary<string, Location>();
         readonly List<(string Provider, ILocationListener Listener)> requests = new List<(string, ILocationListener)>();
 
         public IReadOnlyList<(string Provider, ILocationListener Listener)> Requests { get { lock (requests) return requests.ToArray(); } }
@@ -66,16 +59,6 @@ namespace Android.Locations
         public void RemoveUpdates(ILocationListener listener)
         {
             lock (requests) requests.RemoveAll(r => r.Listener == listener);
-        }
-
-        public Location GetLastKnownLocation(string provider) { lock (lastKnown) return lastKnown.TryGetValue(provider, out var l) ? l : null; }
-
-        public void SetLocation(Location location)
-        {
-            lock (lastKnown) lastKnown[location.Provider] = location;
-            if (IsProviderEnabled(location.Provider))
-                foreach (var r in Requests.Where(r => r.Provider == location.Provider))
-                    r.Listener.OnLocationChanged(location);
         }
     }
 }

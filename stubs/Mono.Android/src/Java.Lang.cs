@@ -85,16 +85,10 @@ namespace Java.Security
             hash = System.Security.Cryptography.IncrementalHash.CreateHash(name);
         }
 
-        public static MessageDigest GetInstance(string algorithm)
-        {
-            switch (algorithm.ToUpperInvariant())
-            {
-                case "SHA": case "SHA1": case "SHA-1": return new MessageDigest(System.Security.Cryptography.HashAlgorithmName.SHA1);
-                case "SHA-256": return new MessageDigest(System.Security.Cryptography.HashAlgorithmName.SHA256);
-                case "MD5": return new MessageDigest(System.Security.Cryptography.HashAlgorithmName.MD5);
-                default: throw new ArgumentException(algorithm + " MessageDigest not available");
-            }
-        }
+        // "SHA" is SHA-1, the one algorithm the head asks for.
+        public static MessageDigest GetInstance(string algorithm) => algorithm == "SHA"
+            ? new MessageDigest(System.Security.Cryptography.HashAlgorithmName.SHA1)
+            : throw new ArgumentException(algorithm + " MessageDigest not available");
 
         public void Update(byte[] input) => hash.AppendData(input);
     }
@@ -107,7 +101,6 @@ namespace Java.IO
     {
         public File(string path) { Path = path; }
         public string Path { get; }
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
         public override string ToString() => Path;
     }
 }
