@@ -173,7 +173,10 @@ namespace Jalvifen.Droid
         }
         protected override void OnPause()
         {
-            if (Bound) UnregisterReceiver(_locationChangedReceiver);
+            if (Bound)
+            {
+                UnregisterReceiver(_locationChangedReceiver);
+            }
             base.OnPause();
         }
         protected override void OnStop()
