@@ -13,15 +13,4 @@ namespace Jalvifen.Controls
             set => SetValue(TagProperty, value);
         }
     }
-
-    public class CustomStackLayout : StackLayout
-    {
-        public static readonly BindableProperty TagProperty = BindableProperty.Create(nameof(Tag), typeof(object), typeof(CustomStackLayout));
-
-        public object Tag
-        {
-            get => GetValue(TagProperty);
-            set => SetValue(TagProperty, value);
-        }
-    }
 }

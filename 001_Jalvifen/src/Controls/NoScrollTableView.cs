@@ -1,0 +1,6 @@
+using Xamarin.Forms;
+
+namespace Jalvifen.Controls
+{
+    public class NoScrollTableView : TableView { }
+}
