@@ -1,0 +1,4 @@
+namespace Jalvifen.Utils.Enums
+{
+    public enum AuthenticationAction { SignIn, SignUp, LinkAccount }
+}

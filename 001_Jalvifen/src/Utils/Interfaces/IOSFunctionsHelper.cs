@@ -1,0 +1,9 @@
+namespace Jalvifen.Utils.Interfaces
+{
+    // Platform services resolved through DependencyService.
+
+    public interface IOSFunctionsHelper
+    {
+        void OpenLocationSettings();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Jalvifen.Utils.Interfaces
+{
+    // Platform services resolved through DependencyService.
+
+    public interface IPixelHelper { }
+}

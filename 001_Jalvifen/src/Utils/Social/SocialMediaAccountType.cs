@@ -1,0 +1,4 @@
+namespace Jalvifen.Utils.Social
+{
+    public enum SocialMediaAccountType { Facebook, Instagram, LinkedIn }
+}
