@@ -4,22 +4,6 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils
 {
-    public interface IMenuItem
-    {
-        string Title { get; }
-        byte[] Thumbnail { get; }
-        string Icon { get; }
-        ImageSource ImageSource { get; set; }
-        string ImageUrl { get; }
-        int Distance { get; }
-        object DataItem { get; }
-    }
-
-    public interface ITypedMenuItem
-    {
-        void Navigate();
-    }
-
     /// <summary>A row of a menu or result list; a tap runs its action.</summary>
     public class MenuItem : IMenuItem, ITypedMenuItem, INotifyPropertyChanged
     {

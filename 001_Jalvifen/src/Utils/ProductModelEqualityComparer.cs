@@ -9,10 +9,4 @@ namespace Jalvifen.Utils
         public bool Equals(ProductModel x, ProductModel y) => x?.Id == y?.Id;
         public int GetHashCode(ProductModel obj) => obj.Id;
     }
-
-    public class CompanyModelEqualityComparer : IEqualityComparer<CompanyModel>
-    {
-        public bool Equals(CompanyModel x, CompanyModel y) => x?.Id == y?.Id;
-        public int GetHashCode(CompanyModel obj) => obj.Id;
-    }
 }

@@ -4,6 +4,4 @@ namespace Jalvifen.Utils
 {
     /// <summary>A list inside a popup.</summary>
     public class PopupListView : ListView { }
-
-    public class BorderlessPicker : Picker { }
 }

@@ -1,0 +1,6 @@
+using Xamarin.Forms;
+
+namespace Jalvifen.Utils
+{
+    public class BorderlessPicker : Picker { }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Jalvifen.Model.Sync;
+
+namespace Jalvifen.Utils
+{
+    public class CompanyModelEqualityComparer : IEqualityComparer<CompanyModel>
+    {
+        public bool Equals(CompanyModel x, CompanyModel y) => x?.Id == y?.Id;
+        public int GetHashCode(CompanyModel obj) => obj.Id;
+    }
+}

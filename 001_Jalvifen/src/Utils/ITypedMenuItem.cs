@@ -1,0 +1,7 @@
+namespace Jalvifen.Utils
+{
+    public interface ITypedMenuItem
+    {
+        void Navigate();
+    }
+}

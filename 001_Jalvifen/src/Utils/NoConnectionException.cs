@@ -1,0 +1,9 @@
+using System;
+
+namespace Jalvifen.Utils
+{
+    public class NoConnectionException : Exception
+    {
+        public NoConnectionException() : base(TextResources.ErrNoInternet) { }
+    }
+}
