@@ -12,18 +12,4 @@ namespace Jalvifen.Model
         public string EmailAddress { get; set; }
         public string Occupation { get; set; }
     }
-
-    /// <summary>
-    /// A user who signs in through a social media account, with its profile picture as base64 text.
-    /// </summary>
-    public class SocialMediaAuthenticatioModel : AuthenticationModel
-    {
-        public string PictureBytes { get; set; }
-    }
-
-    public class FacebookAuthenticationModel : SocialMediaAuthenticatioModel { }
-
-    public class InstagramAuthenticationModel : SocialMediaAuthenticatioModel { }
-
-    public class LinkedinAuthenticationModel : SocialMediaAuthenticatioModel { }
 }

@@ -1,0 +1,4 @@
+namespace Jalvifen.Model
+{
+    public class FacebookAuthenticationModel : SocialMediaAuthenticatioModel { }
+}
