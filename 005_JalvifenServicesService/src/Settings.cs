@@ -6,15 +6,6 @@ using Newtonsoft.Json;
 namespace Jalvifen.Services
 {
     /// <summary>
-    /// What the app keeps about its installation.
-    /// </summary>
-    public class InstallationData
-    {
-        public DateTime? FirstOpenedAfterInstallDateTime { get; set; }
-        public bool HasQueriedLocationPermissions { get; set; }
-    }
-
-    /// <summary>
     /// The signed-in user and the installation data, kept as JSON in the app's data folder.
     /// </summary>
     public static class Settings
