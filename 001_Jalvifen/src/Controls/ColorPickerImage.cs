@@ -3,7 +3,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
-    /// <summary>An image the platform renderer reports touches on: the point and the colour under it.</summary>
+    /// <summary>
+    /// An image the platform renderer reports touches on: the point and the colour under it.
+    /// </summary>
     public class ColorPickerImage : Image
     {
         public event EventHandler Pressed;
@@ -13,7 +15,9 @@ namespace Jalvifen.Controls
         public double PressedX { get; set; }
         public double PressedY { get; set; }
 
-        /// <summary>The touched colour as "#RRGGBB".</summary>
+        /// <summary>
+        /// The touched colour as "#RRGGBB".
+        /// </summary>
         public string HEXValue { get; set; }
 
         public void OnPressed(string hexValue)

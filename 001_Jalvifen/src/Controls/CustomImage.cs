@@ -2,7 +2,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
-    /// <summary>An image carrying a value (an id or url) for its tap handler.</summary>
+    /// <summary>
+    /// An image carrying a value (an id or url) for its tap handler.
+    /// </summary>
     public class CustomImage : Image
     {
         public static readonly BindableProperty TagProperty = BindableProperty.Create(nameof(Tag), typeof(object), typeof(CustomImage));

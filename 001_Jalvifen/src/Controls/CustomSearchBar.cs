@@ -3,7 +3,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
-    /// <summary>A search bar that runs ClearCommand when its text is cleared.</summary>
+    /// <summary>
+    /// A search bar that runs ClearCommand when its text is cleared.
+    /// </summary>
     public class CustomSearchBar : SearchBar
     {
         public static readonly BindableProperty ClearCommandProperty = BindableProperty.Create(nameof(ClearCommand), typeof(ICommand), typeof(CustomSearchBar));

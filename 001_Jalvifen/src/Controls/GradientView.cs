@@ -2,7 +2,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
-    /// <summary>A view filled with a gradient from StartColor to EndColor.</summary>
+    /// <summary>
+    /// A view filled with a gradient from StartColor to EndColor.
+    /// </summary>
     public class GradientView : BoxView
     {
         Color _startColor, _endColor;

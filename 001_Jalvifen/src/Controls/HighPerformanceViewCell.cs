@@ -2,7 +2,10 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
-    /// <summary>A cell that builds its views once (Setup) and fills them in code on each new item (BindCell).</summary>
+    /// <summary>
+    /// A cell that builds its views once (Setup) and fills them in code on each new item
+    /// (BindCell).
+    /// </summary>
     public class HighPerformanceViewCell : ViewCell
     {
         public HighPerformanceViewCell() => Setup();

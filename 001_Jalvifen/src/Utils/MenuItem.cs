@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils
 {
-    /// <summary>A row of a menu or result list; a tap runs its action.</summary>
+    /// <summary>
+    /// A row of a menu or result list; a tap runs its action.
+    /// </summary>
     public class MenuItem : IMenuItem, ITypedMenuItem, INotifyPropertyChanged
     {
         readonly Action _action;
@@ -20,7 +22,9 @@ namespace Jalvifen.Utils
 
         public MenuItem(string title, string imageUrl, Action action) : this(title, action) => ImageUrl = imageUrl;
 
-        /// <summary>The user-list rows pass the flag; nothing reads it.</summary>
+        /// <summary>
+        /// The user-list rows pass the flag; nothing reads it.
+        /// </summary>
         public MenuItem(string title, byte[] thumbnail, bool userListRow, Action action) : this(title, thumbnail, action) { }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -6,7 +6,9 @@ namespace Jalvifen.Utils
 {
     public static class PermissionsHelper
     {
-        /// <summary>True when granted; otherwise asks the user first when request is set.</summary>
+        /// <summary>
+        /// True when granted; otherwise asks the user first when request is set.
+        /// </summary>
         public static async Task<bool> CheckPermissionStatus(Permission permission, bool request)
         {
             var status = await CrossPermissions.Current.CheckPermissionStatusAsync(permission);

@@ -2,6 +2,8 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils
 {
-    /// <summary>A list inside a popup.</summary>
+    /// <summary>
+    /// A list inside a popup.
+    /// </summary>
     public class PopupListView : ListView { }
 }

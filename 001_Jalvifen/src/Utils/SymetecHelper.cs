@@ -4,7 +4,9 @@ using Jalvifen.Services;
 
 namespace Jalvifen.Utils
 {
-    /// <summary>Forwards analytics events and the signed-in user to the push SDK.</summary>
+    /// <summary>
+    /// Forwards analytics events and the signed-in user to the push SDK.
+    /// </summary>
     public static class SymetecHelper
     {
         public static void TrackEvent(string eventType, Dictionary<string, object> properties = null) =>

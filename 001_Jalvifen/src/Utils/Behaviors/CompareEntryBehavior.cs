@@ -2,7 +2,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Behaviors
 {
-    /// <summary>Colours the entry's text red while it differs from CompareEntry's text.</summary>
+    /// <summary>
+    /// Colours the entry's text red while it differs from CompareEntry's text.
+    /// </summary>
     public class CompareEntryBehavior : Behavior<Entry>
     {
         public Entry CompareEntry { get; set; }

@@ -3,7 +3,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Behaviors
 {
-    /// <summary>Colours the entry's text red while it is not a valid email address.</summary>
+    /// <summary>
+    /// Colours the entry's text red while it is not a valid email address.
+    /// </summary>
     public class EmailValidatorBehavior : Behavior<Entry>
     {
         static readonly Regex EmailRegex = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");

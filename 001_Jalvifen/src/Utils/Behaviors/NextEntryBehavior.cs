@@ -2,7 +2,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Behaviors
 {
-    /// <summary>Moves the focus to NextEntry when the entry is completed.</summary>
+    /// <summary>
+    /// Moves the focus to NextEntry when the entry is completed.
+    /// </summary>
     public class NextEntryBehavior : Behavior<Entry>
     {
         public Entry NextEntry { get; set; }

@@ -5,7 +5,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>A month's availability code to the colour of its calendar cell.</summary>
+    /// <summary>
+    /// A month's availability code to the colour of its calendar cell.
+    /// </summary>
     public class AvailabilityToColorConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>Highlights a set flag (e.g. an active filter).</summary>
+    /// <summary>
+    /// Highlights a set flag (e.g. an active filter).
+    /// </summary>
     public class BoolToColorConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

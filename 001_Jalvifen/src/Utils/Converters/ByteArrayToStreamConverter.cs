@@ -5,7 +5,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>Image bytes to an image source read from a stream over them.</summary>
+    /// <summary>
+    /// Image bytes to an image source read from a stream over them.
+    /// </summary>
     public class ByteArrayToStreamConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>A hex colour text ("#RRGGBB" or "#AARRGGBB") to its colour.</summary>
+    /// <summary>
+    /// A hex colour text ("#RRGGBB" or "#AARRGGBB") to its colour.
+    /// </summary>
     public class ColorConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

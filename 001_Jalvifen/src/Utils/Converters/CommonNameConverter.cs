@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>The common name shown after the product name, in brackets.</summary>
+    /// <summary>
+    /// The common name shown after the product name, in brackets.
+    /// </summary>
     public class CommonNameConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>The favourites list is the user list with an empty description.</summary>
+    /// <summary>
+    /// The favourites list is the user list with an empty description.
+    /// </summary>
     public class FavouritesStringConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

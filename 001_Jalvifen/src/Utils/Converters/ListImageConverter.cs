@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>The icon of a list row: the favourites list gets its own.</summary>
+    /// <summary>
+    /// The icon of a list row: the favourites list gets its own.
+    /// </summary>
     public class ListImageConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

@@ -4,7 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
-    /// <summary>Shortens a long text to its first 150 characters.</summary>
+    /// <summary>
+    /// Shortens a long text to its first 150 characters.
+    /// </summary>
     public class TruncateTextConverter : IValueConverter
     {
         const int MaxLength = 150;

@@ -6,7 +6,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Push
 {
-    /// <summary>The data of a campaign push; dates are "dd-MM-yyyy".</summary>
+    /// <summary>
+    /// The data of a campaign push; dates are "dd-MM-yyyy".
+    /// </summary>
     public class CampaignPushNotification
     {
         public string MessageType { get; set; }

@@ -2,7 +2,9 @@ using System;
 
 namespace Jalvifen.Utils.Social
 {
-    /// <summary>The OAuth2 client settings of a social sign-in.</summary>
+    /// <summary>
+    /// The OAuth2 client settings of a social sign-in.
+    /// </summary>
     public class SocialAuthClientConfiguration
     {
         public string ClientId { get; set; }
