@@ -2,6 +2,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Controls
 {
+    /// <summary>
+    /// A stack layout carrying a value (an id) for its tap handler.
+    /// </summary>
     public class CustomStackLayout : StackLayout
     {
         public static readonly BindableProperty TagProperty = BindableProperty.Create(nameof(Tag), typeof(object), typeof(CustomStackLayout));

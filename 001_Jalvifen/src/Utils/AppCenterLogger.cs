@@ -6,6 +6,10 @@ using Microsoft.AppCenter.Crashes;
 
 namespace Jalvifen.Utils
 {
+    /// <summary>
+    /// Starts App Center's analytics and crash reports, and reports to it the exceptions that App
+    /// handles.
+    /// </summary>
     public static class AppCenterLogger
     {
         public static void Init() =>

@@ -3,6 +3,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils
 {
+    /// <summary>
+    /// Shows alerts on the app's main page.
+    /// </summary>
     public static class DialogService
     {
         public static Task DisplayAlert(string title, string message, string cancel) =>

@@ -4,6 +4,10 @@ using Plugin.Permissions.Abstractions;
 
 namespace Jalvifen.Utils
 {
+    /// <summary>
+    /// Checks device permissions through Plugin.Permissions, asking the user when the caller wants
+    /// that.
+    /// </summary>
     public static class PermissionsHelper
     {
         /// <summary>

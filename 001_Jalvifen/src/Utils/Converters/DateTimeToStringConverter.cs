@@ -4,6 +4,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils.Converters
 {
+    /// <summary>
+    /// A date and time as the culture's short date and time ("g"); other values pass unchanged.
+    /// </summary>
     public class DateTimeToStringConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
