@@ -1,7 +1,8 @@
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService: the app's version and build numbers.
+    /// </summary>
     public interface IAppVersionAndBuild
     {
         string GetVersionNumber();

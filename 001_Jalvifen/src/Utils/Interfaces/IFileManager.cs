@@ -2,8 +2,10 @@ using System.Threading.Tasks;
 
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService: saves an image's bytes as a file of
+    /// the given name.
+    /// </summary>
     public interface IFileManager
     {
         Task SaveImage(byte[] imageBytes, string filename);

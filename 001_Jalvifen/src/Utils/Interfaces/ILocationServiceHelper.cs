@@ -1,7 +1,9 @@
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService: starts and stops the location
+    /// updates service.
+    /// </summary>
     public interface ILocationServiceHelper
     {
         void StartService();

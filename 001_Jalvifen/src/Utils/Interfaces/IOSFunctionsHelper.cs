@@ -1,7 +1,9 @@
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService: opens the device's location settings
+    /// from the settings page; the Android head registers none.
+    /// </summary>
     public interface IOSFunctionsHelper
     {
         void OpenLocationSettings();

@@ -1,7 +1,9 @@
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService: holds the screen in portrait
+    /// (ForcePortrait) or lets it turn again (Unlock).
+    /// </summary>
     public interface IOrientationHelper
     {
         void ForcePortrait();

@@ -1,6 +1,8 @@
 namespace Jalvifen.Utils.Interfaces
 {
-    // Platform services resolved through DependencyService.
-
+    /// <summary>
+    /// A platform service, resolved through DependencyService, without members: the Android head
+    /// registers its PixelHelper (screen pixel sizes) under it.
+    /// </summary>
     public interface IPixelHelper { }
 }
