@@ -2,6 +2,10 @@ using Newtonsoft.Json;
 
 namespace Jalvifen.Model.SocialMedia
 {
+    /// <summary>
+    /// The profile inside the Instagram answer, under Instagram's JSON field names;
+    /// InstagramService copies it into an InstagramModel.
+    /// </summary>
     public class InstagramData
     {
         public string Id { get; set; }
