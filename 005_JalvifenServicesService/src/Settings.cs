@@ -10,6 +10,10 @@ namespace Jalvifen.Services
     /// </summary>
     public static class Settings
     {
+        /// <summary>
+        /// What settings.json holds: the user, whether the user is signed in, and the installation
+        /// data.
+        /// </summary>
         class Stored
         {
             public User User { get; set; }
