@@ -44,7 +44,9 @@ namespace Jalvifen.ViewModels.Authentication
                 CancelText = TextResources.BtnCancel
             });
             if (!result.Ok || !await PrepareDatabase())
+            {
                 return;
+            }
             SymetecHelper.TrackEvent("signin.email.submitted", null);
             await AuthenticationViewModel.OnAuthSuccess(() => Task.FromResult(new AuthenticationModel
             {
@@ -58,7 +60,9 @@ namespace Jalvifen.ViewModels.Authentication
         {
             SymetecHelper.TrackEvent("signin.facebook.selected", null);
             if (await PrepareDatabase())
+            {
                 new LoginFacebookViewModel().InvokeLogin();
+            }
         });
 
         public ICommand PrivacyStatementCommand => new Command(async () =>
