@@ -27,8 +27,10 @@ namespace Jalvifen.Services.Service
             var httpClient = new HttpClient();
             var user = Settings.User;
             if (user?.Username != null)
+            {
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic",
                     Convert.ToBase64String(Encoding.UTF8.GetBytes($"{user.Username}:{user.Password}")));
+            }
             return Task.FromResult(httpClient);
         }
 
@@ -46,7 +48,9 @@ namespace Jalvifen.Services.Service
             finally
             {
                 if (httpClient == null)
+                {
                     client.Dispose();
+                }
             }
         }
 
@@ -61,7 +65,9 @@ namespace Jalvifen.Services.Service
                 throw new UnauthorizedException(response);
             }
             if (response.StatusCode == HttpStatusCode.InternalServerError)
+            {
                 throw new InternalServerErrorException(response);
+            }
             response.EnsureSuccessStatusCode();
             return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
         }
