@@ -6,19 +6,14 @@ using Newtonsoft.Json;
 namespace Jalvifen.Services
 {
     /// <summary>
-    /// What the app keeps about its installation.
-    /// </summary>
-    public class InstallationData
-    {
-        public DateTime? FirstOpenedAfterInstallDateTime { get; set; }
-        public bool HasQueriedLocationPermissions { get; set; }
-    }
-
-    /// <summary>
     /// The signed-in user and the installation data, kept as JSON in the app's data folder.
     /// </summary>
     public static class Settings
     {
+        /// <summary>
+        /// What settings.json holds: the user, whether the user is signed in, and the installation
+        /// data.
+        /// </summary>
         class Stored
         {
             public User User { get; set; }
