@@ -77,6 +77,8 @@ namespace Jalvifen.Tests
             app.Run(() => app.Current.Navigation.PopAsync());
             app.Click(app.Button("See all breeders"));
             Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == "Rozenkweek BV"));
+            Type(app, "bloem"); // the result page's own search keeps to breeders: the grower stays out
+            Assert.False(app.WaitFor(() => Results(app) == "Bloemhof Kwekerij", 2000));
             app.Run(() => app.Current.Navigation.PopAsync());
 
             Type(app, "ros");

@@ -188,6 +188,7 @@ namespace Jalvifen.Views.RootPages
                     await ViewModel.LoadAllGrowers();
                 }
             }
+            ViewModel.SearchFilter.CompanyType = CompanyType.Grower;
             await NavigationService.PushAsync(new SearchResultCompanyPage(ViewModel, ViewModel.AllGrowerModels));
         }
 
@@ -201,6 +202,7 @@ namespace Jalvifen.Views.RootPages
                     await ViewModel.LoadAllBreeders();
                 }
             }
+            ViewModel.SearchFilter.CompanyType = CompanyType.Breeder;
             await NavigationService.PushAsync(new SearchResultCompanyPage(ViewModel, ViewModel.AllBreederModels));
         }
 
