@@ -165,6 +165,8 @@ namespace Jalvifen.Tests
             Assert.Equal("#FFFFD700", picker.Hex);
             Touch(app, image, 500, 500); // off the photo: the colour stays
             Assert.Equal("#FFFFD700", picker.Hex);
+            Touch(app, image, 20, 75); // at x = width, just past its right edge: so too
+            Assert.Equal("#FFFFD700", picker.Hex);
             Tap(app, "Hex:");
             Assert.True(app.WaitFor(() => Clipboard() == "#FFFFD700"));
             Touch(app, image, 15, 80);

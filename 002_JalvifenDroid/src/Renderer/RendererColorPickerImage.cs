@@ -76,7 +76,7 @@ namespace Jalvifen.Droid.Renderer
             Yaxis = Yaxis - Convert.ToInt32(new PixelHelper().NavBarHeight);
             Yaxis = Yaxis + PixelHelper.StatusBarHeight();
 
-            if ((Xaxis <= bitmap.Width) && (Yaxis <= bitmap.Height) && (Xaxis >= 0) && (Yaxis >= 0))
+            if ((Xaxis < bitmap.Width) && (Yaxis < bitmap.Height) && (Xaxis >= 0) && (Yaxis >= 0))
             {
                 int Red;
                 int Green;
