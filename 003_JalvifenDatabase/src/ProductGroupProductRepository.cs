@@ -67,7 +67,7 @@ namespace Jalvifen.Database
                 pgIds + ")";
             var getPublicCompanies = await Connection.QueryAsync<CompanyModel>(sql.ToString());
             List<CompanyModel> companies = getPublicCompanies;
-            // A null type, or a type other than Grower and Breeders, returns every matched company
+            // A null type, or a type other than Grower and Breeder, returns every matched company
             // unfiltered.
             if (companyType.HasValue)
             {

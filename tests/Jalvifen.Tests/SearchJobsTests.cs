@@ -230,10 +230,10 @@ namespace Jalvifen.Tests
             Tap(app, "Product groups");
             TapItem<ProductGroupModel>(app, g => g.Name == "Tulips");
             app.Click(app.Button("Ok"));
-            // The breeder grows nothing itself: no company in the tulips.
-            Assert.True(app.WaitFor(() => app.Current is FilterCompanyPage && app.All<Button>().Last().Text == "Show 0 results"));
+            // The breeder bred the tulip: it is listed in the tulips.
+            Assert.True(app.WaitFor(() => app.Current is FilterCompanyPage && app.All<Button>().Last().Text == "Show 1 results"));
             app.Click(app.All<Button>().Last());
-            Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == ""));
+            Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == "Rozenkweek BV"));
         }
     }
 }

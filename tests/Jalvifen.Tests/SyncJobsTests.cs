@@ -310,7 +310,7 @@ namespace Jalvifen.Tests
             app.Tap(app.All<Label>(page).First(l => l.Text == TextResources.LblReadMore));
             Assert.True(app.All<Label>(page).Single(l => l.Text == TextResources.LblReadLess).IsVisible);
             app.Tap(page.FindByName<View>("gAvailability"));
-            Assert.Equal(("Bloemhof Kwekerij", "MONTH_LIMITED_AVAILABILITY"), product.GrowerAssortmentShadow.Select(g => (g.CompanyName, g.AvailabilityTypeCodeMar)).Single());
+            Assert.Equal(new[] { ("Bloemhof Kwekerij", "MONTH_LIMITED_AVAILABILITY"), ("Rozenkweek BV", "MONTH_LIMITED_AVAILABILITY") }, product.GrowerAssortmentShadow.Select(g => (g.CompanyName, g.AvailabilityTypeCodeMar)));
             Assert.Equal(1, app.All<Controls.CustomStackLayout>(page.FindByName<View>("flowerCareList")).Single().Tag);
 
             app.Tap(app.All<Image>(page).Single(i => i.Source is FileImageSource f && f.File == "circle.png"));
