@@ -1,7 +1,8 @@
 // Stand-in for the Jalvifen backend (the HTTP API that 005 UserService and SyncService call, and
 // the image store that Constants.AmazonS3BaseUrl points at). Users live in memory; the catalogue
 // is seed.json: one JSON array of rows per table, keyed by the app's model class name. Each row
-// carries a ChangedOn time (used for datetimeFrom and UpdatedOn, not sent), and a text may be an
+// carries a ChangedOn time (used for datetimeFrom and UpdatedOn, not sent; UpdatedOn goes out in the
+// machine's local time with its offset, as from a server in the app's own zone), and a text may be an
 // object of texts per language ({"EN": .., "NL": ..}) that is sent in the language asked (else EN).
 // Test hook: `using var app = Server.Start("http://127.0.0.1:0");` starts it in-process and
 // returns at once; `app.Urls.First()` is the bound address.
@@ -201,7 +202,7 @@ namespace JalvifenServer
                 return catalogue.Select(t => new
                 {
                     UpdatedTable = t.Key,
-                    UpdatedOn = t.Value.AsArray().Select(r => (DateTime?)ChangedOn(r)).Max(),
+                    UpdatedOn = t.Value.AsArray().Select(r => (DateTime?)ChangedOn(r)).Max()?.ToLocalTime(),
                     AmountOfRecords = t.Value.AsArray().Count,
                     Ids = t.Value.AsArray().Select(r => (int)r["Id"]).ToList(),
                 }).ToList();
