@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms
-// application on the headless platform and sends it Start, Sleep and Resume with the activity's lifecycle.
+// application on the headless platform and sends it Start, Sleep and Resume with the activity's lifecycle,
+// and the back button.
 using Android.App;
 using Application = Xamarin.Forms.Application;
 
@@ -28,6 +29,14 @@ namespace Xamarin.Forms.Platform.Android
                 _application?.SendResume();
             _started = _application != null;
             _stopped = false;
+        }
+
+        // As the Forms platform does: the back press goes to the main page first (a navigation page
+        // pops its top page); the activity finishes only when no page takes it.
+        public override void OnBackPressed()
+        {
+            if (_application?.MainPage?.SendBackButtonPressed() != true)
+                base.OnBackPressed();
         }
 
         protected override void OnStop()

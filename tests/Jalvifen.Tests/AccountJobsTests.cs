@@ -160,7 +160,9 @@ namespace Jalvifen.Tests
             using var app = new AppDriver();
             app.Click(app.Button(TextResources.LblPrivacyStatement));
             app.Page<PrivacyPolicyPage>();
-            app.Run(() => NavigationService.PopAsync());
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.OnBackPressed()); // Android's back button closes the page, not the app
+            app.Page<LoginPage>();
+            Assert.False(Jalvifen.Droid.MainActivity.Instance.IsFinishing);
             SignIn(app, AppDriver.NewAccount());
             More(app, TextResources.LblPrivacyStatement);
             app.Page<PrivacyPolicyPage>();
