@@ -16,6 +16,7 @@ using Jalvifen.Views.RootPages;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.ViewModels.Home;
 using Jalvifen.ViewModels;
+using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -81,11 +82,11 @@ namespace Jalvifen.Tests
         {
             // A user signed in whose first download never ran starts the app offline: the app says so.
             Settings.Login(await UserService.Signin(AppDriver.NewAccount()));
-            Connections.InternetAvailable = false;
+            CrossConnectivity.Current.IsConnected = false;
             var alerts = Alerts();
             using (var offline = new AppDriver())
                 Assert.True(offline.WaitFor(() => alerts.Contains(TextResources.MsgInternetRequired) && offline.Current is HomePage));
-            Connections.InternetAvailable = true;
+            CrossConnectivity.Current.IsConnected = true;
 
             using var app = new AppDriver();
             var texts = new List<string>();
@@ -124,10 +125,10 @@ namespace Jalvifen.Tests
 
             // Without a connection the manual sync says so.
             var alerts = Alerts();
-            Connections.InternetAvailable = false;
+            CrossConnectivity.Current.IsConnected = false;
             app.TapMenu(TextResources.LblSync);
             Assert.True(app.WaitFor(() => alerts.Contains(TextResources.MsgInternetRequired)));
-            Connections.InternetAvailable = true;
+            CrossConnectivity.Current.IsConnected = true;
 
             // More > Sync offers the new data; the user starts it and cancels: nothing changes.
             app.TapMenu(TextResources.LblSync);

@@ -1,11 +1,12 @@
+using Plugin.Connectivity;
+
 namespace Jalvifen.Utils
 {
     /// <summary>
-    /// No connectivity source exists here, so the app counts as online unless this is set to
-    /// false (a test going offline).
+    /// Whether the device has a network connection, as Plugin.Connectivity reports it.
     /// </summary>
     public static class Connections
     {
-        public static bool InternetAvailable { get; set; } = true;
+        public static bool InternetAvailable => CrossConnectivity.Current.IsConnected;
     }
 }
