@@ -2,8 +2,10 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Android.Content.PM;
 using Android.Views;
 using Jalvifen.Controls;
+using Jalvifen.Droid;
 using Jalvifen.Droid.Renderer;
 using Jalvifen.Model.Sync;
 using Jalvifen.Utils;
@@ -159,6 +161,7 @@ namespace Jalvifen.Tests
             TapItem<IMenuItem>(app, i => i.Title == "Gallery");
             var picker = app.Page<ColorPickerPage>().ViewModel;
             var image = app.All<ColorPickerImage>().Single();
+            Assert.Equal(ScreenOrientation.Portrait, MainActivity.Instance.RequestedOrientation); // the picker holds the screen upright
 
             // The renderer takes the status and navigation bars (72 px) off the finger's height.
             Touch(app, image, 2, 75);
@@ -176,6 +179,7 @@ namespace Jalvifen.Tests
 
             Tap(app, "Search");
             Assert.True(app.WaitFor(() => app.Current is SearchResultPage && Results(app) == "Rosa Avalanche, Chrysanthemum Baltica"));
+            Assert.Equal(ScreenOrientation.Unspecified, MainActivity.Instance.RequestedOrientation); // and lets it go when left
             var sort = app.All<Picker>().Single();
             app.Run(() => sort.SelectedIndex = 1);
             Assert.True(app.WaitFor(() => Results(app) == "Chrysanthemum Baltica, Rosa Avalanche"));

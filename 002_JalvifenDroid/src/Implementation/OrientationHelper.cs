@@ -1,3 +1,4 @@
+using Android.Content.PM;
 using Jalvifen.Utils.Interfaces;
 using Xamarin.Forms;
 
@@ -5,13 +6,11 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>Whether the activity is held in portrait (the Activity stand-in has no RequestedOrientation).</summary>
+    /// <summary>Holds the activity in portrait, or lets it turn with the device again.</summary>
     public class OrientationHelper : IOrientationHelper
     {
-        public static bool PortraitForced { get; private set; } = true;
+        public void ForcePortrait() => MainActivity.Instance.RequestedOrientation = ScreenOrientation.Portrait;
 
-        public void ForcePortrait() => PortraitForced = true;
-
-        public void Unlock() => PortraitForced = false;
+        public void Unlock() => MainActivity.Instance.RequestedOrientation = ScreenOrientation.Unspecified;
     }
 }

@@ -22,6 +22,7 @@ namespace Android.App
         public Window Window => window ??= new Window(this);
         public Intent Intent { get; set; }
         public bool IsFinishing { get; private set; }
+        public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
