@@ -15,6 +15,7 @@ using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
+using Environment = System.Environment;
 
 namespace Xamarin.Forms
 {

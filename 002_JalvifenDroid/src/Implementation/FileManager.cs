@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Threading.Tasks;
 using Jalvifen.Utils.Interfaces;
@@ -8,13 +7,12 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>Saves images to the device's pictures folder, the one the gallery (Media stand-in) reads.</summary>
+    /// <summary>Saves images to Android's public pictures folder, where the gallery finds them.</summary>
     public class FileManager : IFileManager
     {
         public async Task SaveImage(byte[] imageBytes, string filename)
         {
-            var dir = Environment.GetEnvironmentVariable("JALVIFEN_MEDIA_DIR")
-                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jalvifen-droid", "pictures");
+            var dir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).AbsolutePath;
             Directory.CreateDirectory(dir);
             await File.WriteAllBytesAsync(Path.Combine(dir, filename), imageBytes);
         }

@@ -1,5 +1,6 @@
 // Stand-in for Android.App: activities, the application, services, notifications and the
-// manifest attributes, as plain state in one process.
+// manifest attributes, as plain state in one process; and for Android.OS (bundles, the build
+// version, the public pictures folder).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -226,6 +227,17 @@ namespace Android.OS
     public class Binder : Java.Lang.Object, IBinder { }
 
     public enum BuildVersionCodes { JellyBean = 16, Lollipop = 21, O = 26 }
+
+    // The public pictures folder (the only one asked for) is the device's gallery, the folder that the
+    // media stand-in reads: $JALVIFEN_MEDIA_DIR, else $HOME/.jalvifen-droid/pictures.
+    public static class Environment
+    {
+        public static string DirectoryPictures => "Pictures";
+
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type) =>
+            new Java.IO.File(System.Environment.GetEnvironmentVariable("JALVIFEN_MEDIA_DIR")
+                ?? System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".jalvifen-droid", "pictures"));
+    }
 
     public static class Build
     {

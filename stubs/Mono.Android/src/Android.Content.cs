@@ -36,7 +36,7 @@ namespace Android.Content
         {
             get
             {
-                var dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jalvifen-droid", "files");
+                var dir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".jalvifen-droid", "files");
                 System.IO.Directory.CreateDirectory(dir);
                 return new Java.IO.File(dir);
             }
