@@ -219,12 +219,14 @@ namespace Jalvifen.Tests
         [Fact]
         public void ARefusedSignInEmptiesTheDatabaseAndReturnsToTheLoginPage()
         {
+            using var output = new Output();
             using var app = new AppDriver();
             SignIn(app, AppDriver.NewAccount());
             Assert.NotEqual(0, Products(app));
             Assert.True(UserService.Delete().Result); // as from another phone: the backend no longer knows the user
             More(app, TextResources.LblSync);
             app.Page<LoginPage>();
+            Assert.True(output.Shows($"[alert] {TextResources.LblError}: {TextResources.LblAuthenticationFailed} ["));
             Assert.False(Settings.IsLoggedIn);
             Assert.Equal(0, Products(app));
         }

@@ -1,4 +1,5 @@
 using System;
+using Jalvifen.Services.Service.Error;
 using Xamarin.Forms;
 
 namespace Jalvifen.Utils
@@ -12,6 +13,7 @@ namespace Jalvifen.Utils
                 page.DisplayAlert(TextResources.LblError, GetErrorMessage(exception), TextResources.BtnOk);
         }
 
-        public static string GetErrorMessage(Exception exception) => exception.Message;
+        public static string GetErrorMessage(Exception exception) =>
+            exception is UnauthorizedException ? TextResources.LblAuthenticationFailed : exception.Message;
     }
 }
