@@ -128,7 +128,9 @@ namespace Jalvifen.Tests
             using var app = new AppDriver();
             app.Click(app.Button(TextResources.LblPrivacyStatement));
             app.Page<PrivacyPolicyPage>();
-            app.Run(() => NavigationService.PopAsync());
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.OnBackPressed()); // Android's back button closes the page, not the app
+            app.Page<LoginPage>();
+            Assert.False(Jalvifen.Droid.MainActivity.Instance.IsFinishing);
             SignIn(app, AppDriver.NewAccount());
             More(app, TextResources.LblPrivacyStatement);
             app.Page<PrivacyPolicyPage>();
@@ -191,12 +193,14 @@ namespace Jalvifen.Tests
         [Fact]
         public void ARefusedSignInEmptiesTheDatabaseAndReturnsToTheLoginPage()
         {
+            using var output = new Output();
             using var app = new AppDriver();
             SignIn(app, AppDriver.NewAccount());
             Assert.NotEqual(0, Products(app));
             Assert.True(UserService.Delete().Result); // as from another phone: the backend no longer knows the user
             More(app, TextResources.LblSync);
             app.Page<LoginPage>();
+            Assert.True(output.Shows($"[alert] {TextResources.LblError}: {TextResources.LblAuthenticationFailed} ["));
             Assert.False(Settings.IsLoggedIn);
             Assert.Equal(0, Products(app));
         }

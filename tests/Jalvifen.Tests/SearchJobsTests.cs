@@ -2,8 +2,10 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Android.Content.PM;
 using Android.Views;
 using Jalvifen.Controls;
+using Jalvifen.Droid;
 using Jalvifen.Droid.Renderer;
 using Jalvifen.Model.Sync;
 using Jalvifen.Utils;
@@ -77,6 +79,8 @@ namespace Jalvifen.Tests
             app.Run(() => app.Current.Navigation.PopAsync());
             app.Click(app.Button("See all breeders"));
             Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == "Rozenkweek BV"));
+            Type(app, "bloem"); // the result page's own search keeps to breeders: the grower stays out
+            Assert.False(app.WaitFor(() => Results(app) == "Bloemhof Kwekerij", 2000));
             app.Run(() => app.Current.Navigation.PopAsync());
 
             Type(app, "ros");
@@ -157,11 +161,14 @@ namespace Jalvifen.Tests
             TapItem<IMenuItem>(app, i => i.Title == "Gallery");
             var picker = app.Page<ColorPickerPage>().ViewModel;
             var image = app.All<ColorPickerImage>().Single();
+            Assert.Equal(ScreenOrientation.Portrait, MainActivity.Instance.RequestedOrientation); // the picker holds the screen upright
 
             // The renderer takes the status and navigation bars (72 px) off the finger's height.
             Touch(app, image, 2, 75);
             Assert.Equal("#FFFFD700", picker.Hex);
             Touch(app, image, 500, 500); // off the photo: the colour stays
+            Assert.Equal("#FFFFD700", picker.Hex);
+            Touch(app, image, 20, 75); // at x = width, just past its right edge: so too
             Assert.Equal("#FFFFD700", picker.Hex);
             Tap(app, "Hex:");
             Assert.True(app.WaitFor(() => Clipboard() == "#FFFFD700"));
@@ -172,6 +179,7 @@ namespace Jalvifen.Tests
 
             Tap(app, "Search");
             Assert.True(app.WaitFor(() => app.Current is SearchResultPage && Results(app) == "Rosa Avalanche, Chrysanthemum Baltica"));
+            Assert.Equal(ScreenOrientation.Unspecified, MainActivity.Instance.RequestedOrientation); // and lets it go when left
             var sort = app.All<Picker>().Single();
             app.Run(() => sort.SelectedIndex = 1);
             Assert.True(app.WaitFor(() => Results(app) == "Chrysanthemum Baltica, Rosa Avalanche"));
@@ -226,10 +234,10 @@ namespace Jalvifen.Tests
             Tap(app, "Product groups");
             TapItem<ProductGroupModel>(app, g => g.Name == "Tulips");
             app.Click(app.Button("Ok"));
-            // The breeder grows nothing itself: no company in the tulips.
-            Assert.True(app.WaitFor(() => app.Current is FilterCompanyPage && app.All<Button>().Last().Text == "Show 0 results"));
+            // The breeder bred the tulip: it is listed in the tulips.
+            Assert.True(app.WaitFor(() => app.Current is FilterCompanyPage && app.All<Button>().Last().Text == "Show 1 results"));
             app.Click(app.All<Button>().Last());
-            Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == ""));
+            Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == "Rozenkweek BV"));
         }
     }
 }
