@@ -7,7 +7,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>Saves images to Android's public pictures folder, where the gallery finds them.</summary>
+    /// <summary>
+    /// Saves images to Android's public pictures folder, where the gallery finds them.
+    /// </summary>
     public class FileManager : IFileManager
     {
         public async Task SaveImage(byte[] imageBytes, string filename)

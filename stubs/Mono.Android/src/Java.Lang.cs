@@ -101,6 +101,7 @@ namespace Java.IO
     {
         public File(string path) { Path = path; }
         public string Path { get; }
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
         public override string ToString() => Path;
     }
 }
