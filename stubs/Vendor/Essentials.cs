@@ -9,11 +9,8 @@ namespace Xamarin.Essentials
 {
     public static class Clipboard
     {
-        static string text;
-
         public static Task SetTextAsync(string value)
         {
-            text = value;
             Console.WriteLine($"[clipboard] {value}");
             return Task.CompletedTask;
         }

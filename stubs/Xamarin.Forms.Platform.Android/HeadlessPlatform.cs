@@ -32,6 +32,9 @@ namespace Xamarin.Forms.Platform.Android
             return args.Result.Task;
         }
 
+        // The renderer made for a shown element, as Platform.GetRenderer gives it on Android.
+        public static IVisualElementRenderer GetRenderer(VisualElement element) => Renderers.TryGetValue(element, out var renderer) ? renderer : null;
+
         // For the popup stand-in: a popup shows over the current page, which does not disappear.
         public static void ShowPopup(Page page) => Show(page, "[popup]");
 

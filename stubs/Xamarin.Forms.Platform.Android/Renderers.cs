@@ -27,7 +27,7 @@ namespace Xamarin.Forms.Platform.Android
         public TElement NewElement { get; }
     }
 
-    interface IVisualElementRenderer : IDisposable
+    public interface IVisualElementRenderer : IDisposable
     {
         void SetElement(VisualElement element);
     }

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Jalvifen.Database.Repository;
-using Jalvifen.Model;
 using Jalvifen.Services;
 using Jalvifen.Services.Service;
 using Jalvifen.Utils;
-using Jalvifen.ViewModels;
-using Jalvifen.Views;
 using Jalvifen.Views.Authentication;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Views.PopupPages;
@@ -23,23 +19,6 @@ namespace Jalvifen.Tests
     public class AccountJobsTests
     {
         static View Text(AppDriver app, string text) => app.All<Label>().First(l => l.Text == text);
-
-        /// <summary>Signs in from the login page as job 1 does, and lets the first download finish.</summary>
-        static void SignIn(AppDriver app, AuthenticationModel account)
-        {
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue(account.Password);
-            app.Tap(Text(app, TextResources.LblEmailAddressPassword));
-            Assert.True(app.WaitFor(() => Settings.User?.LastSyncDateTime != null && app.Current is HomePage && !BaseViewModel.IsCheckingForUpdates, 60000));
-        }
-
-        /// <summary>Opens the More tab and taps one of its rows.</summary>
-        static void More(AppDriver app, string item)
-        {
-            app.Tab<UserMenuPage>();
-            Assert.True(app.WaitFor(() => !BaseViewModel.IsCheckingForUpdates && !RefreshViewModel.IsSyncing));
-            app.TapMenu(item);
-        }
 
         static int Products(AppDriver app) => app.Run(() => ProductRepository.Get(0, 100)).Result.Count;
 
@@ -131,8 +110,8 @@ namespace Jalvifen.Tests
             app.Run(() => Jalvifen.Droid.MainActivity.Instance.OnBackPressed()); // Android's back button closes the page, not the app
             app.Page<LoginPage>();
             Assert.False(Jalvifen.Droid.MainActivity.Instance.IsFinishing);
-            SignIn(app, AppDriver.NewAccount());
-            More(app, TextResources.LblPrivacyStatement);
+            app.SignInAndSync();
+            app.TapMenu(TextResources.LblPrivacyStatement);
             app.Page<PrivacyPolicyPage>();
         }
 
@@ -143,8 +122,8 @@ namespace Jalvifen.Tests
             var other = AppDriver.NewAccount();
             using var output = new Output();
             using var app = new AppDriver();
-            SignIn(app, account);
-            More(app, TextResources.LblAccount);
+            app.SignInAndSync(account);
+            app.TapMenu(TextResources.LblAccount);
             app.Page<AccountPage>();
             app.Type(app.Entry(TextResources.LblEmailAddress), other.EmailAddress);
             app.Click(app.Button(TextResources.LblSave));
@@ -179,12 +158,12 @@ namespace Jalvifen.Tests
         public void LogoutFromMoreAsksFirstThenClearsTheDatabase()
         {
             using var app = new AppDriver();
-            SignIn(app, AppDriver.NewAccount());
+            app.SignInAndSync();
             Assert.NotEqual(0, Products(app));
             HeadlessPlatform.Answers.Enqueue(TextResources.BtnCancel);
-            More(app, TextResources.LblLogout);
+            app.TapMenu(TextResources.LblLogout);
             Assert.False(app.WaitFor(() => app.Current is LoginPage, 1000));
-            More(app, TextResources.LblLogout);
+            app.TapMenu(TextResources.LblLogout);
             app.Page<LoginPage>();
             Assert.False(Settings.IsLoggedIn);
             Assert.Equal(0, Products(app));
@@ -195,10 +174,10 @@ namespace Jalvifen.Tests
         {
             using var output = new Output();
             using var app = new AppDriver();
-            SignIn(app, AppDriver.NewAccount());
+            app.SignInAndSync();
             Assert.NotEqual(0, Products(app));
             Assert.True(UserService.Delete().Result); // as from another phone: the backend no longer knows the user
-            More(app, TextResources.LblSync);
+            app.TapMenu(TextResources.LblSync);
             app.Page<LoginPage>();
             Assert.True(output.Shows($"[alert] {TextResources.LblError}: {TextResources.LblAuthenticationFailed} ["));
             Assert.False(Settings.IsLoggedIn);

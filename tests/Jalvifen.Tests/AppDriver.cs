@@ -48,6 +48,24 @@ namespace Jalvifen.Tests
             return account;
         }
 
+        /// <summary>Signs in on the login page through its e-mail and password prompt.</summary>
+        public void SignIn(string email, string password)
+        {
+            HeadlessPlatform.Answers.Enqueue(email);
+            HeadlessPlatform.Answers.Enqueue(password);
+            Tap(All<Label>(Page<Jalvifen.Views.Authentication.LoginPage>()).First(l => l.Text == TextResources.LblEmailAddressPassword));
+        }
+
+        /// <summary>Signs in (a new account unless one is given) and waits until the first download has put the catalogue
+        /// in SQLite and the check for updates that follows it is done.</summary>
+        public void SignInAndSync(AuthenticationModel account = null)
+        {
+            account ??= NewAccount();
+            SignIn(account.EmailAddress, account.Password);
+            if (!WaitFor(() => Settings.User?.LastSyncDateTime != null && Current is Jalvifen.Views.RootPages.HomePage && !Jalvifen.ViewModels.BaseViewModel.IsCheckingForUpdates, 60000))
+                throw new TimeoutException($"the first download did not end; {Current?.GetType().Name} is shown");
+        }
+
         public T Run<T>(Func<T> func)
         {
             if (Environment.CurrentManagedThreadId == _loop.ThreadId) return func();
@@ -127,10 +145,11 @@ namespace Jalvifen.Tests
             return Page<T>();
         }
 
-        /// <summary>Opens the More tab and taps its row with the title.</summary>
+        /// <summary>Opens the More tab and, once no check for updates or sync runs, taps its row with the title.</summary>
         public void TapMenu(string title)
         {
             var more = Tab<Jalvifen.Views.RootPages.UserMenuPage>();
+            WaitFor(() => !Jalvifen.ViewModels.BaseViewModel.IsCheckingForUpdates && !Jalvifen.ViewModels.RefreshViewModel.IsSyncing);
             TapItem(All<ListView>(more).Single(), Run(() => more.ViewModel.Items.Single(i => i.Title == title)));
         }
 

@@ -6,9 +6,7 @@ using Com.Symetec.Android;
 using Jalvifen.Database.Repository;
 using Jalvifen.Droid;
 using Jalvifen.Model.Sync;
-using Jalvifen.Services;
 using Jalvifen.ViewModels;
-using Jalvifen.Views.Authentication;
 using Jalvifen.Views.DetailPages;
 using Jalvifen.Views.PopupPages;
 using Jalvifen.Views.RootPages;
@@ -27,7 +25,7 @@ namespace Jalvifen.Tests
         static AppDriver SignedIn()
         {
             var app = new AppDriver();
-            SyncJobsTests.SignInAndSync(app);
+            app.SignInAndSync();
             return app;
         }
 

@@ -1,7 +1,7 @@
+using System.Linq;
 using Jalvifen.Services;
-using Jalvifen.Views;
 using Jalvifen.Views.Authentication;
-using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Jalvifen.Tests
@@ -14,17 +14,13 @@ namespace Jalvifen.Tests
         {
             var account = AppDriver.NewAccount();
             using var app = new AppDriver();
-            var login = app.Page<LoginPage>();
+            var warning = app.All<Label>(app.Page<LoginPage>()).Single(l => l.Text == TextResources.LblAuthenticationFailedSuggestion);
 
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue("wrong");
-            app.Run(() => login.ViewModel.PromptUsernamePasswordLogin.Execute(null));
-            Assert.True(app.WaitFor(() => login.ViewModel.ShowAuthFailedMessage));
+            app.SignIn(account.EmailAddress, "wrong");
+            Assert.True(app.WaitFor(() => warning.IsVisible));
             Assert.False(Settings.IsLoggedIn);
 
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue("secret");
-            app.Run(() => login.ViewModel.PromptUsernamePasswordLogin.Execute(null));
+            app.SignIn(account.EmailAddress, account.Password);
             Assert.True(app.WaitFor(() => Settings.IsLoggedIn && app.Current is not LoginPage));
             Assert.Equal("Anna", Settings.User.Name);
         }

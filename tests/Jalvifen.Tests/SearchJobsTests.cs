@@ -1,7 +1,6 @@
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Android.Content.PM;
 using Android.Views;
 using Jalvifen.Controls;
@@ -26,7 +25,7 @@ namespace Jalvifen.Tests
     {
         static SearchPage SearchTab(AppDriver app)
         {
-            SyncJobsTests.SignInAndSync(app);
+            app.SignInAndSync();
             return app.Tab<SearchPage>();
         }
 
@@ -50,14 +49,7 @@ namespace Jalvifen.Tests
 
         /// <summary>A finger down at a screen point on the colour image's native view (made by the head's renderer).</summary>
         static void Touch(AppDriver app, ColorPickerImage image, float x, float y) => app.Run(() =>
-        {
-            var renderers = typeof(HeadlessPlatform).GetField("Renderers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var args = new object[] { image, null };
-            renderers.GetType().GetMethod("TryGetValue").Invoke(renderers, args);
-            ((RendererColorPickerImage)args[1]).Control.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
-        });
-
-        static string Clipboard() => (string)typeof(Xamarin.Essentials.Clipboard).GetField("text", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((RendererColorPickerImage)HeadlessPlatform.GetRenderer(image)).Control.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
 
         [Fact]
         public void TypingListsMatchingFlowersGrowersAndBreedersWhoseRowsAndSeeAllOpenTheirPages()
@@ -155,6 +147,7 @@ namespace Jalvifen.Tests
                 canvas.DrawRect(10, 0, 10, 10, new SKPaint { Color = new SKColor(240, 240, 230) });
                 photo.Encode(file, SKEncodedImageFormat.Png, 100);
             }
+            using var output = new Output();
             using var app = new AppDriver();
             SearchTab(app);
             TapRow(app, "Colour");
@@ -171,11 +164,11 @@ namespace Jalvifen.Tests
             Touch(app, image, 20, 75); // at x = width, just past its right edge: so too
             Assert.Equal("#FFFFD700", picker.Hex);
             Tap(app, "Hex:");
-            Assert.True(app.WaitFor(() => Clipboard() == "#FFFFD700"));
+            Assert.True(output.Shows("[clipboard] #FFFFD700"));
             Touch(app, image, 15, 80);
             Assert.Equal((240, 240, 230), (picker.Red, picker.Green, picker.Blue));
             Tap(app, "R:");
-            Assert.True(app.WaitFor(() => Clipboard() == "240,240, 230"));
+            Assert.True(output.Shows("[clipboard] 240,240, 230"));
 
             Tap(app, "Search");
             Assert.True(app.WaitFor(() => app.Current is SearchResultPage && Results(app) == "Rosa Avalanche, Chrysanthemum Baltica"));

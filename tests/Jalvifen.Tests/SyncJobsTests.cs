@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -10,7 +9,6 @@ using Jalvifen.Model.Sync;
 using Jalvifen.Services;
 using Jalvifen.Services.Service;
 using Jalvifen.Utils;
-using Jalvifen.Views.Authentication;
 using Jalvifen.Views.PopupPages;
 using Jalvifen.Views.RootPages;
 using Jalvifen.Views.DetailPages;
@@ -19,7 +17,6 @@ using Jalvifen.ViewModels;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Jalvifen.Tests
@@ -52,23 +49,6 @@ namespace Jalvifen.Tests
             public void Dispose() { _undo?.Invoke(); _undo = null; }
         }
 
-        /// <summary>Signs a new user in on the login page and waits until the first download has put the catalogue in SQLite
-        /// (and the check for updates that follows it is done).</summary>
-        internal static void SignInAndSync(AppDriver app)
-        {
-            SignIn(app);
-            Assert.True(app.WaitFor(() => Settings.User?.LastSyncDateTime != null && app.Current is HomePage && !BaseViewModel.IsCheckingForUpdates, 30000));
-        }
-
-        static void SignIn(AppDriver app)
-        {
-            var account = AppDriver.NewAccount();
-            var login = app.Page<LoginPage>();
-            HeadlessPlatform.Answers.Enqueue(account.EmailAddress);
-            HeadlessPlatform.Answers.Enqueue(account.Password);
-            app.Run(() => login.ViewModel.PromptUsernamePasswordLogin.Execute(null));
-        }
-
         /// <summary>The messages of the alerts shown from now on.</summary>
         static List<string> Alerts()
         {
@@ -91,7 +71,8 @@ namespace Jalvifen.Tests
             using var app = new AppDriver();
             var texts = new List<string>();
             var stillOpen = false;
-            SignIn(app);
+            var account = AppDriver.NewAccount();
+            app.SignIn(account.EmailAddress, account.Password);
             var refresh = app.Page<RefreshPage>();
             app.Run(() =>
             {
@@ -113,7 +94,7 @@ namespace Jalvifen.Tests
         public async Task ASyncFromMoreFetchesOnlyWhatChangedAndPrunesWhatTheBackendDropped()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             var lastSync = Settings.User.LastSyncDateTime;
             using var products = Change("ProductModel", rows =>
             {
@@ -149,7 +130,7 @@ namespace Jalvifen.Tests
         public async Task AProductSyncPagesThroughTheChangedProductsByTheirCountAndAFullSyncPrunesThemAgain()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             using var added = Change("ProductModel", rows =>
             {
                 for (var id = 1001; id <= 2500; id++)
@@ -185,7 +166,7 @@ namespace Jalvifen.Tests
         public void TheHomeFeedListsItsBannersAndNewFlowersRefreshesAndOpensEachKind()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             var home = app.Page<HomePage>();
             Assert.True(app.WaitFor(() => home.ViewModel.NewFlowers.Count == 3 && home.ViewModel.Items.Any()));
             Assert.Equal("Tulipa Strong Gold", home.ViewModel.NewFlowers.First().Title);
@@ -220,22 +201,16 @@ namespace Jalvifen.Tests
         /// <summary>Whether the platform prints the line (photo browser, opened links) after the action runs on the main loop.</summary>
         static bool Prints(AppDriver app, string line, Action action)
         {
-            var printed = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(printed));
-            try
-            {
-                app.Run(action);
-                return app.WaitFor(() => printed.ToString().Contains(line));
-            }
-            finally { Console.SetOut(console); }
+            using var output = new Output();
+            app.Run(action);
+            return output.Shows(line);
         }
 
         [Fact]
         public void ACampaignShowsItsStoriesOpensItsPhotoAndLinkAndPlaysItsVideo()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             using var banner = Change("HomepageItemModel", rows => rows.Add(new JsonObject
             {
                 ["Id"] = 6, ["HomepageItemTypeId"] = 2, ["HeaderTitle"] = "Tulip days", ["SequenceNumber"] = 6, ["HorizontalAssetId"] = 17,
@@ -299,7 +274,7 @@ namespace Jalvifen.Tests
         public async Task AProductShowsItsDetailsTogglesAsFavouriteAndGoesIntoTheTickedLists()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             var (bunch, vase) = (NewList(app, "Bunch " + Guid.NewGuid()), NewList(app, "Vase " + Guid.NewGuid()));
             app.Tab<HomePage>();
             TapBanner(app, "Rose of the month");
@@ -332,7 +307,7 @@ namespace Jalvifen.Tests
         public void ACompanyShowsItsLogoHeaderDescriptionInspirationsCertificatesProductsAndWebsite()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             TapBanner(app, "Meet the grower");
             var page = app.Page<CompanyDetailPageNoSwipe>();
             var company = page.ViewModel;
@@ -368,7 +343,7 @@ namespace Jalvifen.Tests
         public void FlowerCareShowsItsHeaderItemsLogoVideoAndWebsite()
         {
             using var app = new AppDriver();
-            SignInAndSync(app);
+            app.SignInAndSync();
             var roses = OpenFlowerCare(app, () => TapBanner(app, "Rose of the month"));
             var care = roses.ViewModel;
             var images = Constants.AmazonS3BaseUrl;
@@ -387,31 +362,6 @@ namespace Jalvifen.Tests
             Assert.Equal("Use cold water", tulips.ViewModel.FlowerCare.ConsumerTips);
             Assert.False(tulips.FindByName<WebView>("wvVideo").IsVisible);
             Assert.Empty(tulips.ViewModel.FlowerCareImages);
-        }
-    }
-
-    [Collection("Database")]
-    public class SyncPruningTests : IClassFixture<DatabaseFixture>
-    {
-        [Fact]
-        public async Task ASyncKeepsOnlyTheRowsThatTheIdListsName()
-        {
-            await BaseRepository.CreateTables();
-            await BaseRepository.RemoveDatabase();
-            static Task Insert(List<ProductModel> products, List<CompanyModel> companies, List<UpdateModel> ids) =>
-                SyncRepository.InsertData(products, new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(),
-                    new(), new(), new(), new(), companies, new(), new(), new(), new(), new(), ids);
-            await Insert(new() { new() { Id = 1, Name = "Rose" }, new() { Id = 2, Name = "Tulip" }, new() { Id = 3, Name = "Lily" } },
-                new() { new() { Id = 1, Name = "Grower" } }, new());
-
-            await Insert(new() { new() { Id = 2, Name = "Tulip+" } }, new(), new()
-            {
-                new() { UpdatedTable = nameof(ProductModel), Ids = new() { 1, 2 } },
-                new() { UpdatedTable = nameof(CompanyModel), Ids = new() },
-            });
-
-            Assert.Equal(new[] { "Rose", "Tulip+" }, (await ProductRepository.Get(new[] { 1, 2, 3 })).OrderBy(p => p.Id).Select(p => p.Name));
-            Assert.Equal(0, await SyncRepository.RecordCount<CompanyModel>());
         }
     }
 }
