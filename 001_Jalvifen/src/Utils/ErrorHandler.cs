@@ -4,9 +4,14 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Utils
 {
+    /// <summary>
+    /// Turns an exception into the message the user sees, and shows it on a page when asked.
+    /// </summary>
     public static class ErrorHandler
     {
-        /// <summary>Shows the error's message on the page when asked; App reports it.</summary>
+        /// <summary>
+        /// Shows the error's message on the page when asked; App reports it.
+        /// </summary>
         public static void HandleException(Exception exception, Page page, bool showMessage)
         {
             if (showMessage && page != null)

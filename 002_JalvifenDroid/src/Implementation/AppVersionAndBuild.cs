@@ -6,7 +6,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>The installed package's version name and version code.</summary>
+    /// <summary>
+    /// The installed package's version name and version code.
+    /// </summary>
     public class AppVersionAndBuild : IAppVersionAndBuild
     {
         static PackageInfo Info

@@ -5,7 +5,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>Location tracking runs through the main activity's bound location service.</summary>
+    /// <summary>
+    /// Location tracking runs through the main activity's bound location service.
+    /// </summary>
     public class LocationServiceHelper : ILocationServiceHelper
     {
         // Without a running activity (e.g. right after boot) there is nothing to bind to.

@@ -6,7 +6,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>Holds the activity in portrait, or lets it turn with the device again.</summary>
+    /// <summary>
+    /// Holds the activity in portrait, or lets it turn with the device again.
+    /// </summary>
     public class OrientationHelper : IOrientationHelper
     {
         public void ForcePortrait() => MainActivity.Instance.RequestedOrientation = ScreenOrientation.Portrait;

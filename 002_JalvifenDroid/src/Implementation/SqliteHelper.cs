@@ -6,7 +6,9 @@ using Xamarin.Forms;
 
 namespace Jalvifen.Droid.Implementation
 {
-    /// <summary>The app's database is a file in its private files folder.</summary>
+    /// <summary>
+    /// The app's database is a file in its private files folder.
+    /// </summary>
     public class SqliteHelper : ISqliteHelper
     {
         public string DatabasePath => Path.Combine(Android.App.Application.Context.FilesDir.Path, "Jalvifen.db3");

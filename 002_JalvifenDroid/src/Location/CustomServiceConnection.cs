@@ -4,7 +4,9 @@ using Jalvifen.Services;
 
 namespace Jalvifen.Droid.Location
 {
-    /// <summary>Gives the activity the location service while it is bound.</summary>
+    /// <summary>
+    /// Gives the activity the location service while it is bound.
+    /// </summary>
     public class CustomServiceConnection : Java.Lang.Object, IServiceConnection
     {
         public MainActivity Activity { get; set; }
