@@ -57,6 +57,8 @@ namespace Jalvifen
             // Subscribe to the error event
             BaseService.UnauthorizedRaised += async (s, a) =>
             {
+                // Read before the awaits: a sign-in that succeeds meanwhile is not logged out
+                var wasLoggedIn = Settings.IsLoggedIn;
                 // Remove data from database
                 await BaseRepository.RemoveDatabase();
                 // Remove badge
@@ -64,7 +66,7 @@ namespace Jalvifen
 
                 // If was logged in: log out and reset the app (the current one: an activity
                 // started again makes a new App, and each App subscribes)
-                if (Settings.IsLoggedIn)
+                if (wasLoggedIn)
                 {
                     Settings.Logout();
                     Instance.Reset();
