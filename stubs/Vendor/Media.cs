@@ -1,5 +1,5 @@
 // Stand-in for the Xam.Plugin.Media library: the gallery and the camera both deliver the newest
-// image file of the device's pictures folder ($JALVIFEN_MEDIA_DIR, else $HOME/.jalvifen-droid/pictures);
+// image file of the device's public pictures folder (the Android stand-in's, see Android.OS.Environment);
 // with none there the pick ends as cancelled (null). Taking a photo needs the camera permission.
 using System;
 using System.IO;
@@ -56,7 +56,7 @@ namespace Plugin.Media
 
         static MediaFile Newest(string verb)
         {
-            var dir = Environment.GetEnvironmentVariable("JALVIFEN_MEDIA_DIR") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jalvifen-droid", "pictures");
+            var dir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).Path;
             var file = Directory.Exists(dir)
                 ? new DirectoryInfo(dir).GetFiles().Where(f => f.Extension.ToLowerInvariant() is ".jpg" or ".jpeg" or ".png").OrderBy(f => f.LastWriteTimeUtc).LastOrDefault()
                 : null;

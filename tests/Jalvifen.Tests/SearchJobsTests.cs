@@ -137,7 +137,7 @@ namespace Jalvifen.Tests
         public void TouchingAGalleryPhotoPicksTheColourUnderTheFingerToCopyAndToSearchFlowersByColourDistance()
         {
             // A photo in the device's pictures folder: gold on the left half, cream on the right.
-            var pictures = System.Environment.GetEnvironmentVariable("JALVIFEN_MEDIA_DIR") ?? Path.Combine(BackendFixture.UseTempHome(), ".jalvifen-droid", "pictures");
+            var pictures = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).Path;
             Directory.CreateDirectory(pictures);
             using (var photo = new SKBitmap(20, 10))
             using (var canvas = new SKCanvas(photo))
