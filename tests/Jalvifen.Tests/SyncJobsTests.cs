@@ -17,6 +17,7 @@ using Jalvifen.ViewModels;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Jalvifen.Tests
@@ -124,6 +125,42 @@ namespace Jalvifen.Tests
             app.Click(app.Button(TextResources.LblUpdate));
             Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime > lastSync && app.Current is HomePage));
             Assert.Equal(new[] { "Rosa Avalanche", "Tulipa Gold" }, (await ProductRepository.Get(new[] { 1, 2, 3 })).OrderBy(p => p.Id).Select(p => p.Name));
+        }
+
+        [Fact]
+        public async Task AFullSyncFromMoreAsksFirstAndBringsBackTheCatalogueThatAFailedUpdateRemoved()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            var lastSync = Settings.User.LastSyncDateTime;
+            HeadlessPlatform.Answers.Enqueue(TextResources.BtnCancel);
+            app.TapMenu(TextResources.LblFullSync);
+            Assert.False(app.WaitFor(() => app.Current is RefreshPage, 1000));
+            Assert.Equal(lastSync, Settings.User.LastSyncDateTime);
+            Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
+
+            // An update that fails midway (the backend is gone) removes the database and keeps the last sync time.
+            var alerts = Alerts();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            using (Change("ProductModel", rows => rows[0]["ChangedOn"] = DateTime.UtcNow))
+            {
+                app.TapMenu(TextResources.LblSync);
+                app.Page<RefreshPage>();
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+                app.Click(app.Button(TextResources.LblUpdate));
+                Assert.True(app.WaitFor(() => alerts.Any()));
+            }
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+            Assert.Equal(0, await SyncRepository.RecordCount<ProductModel>());
+            Assert.Equal(lastSync, Settings.User.LastSyncDateTime);
+
+            app.TapMenu(TextResources.LblFullSync);
+            app.Page<RefreshPage>();
+            app.Click(app.Button(TextResources.LblUpdate));
+            Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime > lastSync && app.Current is HomePage && !RefreshViewModel.IsSyncing));
+            Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
+            Assert.Equal(2, await SyncRepository.RecordCount<CompanyModel>());
         }
 
         [Fact]

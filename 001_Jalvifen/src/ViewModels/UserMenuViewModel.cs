@@ -79,6 +79,10 @@ namespace Jalvifen.ViewModels
                 {
                     Icon = "icon_refresh.png"
                 },
+                new MenuItem(TextResources.LblFullSync, FullSync)
+                {
+                    Icon = "icon_refresh.png"
+                },
                 new MenuItem(TextResources.LblPrivacyStatement, () =>
                 {
                     PrivacyStatementCommand.Execute(null);
