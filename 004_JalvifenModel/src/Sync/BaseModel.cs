@@ -77,8 +77,7 @@ namespace Jalvifen.Model.Sync
         /// <param name="key"></param>
         protected virtual void OnPropertyChanged(string key)
         {
-            // The handler is passed as the sender instead of this object.
-            PropertyChanged?.Invoke(PropertyChanged, new PropertyChangedEventArgs(key));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(key));
         }
     }
 }
