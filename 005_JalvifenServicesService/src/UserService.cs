@@ -95,8 +95,17 @@ namespace Jalvifen.Services.Service
             Settings.Save(user);
 
             // Get throws UnauthorizedException itself on a null model, so this null check is
-            // reached only if that changes.
-            var umodel = await Get();
+            // reached only if that changes; a lookup that throws clears the credentials too.
+            User umodel;
+            try
+            {
+                umodel = await Get();
+            }
+            catch
+            {
+                Settings.Logout();
+                throw;
+            }
             if (umodel == null)
             {
                 // Clears the temporary credentials so a failed sign-in leaves no half-logged-in

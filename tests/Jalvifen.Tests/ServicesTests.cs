@@ -1,4 +1,7 @@
+using System;
+using System.Net.Http;
 using System.Threading.Tasks;
+using Jalvifen.Services;
 using Jalvifen.Model;
 using Jalvifen.Services.Service;
 using Jalvifen.Services.Service.Error;
@@ -16,6 +19,23 @@ namespace Jalvifen.Tests
             var again = new AuthenticationModel { EmailAddress = taken.EmailAddress, Username = taken.EmailAddress, Name = "Bea", Password = "other", Occupation = "Florist" };
 
             await Assert.ThrowsAsync<ConflictException>(() => UserService.Signup(again));
+        }
+
+        [Fact]
+        public async Task ASignInWhoseLookupFailsKeepsNoCredentials()
+        {
+            var account = AppDriver.NewAccount();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+            try
+            {
+                await Assert.ThrowsAsync<HttpRequestException>(() => UserService.Signin(account));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            }
+            Assert.Null(Settings.User);
         }
     }
 }
