@@ -47,9 +47,9 @@ namespace Jalvifen.Tests
         static void TapItem<T>(AppDriver app, System.Func<T, bool> which) =>
             app.Run(() => { var list = app.All<ListView>().Last(l => l.ItemsSource?.Cast<object>().Any(i => i is T t && which(t)) == true); app.TapItem(list, list.ItemsSource.Cast<T>().First(which)); });
 
-        /// <summary>A finger down at a screen point on the colour image's native view (made by the head's renderer).</summary>
+        /// <summary>A finger down at a screen point, dispatched through the head's renderer to the colour image's native view.</summary>
         static void Touch(AppDriver app, ColorPickerImage image, float x, float y) => app.Run(() =>
-            ((RendererColorPickerImage)HeadlessPlatform.GetRenderer(image)).Control.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+            ((RendererColorPickerImage)HeadlessPlatform.GetRenderer(image)).DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
 
         [Fact]
         public void TypingListsMatchingFlowersGrowersAndBreedersWhoseRowsAndSeeAllOpenTheirPages()
@@ -156,17 +156,19 @@ namespace Jalvifen.Tests
             var image = app.All<ColorPickerImage>().Single();
             Assert.Equal(ScreenOrientation.Portrait, MainActivity.Instance.RequestedOrientation); // the picker holds the screen upright
 
-            // The renderer takes the status and navigation bars (72 px) off the finger's height.
-            Touch(app, image, 2, 75);
+            // The image lies 30 px from the left and under the bars (72 px): a touch picks the pixel under it in the image.
+            app.Run(() => ((RendererColorPickerImage)HeadlessPlatform.GetRenderer(image)).Control.Layout(30, 72, 630, 672));
+            Touch(app, image, 32, 75);
             Assert.Equal("#FFFFD700", picker.Hex);
             Touch(app, image, 500, 500); // off the photo: the colour stays
             Assert.Equal("#FFFFD700", picker.Hex);
-            Touch(app, image, 20, 75); // at x = width, just past its right edge: so too
+            Touch(app, image, 50, 75); // at x = width, just past its right edge: so too
             Assert.Equal("#FFFFD700", picker.Hex);
             Tap(app, "Hex:");
             Assert.True(output.Shows("[clipboard] #FFFFD700"));
-            Touch(app, image, 15, 80);
+            Touch(app, image, 45, 80);
             Assert.Equal((240, 240, 230), (picker.Red, picker.Green, picker.Blue));
+            Assert.Equal((5d, 2d), (image.PressedX, image.PressedY)); // the cursor goes to that point too, in dp (density 3)
             Tap(app, "R:");
             Assert.True(output.Shows("[clipboard] 240,240, 230"));
 

@@ -38,8 +38,8 @@ namespace Jalvifen.Droid.Renderer
                 view.BuildDrawingCache(true);
                 var bitmap = view.GetDrawingCache(true);
                 view.BuildDrawingCache(false);
-                customImage.PressedX = (int)PixelHelper.DpFromPxStatic(args.Event.RawX);
-                customImage.PressedY = (int)PixelHelper.DpFromPxStatic(args.Event.RawY) - (int)PixelHelper.DpFromPxStatic(PixelHelper.GetNavBarHeight() - PixelHelper.StatusBarHeight()); //Converting the Raw Pixels to Density-Independent Pixels and subtract the RawSpace fpr the Statusbar so that we get the difference between.
+                customImage.PressedX = (int)PixelHelper.DpFromPxStatic(args.Event.GetX());
+                customImage.PressedY = (int)PixelHelper.DpFromPxStatic(args.Event.GetY()); //Converting the view's pixels to Density-Independent Pixels, so the cursor goes where the finger is on the image.
 
                 if (args.Event.Action == MotionEventActions.Down)
                 {
@@ -64,17 +64,14 @@ namespace Jalvifen.Droid.Renderer
         }
 
         /// <summary>
-        /// Maps raw screen coordinates to bitmap pixels and stores the sampled color as #RRGGBB in
-        /// HEXValue. Touches outside the bitmap keep the previous value.
+        /// Maps the touch's coordinates in the view to pixels of the view-sized bitmap and stores
+        /// the sampled color as #RRGGBB in HEXValue. Touches outside the bitmap keep the previous
+        /// value.
         /// </summary>
         public void ProcessCoordinates(View.TouchEventArgs args, Bitmap bitmap, ColorPickerImage customImage)
         {
-            int Xaxis = (int)args.Event.RawX;
-            int Yaxis = (int)args.Event.RawY; //there comes the extra space for the navbar, but we will clear that later when we cut the bitmap ourselves.
-            // Shifts Y by the nav bar height minus the status bar height. For example, raw 500,
-            // nav 120 and status 60 give 440.
-            Yaxis = Yaxis - Convert.ToInt32(new PixelHelper().NavBarHeight);
-            Yaxis = Yaxis + PixelHelper.StatusBarHeight();
+            int Xaxis = (int)args.Event.GetX();
+            int Yaxis = (int)args.Event.GetY(); //relative to the view, wherever it lies on the screen, as its drawing cache is.
 
             if ((Xaxis < bitmap.Width) && (Yaxis < bitmap.Height) && (Xaxis >= 0) && (Yaxis >= 0))
             {
