@@ -188,6 +188,16 @@ namespace Jalvifen.Tests
         {
             using var app = new AppDriver();
             SearchTab(app);
+            var table = (MyTableViewRenderer)HeadlessPlatform.GetRenderer(app.All<TableView>().Single());
+            var ups = 0;
+            app.Run(() =>
+            {
+                table.Control.Layout(0, 0, 600, 400);
+                table.Control.Touch += (s, a) => ups += a.Event.Action == MotionEventActions.Up ? 1 : 0;
+                table.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 10, 10, 0));
+                table.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 10, 10, 0));
+            });
+            Assert.Equal(1, ups); // a press released where it went down reaches the table's list once
             TapRow(app, "Grower assortment");
             Assert.True(app.WaitFor(() => app.Current is SearchResultCompanyPage && Results(app) == "Bloemhof Kwekerij"));
             Type(app, "zzz");

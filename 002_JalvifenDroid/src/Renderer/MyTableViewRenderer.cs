@@ -44,7 +44,7 @@ namespace Jalvifen.Droid.Renderer
                 if (Control.PointToPosition((int)e.GetX(), (int)e.GetY()) == _mPosition)
                 {
 
-                    base.DispatchTouchEvent(e);
+                    return base.DispatchTouchEvent(e);
 
                 }
                 else
