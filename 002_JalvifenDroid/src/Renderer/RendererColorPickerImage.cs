@@ -17,6 +17,11 @@ namespace Jalvifen.Droid.Renderer
     /// </summary>
     public class RendererColorPickerImage : ImageRenderer
     {
+        /// <summary>
+        /// The touch handler of the element shown now.
+        /// </summary>
+        private EventHandler<View.TouchEventArgs> _touchHandler;
+
         public RendererColorPickerImage(Context ctx) : base(ctx) { }
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Image> e)
         {
@@ -29,10 +34,20 @@ namespace Jalvifen.Droid.Renderer
 
             var imageView = Control;
 
+            // The handler made for an earlier element goes, and none is made when the element is
+            // removed.
+            if (_touchHandler != null)
+            {
+                imageView.Touch -= _touchHandler;
+            }
+            if (customImage == null)
+            {
+                return;
+            }
 
             // Each touch samples the view's drawing cache, so the bitmap matches the image as
             // drawn on screen.
-            imageView.Touch += (sender, args) =>
+            imageView.Touch += _touchHandler = (sender, args) =>
             {
                 ImageView view = (ImageView)sender;
                 view.BuildDrawingCache(true);
