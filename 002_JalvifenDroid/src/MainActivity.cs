@@ -171,6 +171,16 @@ namespace Jalvifen.Droid
                     new IntentFilter("android.location.PROVIDERS_CHANGED"));
             }
         }
+        protected override void OnResume()
+        {
+            base.OnResume();
+            // The receiver that OnPause unregistered comes back while the service is bound.
+            if (Bound)
+            {
+                RegisterReceiver(_locationChangedReceiver,
+                    new IntentFilter("android.location.PROVIDERS_CHANGED"));
+            }
+        }
         protected override void OnPause()
         {
             if (Bound)

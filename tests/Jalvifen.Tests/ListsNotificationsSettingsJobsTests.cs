@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Android.Content;
 using Android.Locations;
 using Com.Symetec.Android;
@@ -133,6 +134,8 @@ namespace Jalvifen.Tests
             var gps = (LocationManager)MainActivity.Instance.GetSystemService(Context.LocationService);
             bool Tracking() => gps.Requests.Any(r => r.Listener == MainActivity.Instance.Service);
             Assert.True(app.WaitFor(() => MainActivity.Instance.Bound && Tracking()));
+            foreach (var step in new[] { "OnPause", "OnResume" }) // a share sheet in front, then gone
+                app.Run(() => typeof(MainActivity).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MainActivity.Instance, null));
             app.Run(() => gps.SetProviderEnabled(MainActivity.Instance, LocationManager.GpsProvider, false));
             Assert.False(Tracking());
             app.Run(() => gps.SetProviderEnabled(MainActivity.Instance, LocationManager.GpsProvider, true));
