@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Jalvifen.Database;
 using Jalvifen.Database.Repository;
 using Jalvifen.Model;
 using Jalvifen.Model.Sync;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Jalvifen.Tests
@@ -22,9 +24,10 @@ namespace Jalvifen.Tests
         public Task DisposeAsync() => Task.CompletedTask;
 
         static Task Sync(List<ProductModel> products, List<UpdateModel> keys = null, List<KeywordModel> keywords = null,
-            List<ProductKeywordModel> productKeywords = null, List<ProductColorModel> colors = null, List<AvailabilityTypeModel> types = null) =>
-            SyncRepository.InsertData(products, new(), productKeywords ?? new(), keywords ?? new(), new(), new(), colors ?? new(), new(), new(), new(),
-                types ?? new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), new(), keys ?? new());
+            List<ProductKeywordModel> productKeywords = null, List<ProductColorModel> colors = null, List<AvailabilityTypeModel> types = null,
+            List<ProductGroupProductModel> groupProducts = null, List<AssetModel> assets = null, List<CompanyModel> companies = null, List<CompanyProductModel> companyProducts = null) =>
+            SyncRepository.InsertData(products, new(), productKeywords ?? new(), keywords ?? new(), new(), groupProducts ?? new(), colors ?? new(), assets ?? new(), new(), new(),
+                types ?? new(), new(), new(), new(), new(), new(), new(), new(), companies ?? new(), new(), new(), companyProducts ?? new(), new(), new(), keys ?? new());
 
         /// <summary>A product available (type 2) in the given month indexes and unavailable (type 1) in the others.</summary>
         static ProductModel Product(int id, string name, params int[] availableMonths)
@@ -43,6 +46,19 @@ namespace Jalvifen.Tests
 
             var products = await ProductRepository.Get(0, 10);
             Assert.Equal(new[] { "1 Avalanche", "2 Red Naomi" }, products.OrderBy(p => p.Id).Select(p => $"{p.Id} {p.Name}"));
+        }
+
+        [Fact]
+        public async Task AlterTablesAddsTheColumnsThatAModelGainedToItsOlderTable()
+        {
+            await Sync(new() { Product(1, "Avalanche") }, groupProducts: new() { new() { Id = 1, ProductGroupId = 2, ProductId = 1 } });
+            // The link table as it was made before the model had ProductGroupId.
+            using (var db = new SQLite.SQLiteConnection(DependencyService.Get<ISqliteHelper>().DatabasePath))
+                db.Execute("ALTER TABLE ProductGroupProductModel DROP COLUMN ProductGroupId");
+
+            await BaseRepository.AlterTables();
+
+            Assert.Equal(new[] { "1 0" }, (await ProductGroupProductRepository.Get()).Select(g => $"{g.ProductId} {g.ProductGroupId}"));
         }
 
         [Fact]

@@ -307,13 +307,13 @@ namespace Jalvifen.Database.Repository
                         }
 
                         var notNull = string.Empty;
-                        // Every non-TEXT column added here gets NOT NULL, because the types that
-                        // reach this line are never nullable. SQLite refuses to add a NOT NULL
-                        // column without a default, so this ALTER throws when the table already
-                        // exists.
-                        if (columnType != "TEXT" && Nullable.GetUnderlyingType(property.PropertyType) == null)
+                        // Number columns added here get NOT NULL, because the types that reach
+                        // this line are never nullable; SQLite adds a NOT NULL column to an
+                        // existing table only with a default, so the rows already there get 0.
+                        // TEXT and BLOB columns hold references, which may be null.
+                        if (columnType != "TEXT" && columnType != "BLOB" && Nullable.GetUnderlyingType(property.PropertyType) == null)
                         {
-                            notNull = " NOT NULL";
+                            notNull = " NOT NULL DEFAULT 0";
                         }
 
                         // Table and column names are put straight into the SQL text; they come
