@@ -112,6 +112,7 @@ namespace Jalvifen.Tests
             Assert.True(await UserListProductRepository.IsFavourite(1));
             await UserListProductRepository.RemoveFromFavourites(1);
             Assert.False(await UserListProductRepository.IsFavourite(1));
+            await UserListProductRepository.RemoveFromFavourites(1); // no longer a favourite: nothing to remove
 
             var list = new UserListModel { Description = "Wedding" };
             await UserListRepository.Save(list);

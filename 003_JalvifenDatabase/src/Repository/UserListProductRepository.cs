@@ -75,6 +75,10 @@ namespace Jalvifen.Database.Repository
                 return;
 
             var ulp = await Connection.Table<UserListProductModel>().FirstOrDefaultAsync(f => f.ProductId == productId && f.UserListId == favList.Id);
+            // A product that is not a favourite leaves nothing to remove.
+            if (ulp == null)
+                return;
+
             // Removes only the first matching link row, so a product that was added twice stays a
             // favourite.
             await Connection.DeleteAsync(ulp);
