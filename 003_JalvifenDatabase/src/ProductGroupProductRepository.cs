@@ -54,10 +54,9 @@ namespace Jalvifen.Database
         {
             if (productGroups == null) return new List<CompanyModel>() { };
             var pgIds = string.Join(",", productGroups.Where(d => d.IsSelected == true).Select(i => i.Id).ToList());
-            // A company appears once per matching product, so the result can hold the same company
-            // several times.
+            // DISTINCT lists a company once however many of its products match.
             var sql =
-                @"SELECT CM.* FROM " +
+                @"SELECT DISTINCT CM.* FROM " +
                 nameof(ProductGroupProductModel) +
                 " UP INNER JOIN ProductModel P ON UP.ProductId = P.Id INNER JOIN " +
                 nameof(CompanyProductModel) +

@@ -104,6 +104,18 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
+        public async Task ProductGroupSearchListsEachCompanyOnceHoweverManyOfItsProductsAreInTheGroups()
+        {
+            await Sync(new() { Product(1, "Avalanche"), Product(2, "Strong Gold") },
+                groupProducts: new() { new() { Id = 1, ProductGroupId = 2, ProductId = 1 }, new() { Id = 2, ProductGroupId = 3, ProductId = 2 } },
+                companies: new() { new CompanyModel { Id = 1, Name = "Bloemhof Kwekerij", IsGrower = true } },
+                companyProducts: new() { new() { Id = 1, CompanyId = 1, ProductId = 1 }, new() { Id = 2, CompanyId = 1, ProductId = 2 } });
+            var groups = new List<ProductGroupModel> { new() { Id = 2, IsSelected = true }, new() { Id = 3, IsSelected = true } };
+
+            Assert.Equal(new[] { "Bloemhof Kwekerij" }, (await ProductGroupProductRepository.GetCompanies(CompanyType.Grower, groups)).Select(c => c.Name));
+        }
+
+        [Fact]
         public async Task FavouritesAndUserListsKeepWhatIsAddedUntilItIsDeleted()
         {
             await Sync(new() { Product(1, "Avalanche") });
