@@ -62,6 +62,14 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
+        public async Task AssetsComeAPageAtATime()
+        {
+            await Sync(new(), assets: new() { new() { Id = 1 }, new() { Id = 2 }, new() { Id = 3 } });
+
+            Assert.Equal(new[] { 2 }, (await AssetRepository.Get(1, 1)).Select(a => a.Id));
+        }
+
+        [Fact]
         public async Task TextSearchFindsProductsByNameOrKeywordOnce()
         {
             await Sync(new() { Product(1, "Avalanche"), Product(2, "Red Naomi"), Product(3, "Ruby") },

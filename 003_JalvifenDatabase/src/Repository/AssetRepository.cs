@@ -23,11 +23,13 @@ namespace Jalvifen.Database.Repository
         }
 
         /// <summary>
-        /// skip and take are not applied; every asset is returned.
+        /// The page of assets after the first skip, at most take of them.
         /// </summary>
         public static async Task<List<AssetModel>> Get(int skip, int take)
         {
             return await Connection.Table<AssetModel>()
+                .Skip(skip)
+                .Take(take)
                 .ToListAsync();
         }
 
