@@ -175,7 +175,7 @@ namespace Jalvifen.Database.Repository
             await Connection.DeleteAllAsync<HomepageItemHomepageSetModel>();
             await Connection.DeleteAllAsync<HomepageSetModel>();
             await Connection.DeleteAllAsync<HomepageItemModel>();
-            await Connection.DeleteAllAsync<HomepageItemModel>();
+            await Connection.DeleteAllAsync<HomepageItemTypeModel>();
             await Connection.DeleteAllAsync<ProductGroupModel>();
             await Connection.DeleteAllAsync<ProductGroupProductModel>();
             await Connection.DeleteAllAsync<CompanyAssetModel>();
