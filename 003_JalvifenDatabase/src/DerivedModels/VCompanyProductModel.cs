@@ -42,14 +42,18 @@ namespace Jalvifen.Database.DerivedModels
                 {
                     // Every ".jpg" is removed before ".S.jpg" is added, e.g. "p/rose.jpg" becomes
                     // base + "p/rose.S.jpg". A null URL throws here.
-                    var url = Constants.AmazonS3BaseUrl + this.ThumbnailUrl.Replace(".jpg", "") + ".S.jpg";
+                    var thumbnailUrl = this.ThumbnailUrl;
+                    var url = Constants.AmazonS3BaseUrl + thumbnailUrl.Replace(".jpg", "") + ".S.jpg";
 
-                    ImageBytes = await ImageCache.Current.Get(url);
+                    var imageBytes = await ImageCache.Current.Get(url);
+                    // A URL set meanwhile has its own task, so this older image is dropped.
+                    if (thumbnailUrl != this.ThumbnailUrl)
+                        return;
+                    ImageBytes = imageBytes;
 
-                    // Each open of the stream builds a new one over ImageBytes as it is at that
-                    // moment.
+                    // Each open of the stream builds a new one over this task's own bytes.
                     var imageSource = ImageSource.FromStream(() => {
-                        return new System.IO.MemoryStream(ImageBytes);
+                        return new System.IO.MemoryStream(imageBytes);
                     });
 
                     // The property name is passed explicitly because this call is not made from
