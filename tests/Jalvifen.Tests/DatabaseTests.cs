@@ -62,11 +62,12 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
-        public async Task AssetsComeAPageAtATime()
+        public async Task AssetsAndProductsComeAPageAtATime()
         {
-            await Sync(new(), assets: new() { new() { Id = 1 }, new() { Id = 2 }, new() { Id = 3 } });
+            await Sync(new() { Product(1, "Avalanche"), Product(2, "Red Naomi"), Product(3, "Ruby") }, assets: new() { new() { Id = 1 }, new() { Id = 2 }, new() { Id = 3 } });
 
             Assert.Equal(new[] { 2 }, (await AssetRepository.Get(1, 1)).Select(a => a.Id));
+            Assert.Equal(new[] { 2 }, (await ProductRepository.Get(1, 1)).Select(p => p.Id));
         }
 
         [Fact]

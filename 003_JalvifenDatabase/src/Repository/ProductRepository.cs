@@ -29,11 +29,11 @@ namespace Jalvifen.Database.Repository
         }
 
         /// <summary>
-        /// skip and take are ignored, so every product row is returned.
+        /// The page of products after the first skip, at most take of them.
         /// </summary>
         public static async Task<List<Jalvifen.Model.Sync.ProductModel>> Get(int skip, int take)
         {
-            return await Connection.Table<Jalvifen.Model.Sync.ProductModel>().ToListAsync();
+            return await Connection.Table<Jalvifen.Model.Sync.ProductModel>().Skip(skip).Take(take).ToListAsync();
         }
 
         public static async Task<Jalvifen.Model.Sync.ProductModel> GetOneById(int id)
