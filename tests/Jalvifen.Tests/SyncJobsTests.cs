@@ -235,6 +235,22 @@ namespace Jalvifen.Tests
             Assert.Equal("Tulip days", ((HomeCampaignDetailViewModel)app.Page<HomeCampaignDetailPage>().BindingContext).HomePageDataModel.DataItem.HeaderTitle);
         }
 
+        [Fact]
+        public void ABannerOfATypeTheAppDoesNotHoldShowsAnErrorWhenTapped()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            using var banner = Change("HomepageItemModel", rows => rows.Add(new JsonObject
+            {
+                ["Id"] = 7, ["HomepageItemTypeId"] = 9, ["HeaderTitle"] = "Coming soon", ["SequenceNumber"] = 9, ["VerticalAssetId"] = 5,
+                ["PublishedOn"] = DateTime.UtcNow.AddDays(-1), ["ChangedOn"] = DateTime.UtcNow,
+            }));
+            var alerts = Alerts();
+            app.Run(() => ((IListViewController)app.Page<HomePage>().FindByName<ListView>("homepageitems")).SendRefreshing());
+            TapBanner(app, "Coming soon"); // the first banner: a vertical row
+            Assert.True(app.WaitFor(() => alerts.Any() && app.Current is HomePage));
+        }
+
         /// <summary>Whether the platform prints the line (photo browser, opened links) after the action runs on the main loop.</summary>
         static bool Prints(AppDriver app, string line, Action action)
         {
