@@ -81,6 +81,12 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => app.Current is SearchResultPage && Results(app) == "Rosa Avalanche"));
             app.TapItem(app.All<ListView>().Single(), ((SearchResultViewModel)app.Current.BindingContext).SearchResults.Single());
             Assert.Equal("Rosa Avalanche", ((ProductDetailViewModel)app.Page<ProductDetailPageNoSwipe>().BindingContext).Name);
+
+            app.Run(() => app.Current.Navigation.PopAsync());
+            var offMain = false; // a device throws when a shown list changes off its main thread
+            ((SearchResultViewModel)app.Current.BindingContext).PropertyChanged += (_, e) => offMain |= Device.IsInvokeRequired;
+            Type(app, "tul"); // the result page's own search
+            Assert.True(app.WaitFor(() => Results(app) == "Tulipa Strong Gold") && !offMain);
         }
 
         [Fact]

@@ -77,8 +77,9 @@ namespace Jalvifen.ViewModels
             SearchResults = new ObservableCollection<IMenuItem>();
             SearchViewModel = searchViewModel;
             // The returned task is not awaited, so construction finishes before the search
-            // completes.
-            Refresh(true);
+            // completes; a search that fails is reported when it ends.
+            Refresh(true).ContinueWith(task => App.HandleException(task.Exception.InnerException), CancellationToken.None,
+                TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         #endregion
@@ -134,10 +135,14 @@ namespace Jalvifen.ViewModels
                     CancellationToken.None,
                     TaskContinuationOptions.OnlyOnRanToCompletion,
                     TaskScheduler.FromCurrentSynchronizationContext()
-                );
+                ).Unwrap();
             }
-            catch       // So we don't show task cancelled error exception every time.
+            catch (TaskCanceledException)       // So we don't show task cancelled error exception every time.
             {
+            }
+            catch (Exception ex)
+            {
+                App.HandleException(ex);
             }
         }
 
@@ -157,7 +162,7 @@ namespace Jalvifen.ViewModels
             ProductModels.Clear();
             SearchResults.Clear();
 
-            var skitemodels = await ProductRepository.SearchName(SearchViewModel.SearchFilter.TextSearch).ConfigureAwait(false);
+            var skitemodels = await ProductRepository.SearchName(SearchViewModel.SearchFilter.TextSearch);
 
             // An empty text search returns every name match and is not treated as "no results";
             // only a non-empty text with zero matches ends the search early.
@@ -167,7 +172,7 @@ namespace Jalvifen.ViewModels
                     return ReturnEmptyList();
             }
 
-            var colorList = await ColorMatchRepository.GetMatches(SearchViewModel.SearchFilter.ColorSearch, 100).ConfigureAwait(false);
+            var colorList = await ColorMatchRepository.GetMatches(SearchViewModel.SearchFilter.ColorSearch, 100);
             // ProductModels was cleared above, so this seeds the list with the text matches before
             // the other filters narrow it.
             if (ProductModels.Count == 0)
@@ -208,7 +213,7 @@ namespace Jalvifen.ViewModels
                 if (SearchViewModel.SearchFilter.AvailabilitySearch.Count == 0)
                     SearchViewModel.SearchFilter.AvailabilitySearch = null;
 
-            var availabilityProducts =  await ProductRepository.SearchByAvailability(SearchViewModel.SearchFilter.AvailabilitySearch).ConfigureAwait(false);
+            var availabilityProducts =  await ProductRepository.SearchByAvailability(SearchViewModel.SearchFilter.AvailabilitySearch);
             if (SearchViewModel.SearchFilter.AvailabilitySearch != null)
             {
                 if (!availabilityProducts.Any())
@@ -238,7 +243,7 @@ namespace Jalvifen.ViewModels
                 if (SearchViewModel.SearchFilter.ProductGroupSearch.Count == 0)
                     SearchViewModel.SearchFilter.ProductGroupSearch = null;
 
-            var productGroupProducts = await ProductGroupProductRepository.GetProducts(SearchViewModel.SearchFilter.ProductGroupSearch).ConfigureAwait(false);
+            var productGroupProducts = await ProductGroupProductRepository.GetProducts(SearchViewModel.SearchFilter.ProductGroupSearch);
             if (SearchViewModel.SearchFilter.ProductGroupSearch != null)
             {
                 if (!productGroupProducts.Any())
