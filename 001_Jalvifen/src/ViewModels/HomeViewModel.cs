@@ -235,12 +235,14 @@ namespace Jalvifen.ViewModels
                 }
 
                 // Images load in the background without being awaited, so Items is returned before
-                // image sources are set.
+                // image sources are set. The loop reads a copy of the rows, as a refresh may
+                // rebuild Items meanwhile.
+                var rows = Items.ToList();
                 _ = Task.Run(async () =>
                 {
                     try
                     {
-                        foreach (HomePageListModel item in Items)
+                        foreach (HomePageListModel item in rows)
                         {
                             // ElementAtOrDefault lets rows with one model skip the right image
                             // instead of throwing.
@@ -304,8 +306,7 @@ namespace Jalvifen.ViewModels
         }
 
         /// <summary>
-        /// text is not used; every call adds all recently added flowers to NewFlowers again without
-        /// clearing it first.
+        /// text is not used; every call replaces NewFlowers with all recently added flowers.
         /// </summary>
         public virtual async Task LoadNewFlowers(string text = null)
         {
@@ -313,10 +314,11 @@ namespace Jalvifen.ViewModels
             {
                 List<RecentlyAddedModel> nf = await RecentlyAddedRepository.Get();
 
-                // Runs before the new flowers are added, so on the first call DetailViewModels is
-                // filled from what NewFlowers held before this load.
-                LoadDetails();
+                NewFlowers.Clear();
                 nf.ForEach(NewFlowers.Add);
+                // Runs after the new flowers are added, so the first call fills DetailViewModels
+                // from them.
+                LoadDetails();
             }
             catch (Exception e)
             {
