@@ -176,17 +176,21 @@ namespace Jalvifen.ViewModels
 
                 // A cancelled delay skips the continuation (OnlyOnRanToCompletion) and the awaited
                 // cancellation exception is swallowed below; Refresh runs on the captured UI
-                // context because it updates bound collections.
+                // context because it updates bound collections, and its failure is reported.
                 await Task.Delay(TimeSpan.FromMilliseconds(500), throttleCts.Token) // THROTTLE TIME IN MS
                     .ContinueWith(
                         async task => await Refresh(),
                         CancellationToken.None,
                         TaskContinuationOptions.OnlyOnRanToCompletion,
-                        TaskScheduler.FromCurrentSynchronizationContext());
+                        TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
             }
-            catch
+            catch (TaskCanceledException)
             {
                 // ignored
+            }
+            catch (Exception ex)
+            {
+                App.HandleException(ex);
             }
         }
 

@@ -51,8 +51,9 @@ namespace Jalvifen.ViewModels
                     x.Url = url;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                App.HandleException(ex);
             }
             finally
             {
