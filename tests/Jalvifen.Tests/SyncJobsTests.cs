@@ -274,6 +274,28 @@ namespace Jalvifen.Tests
             Assert.Equal("https://www.example.com/video/care?&showinfo=0", ((UrlWebViewSource)video.Source).Url);
         }
 
+        [Fact]
+        public void APushedCampaignThatCannotBeShownSaysSoAndItsPageCloses()
+        {
+            // A campaign of a header picture and no stories yet, and a push for it.
+            using var item = Change("HomepageItemModel", rows => rows.Add(new JsonObject { ["Id"] = 7, ["HomepageItemTypeId"] = 2, ["HeaderTitle"] = "Soon",
+                ["SequenceNumber"] = 7, ["HorizontalAssetId"] = 17, ["VerticalAssetId"] = 17, ["PublishedOn"] = DateTime.UtcNow.AddDays(-1), ["ChangedOn"] = DateTime.UtcNow }));
+            using var set = Change("HomepageSetModel", rows => rows.Add(new JsonObject { ["Id"] = 7, ["Name"] = "SOON", ["ChangedOn"] = DateTime.UtcNow }));
+            using var link = Change("HomepageItemHomepageSetModel", rows => rows.Add(new JsonObject { ["Id"] = 7, ["HomepageSetId"] = 7, ["HomepageItemId"] = 7, ["ChangedOn"] = DateTime.UtcNow }));
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(new Android.Content.Intent("com.symetec.push.RECEIVED").PutExtra("com.symetec.push.message",
+                new Com.Symetec.Android.PushMessage { Id = 7, Title = "Soon", TimeSent = 7, Data = new Org.Json.JSONObject("{\"MessageType\":\"C\",\"CampaignId\":\"SOON\"}") })));
+            var page = app.Tab<NotificationPage>();
+            var notifications = (NotificationViewModel)page.BindingContext;
+            Assert.True(app.WaitFor(() => notifications.Items.Count == 1));
+
+            var alerts = Alerts();
+            app.TapItem(app.All<ListView>().Single(), notifications.Items.Single());
+            Assert.True(app.WaitFor(() => alerts.Any()));
+            Assert.True(app.WaitFor(() => App.RootNavigationPage.StackDepth == 1 && app.Current is not HomeCampaignDetailPage));
+        }
+
         /// <summary>Makes a user list on the Lists tab, as its user does.</summary>
         static UserListModel NewList(AppDriver app, string name)
         {

@@ -47,7 +47,9 @@ namespace Jalvifen.Views.DetailPages
             catch (Exception e)
             {
                 App.HandleException(e, true);
-                NavigationService.PopAsync();
+                // Posted, so the pop runs once the caller has pushed this page, and takes off this
+                // page instead of the caller's.
+                Device.BeginInvokeOnMainThread(() => NavigationService.PopAsync());
             }
 
         }
