@@ -61,7 +61,7 @@ namespace Jalvifen.ViewModels.Authentication
             try
             {
                 if (!Connections.InternetAvailable)
-                    throw new Exception(TextResources.ErrNoInternet);
+                    throw new NoConnectionException();
 
                 using (UserDialogs.Instance.Loading(TextResources.LblLoading, null, null, true, MaskType.Black))
                 {
@@ -187,6 +187,11 @@ namespace Jalvifen.ViewModels.Authentication
             catch (ServerException exception)
             {
                 UserDialogs.Instance.Toast(exception.Message, TimeSpan.FromSeconds(2));
+            }
+            catch (NoConnectionException exception)
+            {
+                // Without a connection nothing was tried, so the local data and the login stay.
+                App.HandleException(exception);
             }
             catch (Exception exception)
             {
