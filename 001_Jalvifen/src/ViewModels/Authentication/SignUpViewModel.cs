@@ -151,6 +151,7 @@ namespace Jalvifen.ViewModels.Authentication
                                                      {
                                                          await DialogService.DisplayAlert(TextResources.LblAccount,
                                                             TextResources.LblMsgSocialMediaExists, TextResources.BtnOk);
+                                                         return;
                                                      }
                                                      else
                                                      {
@@ -161,8 +162,7 @@ namespace Jalvifen.ViewModels.Authentication
                                                              string.Format(TextResources.LblMsgAccountCreated, authorizedUser.Username),
                                                              TextResources.BtnOk);
                                                      } 
-                                                     // This runs on both branches, so sign in is tried
-                                                     // even after the null result.
+                                                     // Only a created account is signed in.
                                                      await AuthenticationViewModel.OnAuthSuccess(() =>
                                                                                                      System.Threading.Tasks.Task.FromResult(
                                                                                                          authenticationModel),
