@@ -25,41 +25,50 @@ namespace Jalvifen.Views.DetailPages
             Init(flowerCareId);
         }
 
-        protected override void OnBindingContextChanged()
+        protected override async void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
 
-            // Runs when Init assigns the view model, so ViewModel and FlowerCare are set by then.
-            // The caller's thread blocks until the video lookup finishes.
-            Task.WaitAll(Task.Run(async () =>
+            try
             {
-                //get flower care video
-                _flowerCareVideoUri = await AssetRepository.GetFlowerCareVideo(ViewModel.FlowerCare.Id);
-
-                // Null or empty means there is no video, so VideoAvailable stays as it was and the
-                // WebView's visibility follows it.
-                if (!string.IsNullOrEmpty(_flowerCareVideoUri))
+                // Runs when Init assigns the view model, so ViewModel and FlowerCare are set by
+                // then. The video lookup is awaited, so the UI thread is not blocked.
+                await Task.Run(async () =>
                 {
-                    ViewModel.VideoAvailable = true;
+                    //get flower care video
+                    _flowerCareVideoUri = await AssetRepository.GetFlowerCareVideo(ViewModel.FlowerCare.Id);
 
-                    Device.BeginInvokeOnMainThread(() =>
+                    // Null or empty means there is no video, so VideoAvailable stays as it was and
+                    // the WebView's visibility follows it.
+                    if (!string.IsNullOrEmpty(_flowerCareVideoUri))
                     {
-                        // WebView source must be set on the UI thread. The suffix adds a
-                        // showinfo=0 query parameter to the stored URI.
-                        wvVideo.Source = _flowerCareVideoUri + "?&showinfo=0";
-                    });
-                }
-            }));
+                        ViewModel.VideoAvailable = true;
+
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            // WebView source must be set on the UI thread. The suffix adds a
+                            // showinfo=0 query parameter to the stored URI.
+                            wvVideo.Source = _flowerCareVideoUri + "?&showinfo=0";
+                        });
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                App.HandleException(ex, true);
+            }
         }
 
-        public void Init(int flowercareId)
+        public async void Init(int flowercareId)
         {
             try
             {
-                // The constructor blocks until the repository and asset loads finish. The posted
-                // UI work runs only after this method returns, so it always runs after
+                InitializeComponent();
+
+                // The constructor returns at the first await, so the caller pushes the page while
+                // the repository and asset loads run. The posted UI work runs after
                 // InitializeComponent.
-                Task.WaitAll(Task.Run(async () =>
+                await Task.Run(async () =>
                 {
                     FlowerCareModel flowerCare = await FlowerCareRepository.GetOneById(flowercareId);
 
@@ -79,16 +88,15 @@ namespace Jalvifen.Views.DetailPages
                         ImageViewHelper.SetImageSource(flowercareHeader, ViewModel.FlowerCareHeaderUri);
                         ImageViewHelper.SetImageSource(flowercareLogo, ViewModel.FlowerCareLogoUri);
                     });
-                }));
-
-                InitializeComponent();
+                });
             }
             catch (Exception ex)
             {
-                // On a load failure the error is reported and the page pops itself.
+                // On a load failure the error is reported and the page, pushed by then, pops
+                // itself.
                 App.HandleException(ex, true);
 
-                Navigation.PopAsync();
+                await Navigation.PopAsync();
             }
         }
 
