@@ -21,24 +21,31 @@ namespace Jalvifen.Views.ContentViews
             InitializeComponent();
         }
 
-        protected override void OnBindingContextChanged()
+        protected override async void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            // Waits for the video lookup to finish, but the source assignment is queued to the
-            // main thread and may run after this method returns.
-            Task.WaitAll(Task.Run(async () =>
+            try
             {
-                string flowerCareVideoUri = await AssetRepository.GetFlowerCareVideo(ViewModel.FlowerCare.Id);
-                // When no video URI is found, the WebView source stays unset.
-                if (!string.IsNullOrEmpty(flowerCareVideoUri))
-                    Device.BeginInvokeOnMainThread(() =>
-                    {
-                        wvVideo.Source = flowerCareVideoUri + "?&showinfo=0";
-                    });
-            }));
+                // Awaits the video lookup instead of blocking the main thread; the source
+                // assignment is queued to the main thread.
+                await Task.Run(async () =>
+                {
+                    string flowerCareVideoUri = await AssetRepository.GetFlowerCareVideo(ViewModel.FlowerCare.Id);
+                    // When no video URI is found, the WebView source stays unset.
+                    if (!string.IsNullOrEmpty(flowerCareVideoUri))
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            wvVideo.Source = flowerCareVideoUri + "?&showinfo=0";
+                        });
+                });
 
-            flowercareHeader.SetImageSource(ViewModel.FlowerCareHeaderUri);
-            flowercareLogo.SetImageSource(ViewModel.FlowerCareLogoUri);
+                flowercareHeader.SetImageSource(ViewModel.FlowerCareHeaderUri);
+                flowercareLogo.SetImageSource(ViewModel.FlowerCareLogoUri);
+            }
+            catch (Exception exc)
+            {
+                App.HandleException(exc, true);
+            }
         }
 
         void ViewPhoto(int startIndex)
