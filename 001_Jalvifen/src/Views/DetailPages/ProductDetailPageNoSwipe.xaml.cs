@@ -114,29 +114,36 @@ namespace Jalvifen.Views.DetailPages
 
         public async void LoadAttributes()
         {
-            var attributes =
-                (List<ProductAttributeModel>) await ProductAttributeRepository.Get(ViewModel.Id);
-
-            Device.BeginInvokeOnMainThread(() =>
+            try
             {
-                // Each attribute fills row i of the grid, with its label in column 0 and its value
-                // in column 1.
-                for (int i = 0; i < attributes.Count; i++)
+                var attributes =
+                    (List<ProductAttributeModel>) await ProductAttributeRepository.Get(ViewModel.Id);
+
+                Device.BeginInvokeOnMainThread(() =>
                 {
-                    var productAttributeModel = attributes.ElementAt(i);
-
-                    attributesGrid.Children.Add(new Label
+                    // Each attribute fills row i of the grid, with its label in column 0 and its
+                    // value in column 1.
+                    for (int i = 0; i < attributes.Count; i++)
                     {
-                        FontAttributes = FontAttributes.Italic,
-                        Text = productAttributeModel.Label,
-                    }, 0, i);
+                        var productAttributeModel = attributes.ElementAt(i);
 
-                    attributesGrid.Children.Add(new Label
-                    {
-                        Text = productAttributeModel.Value
-                    }, 1, i);
-                }
-            });
+                        attributesGrid.Children.Add(new Label
+                        {
+                            FontAttributes = FontAttributes.Italic,
+                            Text = productAttributeModel.Label,
+                        }, 0, i);
+
+                        attributesGrid.Children.Add(new Label
+                        {
+                            Text = productAttributeModel.Value
+                        }, 1, i);
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                App.HandleException(ex, true);
+            }
         }
 
         private void ViewPhoto(int startIndex)
@@ -218,27 +225,34 @@ namespace Jalvifen.Views.DetailPages
 
         private async void TapGestureRecognizerFlowerCare_Tapped(object sender, EventArgs e)
         {
-            CustomStackLayout button = sender as CustomStackLayout;
-            // The tag holds the flower-care id. The detail page is given only this id.
-            var flowercareId = Convert.ToInt32(button.Tag);
-
-            // The usage event is recorded before navigating.
-            Task.WaitAll(Task.Run(async () =>
+            try
             {
-                var flowercare = await FlowerCareRepository.GetOneById(flowercareId);
+                CustomStackLayout button = sender as CustomStackLayout;
+                // The tag holds the flower-care id. The detail page is given only this id.
+                var flowercareId = Convert.ToInt32(button.Tag);
 
-                var product = await ProductRepository.GetOneById(ViewModel.Id);
-                SymetecHelper.TrackEvent("productDetailPageEvent.openedFlowercarePage", new Dictionary<string, object>
+                // The usage event is recorded before navigating.
+                await Task.Run(async () =>
                 {
-                    { "flowercareName", flowercare.Name },
-                    { "naam", product.Name },
-                    { "vbnCode", product.VbnCode },
-                    { "jalvifenId", product.JalvifenId }
+                    var flowercare = await FlowerCareRepository.GetOneById(flowercareId);
+
+                    var product = await ProductRepository.GetOneById(ViewModel.Id);
+                    SymetecHelper.TrackEvent("productDetailPageEvent.openedFlowercarePage", new Dictionary<string, object>
+                    {
+                        { "flowercareName", flowercare.Name },
+                        { "naam", product.Name },
+                        { "vbnCode", product.VbnCode },
+                        { "jalvifenId", product.JalvifenId }
+                    });
                 });
-            }));
 
 
-            await NavigationService.PushAsync(new FlowerCareDetailPageNoSwipe(flowercareId));
+                await NavigationService.PushAsync(new FlowerCareDetailPageNoSwipe(flowercareId));
+            }
+            catch (Exception ex)
+            {
+                App.HandleException(ex, true);
+            }
         }
     }
 }
