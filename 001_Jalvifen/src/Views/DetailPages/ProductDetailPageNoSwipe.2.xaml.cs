@@ -28,8 +28,17 @@ namespace Jalvifen.Views.DetailPages
             BindingContext  = _viewModel = new ProductDetailPageNoSwipeViewModel(group);
 
             // Each new instance subscribes here, so every pushed page receives shopping list
-            // updates until it is left through the back button.
+            // updates until it is taken off the navigation stack.
             ShoppingListService.ItemUpdatedEvent += ShoppingListService_ItemAddedEvent;
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            // A page taken off the navigation stack in any way (back button or arrow, a pop, a pop
+            // to root) has no parent; the service then lets go of it.
+            if (Parent == null)
+                ShoppingListService.ItemUpdatedEvent -= ShoppingListService_ItemAddedEvent;
         }
 
         private void ShoppingListService_ItemAddedEvent()
@@ -39,8 +48,8 @@ namespace Jalvifen.Views.DetailPages
 
         protected override bool OnBackButtonPressed()
         {
-            // Unsubscribing is needed because ShoppingListService holds the handler and would
-            // otherwise keep this page and its view model alive after it is popped.
+            // ShoppingListService holds the handler and would keep this page and its view model
+            // alive; it lets go here, before the view model is cleared, and in OnParentSet.
             ShoppingListService.ItemUpdatedEvent -= ShoppingListService_ItemAddedEvent;
             _viewModel.CreateProductGroupForMobile = null;
             _viewModel.ProductList = null;
