@@ -52,9 +52,9 @@ namespace Jalvifen.ViewModels
             {
                 using (UserDialogs.Instance.Loading(TextResources.LblSavingImage))
                 {
-                    // Local time to the second, 12-hour clock with no AM/PM marker, so two saves
-                    // within one second, or twelve hours apart, produce the same name.
-                    var filename = DateTime.Now.ToString("dd-MM-yyyy-hh:mm:ss") + $"_jalvifen.png";
+                    // Local time to the second on the 24-hour clock, with dashes as file names
+                    // take no colons, so only two saves within one second produce the same name.
+                    var filename = DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss") + $"_jalvifen.png";
 
                     await SaveImage(filename);
 
