@@ -170,14 +170,15 @@ namespace Jalvifen.ViewModels
             CompanyCollectionItemsHeightRequest = GetGridContainerHeight(CompanyCollectionItems.Count(), 2, 180);
 
             CompanyInspirationItems = await AssetRepository.GetCompanyInspiration(Company.Id);
-            // Inspiration images are added to the existing collection. The index is the position
+            // Cleared first so a retried load cannot duplicate images. The index is the position
             // at the time of adding, and the URL points to the ".M.jpg" variant of each asset.
+            CompanyInspirationImages.Clear();
             CompanyInspirationItems.ForEach(p => CompanyInspirationImages.Add(new ImageContainer { Index = CompanyInspirationImages.Count, Url = Services.Constants.AmazonS3BaseUrl + p.Replace(".jpg","")  + ".M.jpg" }));
 
             // Images load in the background without being awaited, so they can arrive after
-            // AssetsLoaded is set.
+            // AssetsLoaded is set. The loop runs over a copy, which a retried load cannot change.
             Task.Run(async () => {
-                foreach (var item in CompanyInspirationImages)
+                foreach (var item in CompanyInspirationImages.ToList())
                 {
                     var imageSource = await ImageViewHelper.GetImageSource(item.Url);
                     item.ImageSource = imageSource;
