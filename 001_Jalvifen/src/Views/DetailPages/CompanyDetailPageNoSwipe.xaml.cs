@@ -77,7 +77,7 @@ namespace Jalvifen.Views.DetailPages
                 SymetecHelper.TrackEvent("companyDetailPageEvent.openCompanyInspiration", new Dictionary<string, Object> {
                     {"companyName", ViewModel.Company.Name},
                     {"companyJalvifenId", ViewModel.Company.JalvifenId},
-                    {"InspirationUrl", ViewModel.CompanyInspirationImages.ElementAt(startIndex)},
+                    {"InspirationUrl", ViewModel.CompanyInspirationImages.ElementAt(startIndex).Url},
                 });
                 foreach (var item in ViewModel.CompanyInspirationImages)
                 {
