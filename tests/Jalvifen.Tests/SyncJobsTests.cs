@@ -188,6 +188,34 @@ namespace Jalvifen.Tests
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
         }
 
+        [Theory]
+        [InlineData(2)]      // the second page's request fails once
+        [InlineData(1, 2)]   // the first page's request fails twice
+        public async Task AProductPageWhoseRequestFailsIsAskedForAgainUntilItComes(params int[] offline)
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            using var added = Change("ProductModel", rows =>
+            {
+                for (var id = 1001; id <= 2500; id++)
+                    rows.Add(new JsonObject { ["Id"] = id, ["Name"] = $"Rose {id}", ["ChangedOn"] = DateTime.UtcNow });
+            });
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());   // the check for updates as a tab shows offers them
+            var refresh = app.Page<RefreshPage>();
+            // The connection is gone for the page requests that follow the given product progress updates.
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            var updates = 0;
+            refresh.ViewModel.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(RefreshViewModel.SyncProgressPercentage))
+                    Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", offline.Contains(++updates) ? "http://127.0.0.1:1" : endpoint);
+            };
+            app.Click(app.Button(TextResources.LblUpdate));
+            Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            Assert.Equal(1503, await SyncRepository.RecordCount<ProductModel>());
+        }
+
         /// <summary>Taps the home feed banner with the title once it is listed (its row's cell is made as the list's renderer makes it).</summary>
         static void TapBanner(AppDriver app, string title)
         {

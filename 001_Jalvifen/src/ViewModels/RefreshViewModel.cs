@@ -635,7 +635,7 @@ namespace Jalvifen.ViewModels
             var productCount = await SyncService.SyncProductModelCount(lastSyncDateTime);
             int productenRetryCount = 0;
             List<ProductModel> resultProducten = new List<ProductModel>();
-            // When the first page fails, this forces one pass through the loop so the request is
+            // When a page fails, this forces another pass through the loop so the request is
             // retried there.
             bool enterLoopAnyway = false;
 
@@ -692,6 +692,10 @@ namespace Jalvifen.ViewModels
                     {
                         throw new SyncRetryFailedException(typeof(ProductModel), exception);
                     }
+
+                    // The failed page is asked for again, and the page before it is not added twice.
+                    resultProducten = new List<ProductModel>();
+                    enterLoopAnyway = true;
                 }
             }
 
