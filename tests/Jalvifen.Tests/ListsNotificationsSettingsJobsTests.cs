@@ -154,7 +154,7 @@ namespace Jalvifen.Tests
             Assert.Contains(app.All<Label>(), l => l.Text == "v1.0 (build 1)");
         }
 
-        static Intent Push(string action, long id, string data) => new Intent("com.symetec.push." + action).PutExtra("com.symetec.push.message",
+        internal static Intent Push(string action, long id, string data) => new Intent("com.symetec.push." + action).PutExtra("com.symetec.push.message",
             new PushMessage { Id = id, Title = "Spring " + id, Message = "Tulips", TimeSent = id, Data = data == null ? null : new JSONObject(data) });
 
         [Fact]

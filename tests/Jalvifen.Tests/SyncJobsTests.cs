@@ -50,6 +50,14 @@ namespace Jalvifen.Tests
             public void Dispose() { _undo?.Invoke(); _undo = null; }
         }
 
+        /// <summary>Holds the backend's catalogue, so its sync requests wait (a slow backend) until this thread disposes it.</summary>
+        IDisposable Stall()
+        {
+            var catalogue = _backend.Catalogue;
+            Monitor.Enter(catalogue);
+            return new Undo(() => Monitor.Exit(catalogue));
+        }
+
         /// <summary>The messages of the alerts shown from now on.</summary>
         static List<string> Alerts()
         {
@@ -161,6 +169,27 @@ namespace Jalvifen.Tests
             Assert.True(app.WaitFor(() => Settings.User.LastSyncDateTime > lastSync && app.Current is HomePage && !RefreshViewModel.IsSyncing));
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
             Assert.Equal(2, await SyncRepository.RecordCount<CompanyModel>());
+        }
+
+        [Fact]
+        public void UpdateTappedWhileAnOpenedNotificationSyncsLeavesThatSyncMarkedAsRunning()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9001, campaign)));
+            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9001").Result != null, 15000));
+            using var product = Change("ProductModel", rows => rows[0]["ChangedOn"] = DateTime.UtcNow);
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());   // the check for updates as a tab shows offers them
+            app.Page<RefreshPage>();
+            using (Stall())
+            {
+                // The user opens the notification, whose campaign sync waits for a slow backend, and taps Update.
+                app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9001, campaign)));
+                Assert.True(app.WaitFor(() => RefreshViewModel.IsSyncing));
+                app.Click(app.Button(TextResources.LblUpdate));
+                Assert.True(RefreshViewModel.IsSyncing);
+            }
         }
 
         [Fact]

@@ -762,8 +762,8 @@ namespace Jalvifen.ViewModels
         public ICommand UpdateCommand => _updateCommand ?? (_updateCommand = new Command(async () => await Update()));
 
         /// <summary>
-        /// Static, so it is shared by every instance. Update's finally resets it too, covering a
-        /// throw before Sync's own finally runs.
+        /// Static, so it is shared by every instance. Update's finally resets it too after a sync
+        /// that Update started, covering a throw before Sync's own finally runs.
         /// </summary>
         public static bool IsSyncing { get; internal set; }
 
@@ -772,6 +772,8 @@ namespace Jalvifen.ViewModels
         /// </summary>
         public async Task Update()
         {
+            // Set once this call starts a sync, so an early return leaves a running sync's flag alone.
+            var syncStarted = false;
             try
             {
                 // With no connection this returns silently, and nothing is shown to the user.
@@ -786,6 +788,7 @@ namespace Jalvifen.ViewModels
                 }
 
                 IsBusy = true;
+                syncStarted = true;
                 await Sync(SyncMode.All);
             }
             catch (Exception exception)
@@ -796,7 +799,10 @@ namespace Jalvifen.ViewModels
             finally
             {
                 IsBusy = false;
-                IsSyncing = false;
+                if (syncStarted)
+                {
+                    IsSyncing = false;
+                }
             }
         }
 
