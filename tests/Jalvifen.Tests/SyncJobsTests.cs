@@ -172,6 +172,26 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
+        public void AFirstDownloadCheckThatReturnsAtOnceLeavesTheCheckStillRunningMarkedAsRunning()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            using (Stall())
+            {
+                // The More tab's check for updates waits for a slow backend; meanwhile a full sync fails (the connection is gone)
+                // and the main page shows again, whose first download check returns at once as a check is running.
+                var more = app.Tab<UserMenuPage>();
+                Assert.True(BaseViewModel.IsCheckingForUpdates);
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+                app.TapItem(app.All<ListView>(more).Single(), app.Run(() => more.ViewModel.Items.Single(i => i.Title == TextResources.LblFullSync)));
+                Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+                Assert.True(BaseViewModel.IsCheckingForUpdates);
+            }
+        }
+
+        [Fact]
         public void UpdateTappedWhileAnOpenedNotificationSyncsLeavesThatSyncMarkedAsRunning()
         {
             using var app = new AppDriver();

@@ -52,6 +52,9 @@ namespace Jalvifen.ViewModels
 
         public static async Task AutoCheckForUpdates(int? notificationModelId = null, bool showUpToDateReport = true)
         {
+            // Set only when this call raises the shared flag, so an early return, or a tap while
+            // another check runs, leaves the running check's flag alone.
+            var raisedFlag = false;
             try
             {
                 if (!Connections.InternetAvailable)
@@ -69,6 +72,7 @@ namespace Jalvifen.ViewModels
                     }
                 }
 
+                raisedFlag = !IsCheckingForUpdates;
                 IsCheckingForUpdates = true;
 
                 if (notificationModelId != null)
@@ -97,8 +101,8 @@ namespace Jalvifen.ViewModels
                             }
                         }
                     }
-                    // OpenHomePage is async void and not awaited, so the flag is cleared before
-                    // the page opens and its exceptions do not reach this try.
+                    // OpenHomePage is async void and not awaited, so a flag this call raised is
+                    // cleared before the page opens, and its exceptions do not reach this try.
                     OpenHomePage(notification);
                 }
                 else
@@ -114,7 +118,10 @@ namespace Jalvifen.ViewModels
             }
             finally
             {
-                IsCheckingForUpdates = false;
+                if (raisedFlag)
+                {
+                    IsCheckingForUpdates = false;
+                }
             }
         }
 
