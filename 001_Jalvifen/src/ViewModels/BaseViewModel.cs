@@ -87,15 +87,16 @@ namespace Jalvifen.ViewModels
                         if (Connections.InternetAvailable)
                         {
                             // A type other than "C", "P" or "B" triggers no sync, and OpenHomePage
-                            // then opens nothing.
-                            if (notification.NotificationType == "C")
+                            // then opens nothing; a missing record triggers none either, and
+                            // OpenHomePage says to sync first.
+                            if (notification?.NotificationType == "C")
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Campaign);
-                            } else if (notification.NotificationType == "P")
+                            } else if (notification?.NotificationType == "P")
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Product);
                             }
-                            else if (notification.NotificationType == "B")
+                            else if (notification?.NotificationType == "B")
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Company);
                             }
