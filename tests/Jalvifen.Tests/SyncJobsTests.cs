@@ -210,6 +210,9 @@ namespace Jalvifen.Tests
                 app.Click(app.Button(TextResources.LblUpdate));
                 Assert.True(RefreshViewModel.IsSyncing);
             }
+            // The notification goes again, as the notification test counts the stored ones.
+            Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && !BaseViewModel.IsCheckingForUpdates));
+            app.Run(async () => { await NotificationRepository.Delete(await NotificationRepository.GetOneByMsgId("9001")); });
         }
 
         [Fact]
