@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using Android.Locations;
@@ -27,6 +28,14 @@ namespace Jalvifen.Tests
             var app = new AppDriver();
             app.SignInAndSync();
             return app;
+        }
+
+        /// <summary>The threads on which the view model sets the property from now on.</summary>
+        static List<int> ThreadsSetting(System.ComponentModel.INotifyPropertyChanged viewModel, string property)
+        {
+            var threads = new List<int>();
+            viewModel.PropertyChanged += (_, e) => { if (e.PropertyName == property) threads.Add(Environment.CurrentManagedThreadId); };
+            return threads;
         }
 
         static Cell Row(AppDriver app, ListView list, object item) => app.Run(() =>
@@ -183,6 +192,12 @@ namespace Jalvifen.Tests
             app.TapItem(list, vm.Items.Single(n => n.MsgId == "2"));
             Assert.True(app.WaitFor(() => vm.Items.All(n => n.IsRead)));
             Assert.IsType<NotificationPage>(app.Current);
+
+            // A push that comes while the page is shown is listed by the page's timer, on the main thread.
+            var threads = ThreadsSetting(vm, nameof(vm.Items));
+            app.Run(() => MainActivity.Instance.SendBroadcast(Push("RECEIVED", 4, campaign + "}")));
+            Assert.True(app.WaitFor(() => vm.Items.Count == 3));
+            Assert.Equal(new[] { app.Run(() => Environment.CurrentManagedThreadId) }, threads.Distinct());
             app.TapItem(list, vm.Items.Single(n => n.MsgId == "1"));
             app.Page<HomeCampaignDetailPage>();
         }

@@ -29,12 +29,12 @@ namespace Jalvifen.ViewModels
 			Device.StartTimer(TimeSpan.FromMilliseconds(intervalMilliseconds),
 							  () =>
 							  {
-								  // Each tick blocks the timer thread until the load finishes, so
-								  // ticks never overlap.
-								  Task.WaitAll(Task.Run(async () =>
+								  // Each tick starts the load on the main thread, which is not
+								  // blocked while it runs and is where the bound list changes.
+								  Device.BeginInvokeOnMainThread(async () =>
 								  {
 									  await LoadItems();
-								  }));
+								  });
 
 								  // Returning false ends the timer at the next tick after
 								  // stopping.
@@ -134,7 +134,9 @@ namespace Jalvifen.ViewModels
 			if (!userResult)
 				return;
 
-			Task.WaitAll(Task.Run(async () =>
+			// Runs on the main thread, which is not blocked while it runs and is where the bound
+			// list changes.
+			Device.BeginInvokeOnMainThread(async () =>
 			{
 				try
 				{
@@ -150,7 +152,7 @@ namespace Jalvifen.ViewModels
 						App.HandleException(ex,true);
 					});
 				}
-			}));
+			});
 		});
 	}
 }
