@@ -70,8 +70,10 @@ namespace Jalvifen.Tests
             var rows = page.FindByName<ListView>("ItemsListView");
             Assert.Empty(Row(app, rows, vm.Items.Single(l => l.Description == "")).ContextActions);
             var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single(m => m.Text == TextResources.LblDelete);
+            var threads = ThreadsSetting(vm, nameof(vm.Items));
             app.Run(() => ((IMenuItemController)delete).Activate());
             Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name) && !vm.IsBusy));
+            Assert.Equal(new[] { app.Run(() => Environment.CurrentManagedThreadId) }, threads.Distinct());   // the list reloads on the main thread
 
             // A list is shared as its name and one line a product; a share the user cancels says so.
             var tulips = vm.Items.Single(l => l.Description == "Tulips " + name);

@@ -58,8 +58,9 @@ namespace Jalvifen.ViewModels
             if (!userResult)
                 return;
 
-            // Blocks the calling thread until the delete and the reload have finished.
-            Task.WaitAll(Task.Run(async () =>
+            // Runs on the main thread, which is not blocked while it runs and is where the bound
+            // list is replaced.
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 try
                 {
@@ -73,7 +74,7 @@ namespace Jalvifen.ViewModels
                 {
                     Device.BeginInvokeOnMainThread(() => { App.HandleException(ex,true); });
                 }
-            }));
+            });
         });
 
         /// <summary>
