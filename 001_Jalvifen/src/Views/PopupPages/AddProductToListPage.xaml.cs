@@ -23,6 +23,9 @@ namespace Jalvifen.Views.PopupPages
 
 		public List<int> SelectedListIds { get; set; } = new List<int>();
 
+		// The lists whose stored tick has been read, once each.
+		readonly HashSet<UserListModel> _readLists = new HashSet<UserListModel>();
+
 		public AddProductToListPage(int productId)
 		{
 			InitializeComponent();
@@ -66,8 +69,11 @@ namespace Jalvifen.Views.PopupPages
 		private async void ViewCell_BindingContextChanged(object sender, EventArgs e)
 		{
 			var productList = ((ViewCell)sender).BindingContext as UserListModel;
-			// Runs each time a cell gets an item, including when a recycled cell is rebound, so
-			// ticks are reloaded from the stored lists and can overwrite the user's toggles.
+			// Runs each time a cell gets an item, including when a recycled cell is rebound or a
+			// cell is cleared; the stored tick is read only the first time a list is shown, so a
+			// rebound cell keeps the user's toggle.
+			if (productList == null || !_readLists.Add(productList))
+				return;
 			productList.IsSelected = await UserListProductRepository.IsInList(ViewModel.ProductId, productList.Id);
 		}
 	}
