@@ -26,19 +26,26 @@ namespace Jalvifen.ViewModels
 			LoadItemsCommand.Execute(null);
 
 			_timerEnabled = true;
+			// Each start numbers its timer, so the timer of an earlier start ends at its next tick
+			// even when the page stopped and started again within one interval.
+			var timerStart = ++_timerStarts;
 			Device.StartTimer(TimeSpan.FromMilliseconds(intervalMilliseconds),
 							  () =>
 							  {
 								  // Each tick starts the load on the main thread, which is not
-								  // blocked while it runs and is where the bound list changes.
+								  // blocked while it runs and is where the bound list changes; a
+								  // tick while another load runs (busy) skips it.
 								  Device.BeginInvokeOnMainThread(async () =>
 								  {
+									  if (IsBusy)
+										  return;
+
 									  await LoadItems();
 								  });
 
 								  // Returning false ends the timer at the next tick after
-								  // stopping.
-								  return _timerEnabled;
+								  // stopping or after a newer start.
+								  return _timerEnabled && timerStart == _timerStarts;
 							  });
 		}
 
@@ -58,6 +65,8 @@ namespace Jalvifen.ViewModels
 		protected double intervalMilliseconds = 1000.0;
 
 		private bool _timerEnabled;
+
+		private int _timerStarts;
 
 		public NotificationViewModel()
 		{
