@@ -91,8 +91,13 @@ namespace Jalvifen.ViewModels
 
         public void LoadDetails(bool clearPassedModels)
         {
-            // Appends without clearing, so calling this twice duplicates the detail view models;
-            // the clearPassedModels argument is not read.
+            // With clearPassedModels the detail view models of an earlier call go first, so they
+            // are not duplicated.
+            if (clearPassedModels)
+            {
+                DetailViewModels.Clear();
+            }
+
             DetailViewModels.AddRange(ProductModels.Select(s => new ProductDetailViewModel(s.ProductModel)));
         }
 
