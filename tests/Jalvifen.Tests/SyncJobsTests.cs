@@ -216,6 +216,24 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
+        public void AnOpenedNotificationWhoseSyncFailsSaysSoAndTheAppGoesOn()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9002, campaign)));
+            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9002").Result != null, 15000));
+            var alerts = Alerts();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9002, campaign)));
+            // Its campaign sync fails: the app says so, removes the half-synced data, and then says that the campaign needs a sync.
+            Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            Assert.Contains(alerts, a => a.StartsWith($"Syncing {nameof(AssetModel)} failed"));
+        }
+
+        [Fact]
         public async Task AProductSyncPagesThroughTheChangedProductsByTheirCountAndAFullSyncPrunesThemAgain()
         {
             using var app = new AppDriver();

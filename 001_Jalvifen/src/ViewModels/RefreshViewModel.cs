@@ -577,7 +577,9 @@ namespace Jalvifen.ViewModels
             catch (StoragePermissionNotAcceptedException exception)
             {
                 App.HandleException(new Exception(TextResources.ErrStorageDenied), false);
-                await Page.DisplayAlert(TextResources.LblError, TextResources.ErrStorageDenied, TextResources.BtnOk);
+                // A sync started without the popup (an opened notification's) has no Page, so the
+                // main page shows the alert.
+                await (Page ?? Application.Current.MainPage).DisplayAlert(TextResources.LblError, TextResources.ErrStorageDenied, TextResources.BtnOk);
             }
             catch (EncryptionException encryptionException)
             {
@@ -593,7 +595,7 @@ namespace Jalvifen.ViewModels
                 await BaseRepository.RemoveDatabase();
 
                 App.HandleException(exception, false);
-                await Page.DisplayAlert(TextResources.LblError, ErrorHandler.GetErrorMessage(exception), TextResources.BtnOk);
+                await (Page ?? Application.Current.MainPage).DisplayAlert(TextResources.LblError, ErrorHandler.GetErrorMessage(exception), TextResources.BtnOk);
             }
             finally
             {
