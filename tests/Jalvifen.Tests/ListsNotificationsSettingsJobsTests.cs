@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Content;
@@ -28,6 +29,14 @@ namespace Jalvifen.Tests
             var app = new AppDriver();
             app.SignInAndSync();
             return app;
+        }
+
+        /// <summary>The threads on which the view model sets the property from now on.</summary>
+        static List<int> ThreadsSetting(System.ComponentModel.INotifyPropertyChanged viewModel, string property)
+        {
+            var threads = new List<int>();
+            viewModel.PropertyChanged += (_, e) => { if (e.PropertyName == property) threads.Add(Environment.CurrentManagedThreadId); };
+            return threads;
         }
 
         static Cell Row(AppDriver app, ListView list, object item) => app.Run(() =>
@@ -62,8 +71,10 @@ namespace Jalvifen.Tests
             var rows = page.FindByName<ListView>("ItemsListView");
             Assert.Empty(Row(app, rows, vm.Items.Single(l => l.Description == "")).ContextActions);
             var delete = Row(app, rows, vm.Items.Single(l => l.Description == "Roses " + name)).ContextActions.Single(m => m.Text == TextResources.LblDelete);
+            var threads = ThreadsSetting(vm, nameof(vm.Items));
             app.Run(() => ((IMenuItemController)delete).Activate());
             Assert.True(app.WaitFor(() => !vm.Items.Any(l => l.Description == "Roses " + name) && !vm.IsBusy));
+            Assert.Equal(new[] { app.Run(() => Environment.CurrentManagedThreadId) }, threads.Distinct());   // the list reloads on the main thread
 
             // A list is shared as its name and one line a product; a share the user cancels says so.
             var tulips = vm.Items.Single(l => l.Description == "Tulips " + name);
@@ -157,7 +168,7 @@ namespace Jalvifen.Tests
             Assert.Contains(app.All<Label>(), l => l.Text == "v1.0 (build 1)");
         }
 
-        static Intent Push(string action, long id, string data) => new Intent("com.symetec.push." + action).PutExtra("com.symetec.push.message",
+        internal static Intent Push(string action, long id, string data) => new Intent("com.symetec.push." + action).PutExtra("com.symetec.push.message",
             new PushMessage { Id = id, Title = "Spring " + id, Message = "Tulips", TimeSent = id, Data = data == null ? null : new JSONObject(data) });
 
         [Fact]
@@ -186,6 +197,12 @@ namespace Jalvifen.Tests
             app.TapItem(list, vm.Items.Single(n => n.MsgId == "2"));
             Assert.True(app.WaitFor(() => vm.Items.All(n => n.IsRead)));
             Assert.IsType<NotificationPage>(app.Current);
+
+            // A push that comes while the page is shown is listed by the page's timer, on the main thread.
+            var threads = ThreadsSetting(vm, nameof(vm.Items));
+            app.Run(() => MainActivity.Instance.SendBroadcast(Push("RECEIVED", 4, campaign + "}")));
+            Assert.True(app.WaitFor(() => vm.Items.Count == 3));
+            Assert.Equal(new[] { app.Run(() => Environment.CurrentManagedThreadId) }, threads.Distinct());
             app.TapItem(list, vm.Items.Single(n => n.MsgId == "1"));
             app.Page<HomeCampaignDetailPage>();
         }

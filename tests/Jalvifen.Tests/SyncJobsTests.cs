@@ -50,6 +50,14 @@ namespace Jalvifen.Tests
             public void Dispose() { _undo?.Invoke(); _undo = null; }
         }
 
+        /// <summary>Holds the backend's catalogue, so its sync requests wait (a slow backend) until this thread disposes it.</summary>
+        IDisposable Stall()
+        {
+            var catalogue = _backend.Catalogue;
+            Monitor.Enter(catalogue);
+            return new Undo(() => Monitor.Exit(catalogue));
+        }
+
         /// <summary>The messages of the alerts shown from now on.</summary>
         static List<string> Alerts()
         {
@@ -164,6 +172,68 @@ namespace Jalvifen.Tests
         }
 
         [Fact]
+        public void AFirstDownloadCheckThatReturnsAtOnceLeavesTheCheckStillRunningMarkedAsRunning()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            using (Stall())
+            {
+                // The More tab's check for updates waits for a slow backend; meanwhile a full sync fails (the connection is gone)
+                // and the main page shows again, whose first download check returns at once as a check is running.
+                var more = app.Tab<UserMenuPage>();
+                Assert.True(BaseViewModel.IsCheckingForUpdates);
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+                app.TapItem(app.All<ListView>(more).Single(), app.Run(() => more.ViewModel.Items.Single(i => i.Title == TextResources.LblFullSync)));
+                Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+                Assert.True(BaseViewModel.IsCheckingForUpdates);
+            }
+        }
+
+        [Fact]
+        public void UpdateTappedWhileAnOpenedNotificationSyncsLeavesThatSyncMarkedAsRunning()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9001, campaign)));
+            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9001").Result != null, 15000));
+            using var product = Change("ProductModel", rows => rows[0]["ChangedOn"] = DateTime.UtcNow);
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());   // the check for updates as a tab shows offers them
+            app.Page<RefreshPage>();
+            using (Stall())
+            {
+                // The user opens the notification, whose campaign sync waits for a slow backend, and taps Update.
+                app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9001, campaign)));
+                Assert.True(app.WaitFor(() => RefreshViewModel.IsSyncing));
+                app.Click(app.Button(TextResources.LblUpdate));
+                Assert.True(RefreshViewModel.IsSyncing);
+            }
+            // The notification goes again, as the notification test counts the stored ones.
+            Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && !BaseViewModel.IsCheckingForUpdates));
+            app.Run(async () => { await NotificationRepository.Delete(await NotificationRepository.GetOneByMsgId("9001")); });
+        }
+
+        [Fact]
+        public void AnOpenedNotificationWhoseSyncFailsSaysSoAndTheAppGoesOn()
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9002, campaign)));
+            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9002").Result != null, 15000));
+            var alerts = Alerts();
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9002, campaign)));
+            // Its campaign sync fails: the app says so, removes the half-synced data, and then says that the campaign needs a sync.
+            Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            Assert.Contains(alerts, a => a.StartsWith($"Syncing {nameof(AssetModel)} failed"));
+        }
+
+        [Fact]
         public async Task AProductSyncPagesThroughTheChangedProductsByTheirCountAndAFullSyncPrunesThemAgain()
         {
             using var app = new AppDriver();
@@ -186,6 +256,34 @@ namespace Jalvifen.Tests
             app.Click(app.Button(TextResources.LblUpdate));
             Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
             Assert.Equal(3, await SyncRepository.RecordCount<ProductModel>());
+        }
+
+        [Theory]
+        [InlineData(2)]      // the second page's request fails once
+        [InlineData(1, 2)]   // the first page's request fails twice
+        public async Task AProductPageWhoseRequestFailsIsAskedForAgainUntilItComes(params int[] offline)
+        {
+            using var app = new AppDriver();
+            app.SignInAndSync();
+            using var added = Change("ProductModel", rows =>
+            {
+                for (var id = 1001; id <= 2500; id++)
+                    rows.Add(new JsonObject { ["Id"] = id, ["Name"] = $"Rose {id}", ["ChangedOn"] = DateTime.UtcNow });
+            });
+            app.Run(() => App.Mainpage.SelectTab<ListsPage>());   // the check for updates as a tab shows offers them
+            var refresh = app.Page<RefreshPage>();
+            // The connection is gone for the page requests that follow the given product progress updates.
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            var updates = 0;
+            refresh.ViewModel.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(RefreshViewModel.SyncProgressPercentage))
+                    Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", offline.Contains(++updates) ? "http://127.0.0.1:1" : endpoint);
+            };
+            app.Click(app.Button(TextResources.LblUpdate));
+            Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            Assert.Equal(1503, await SyncRepository.RecordCount<ProductModel>());
         }
 
         /// <summary>Taps the home feed banner with the title once it is listed (its row's cell is made as the list's renderer makes it).</summary>

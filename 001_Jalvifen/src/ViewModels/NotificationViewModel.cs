@@ -26,19 +26,26 @@ namespace Jalvifen.ViewModels
 			LoadItemsCommand.Execute(null);
 
 			_timerEnabled = true;
+			// Each start numbers its timer, so the timer of an earlier start ends at its next tick
+			// even when the page stopped and started again within one interval.
+			var timerStart = ++_timerStarts;
 			Device.StartTimer(TimeSpan.FromMilliseconds(intervalMilliseconds),
 							  () =>
 							  {
-								  // Each tick blocks the timer thread until the load finishes, so
-								  // ticks never overlap.
-								  Task.WaitAll(Task.Run(async () =>
+								  // Each tick starts the load on the main thread, which is not
+								  // blocked while it runs and is where the bound list changes; a
+								  // tick while another load runs (busy) skips it.
+								  Device.BeginInvokeOnMainThread(async () =>
 								  {
+									  if (IsBusy)
+										  return;
+
 									  await LoadItems();
-								  }));
+								  });
 
 								  // Returning false ends the timer at the next tick after
-								  // stopping.
-								  return _timerEnabled;
+								  // stopping or after a newer start.
+								  return _timerEnabled && timerStart == _timerStarts;
 							  });
 		}
 
@@ -58,6 +65,8 @@ namespace Jalvifen.ViewModels
 		protected double intervalMilliseconds = 1000.0;
 
 		private bool _timerEnabled;
+
+		private int _timerStarts;
 
 		public NotificationViewModel()
 		{
@@ -134,7 +143,9 @@ namespace Jalvifen.ViewModels
 			if (!userResult)
 				return;
 
-			Task.WaitAll(Task.Run(async () =>
+			// Runs on the main thread, which is not blocked while it runs and is where the bound
+			// list changes.
+			Device.BeginInvokeOnMainThread(async () =>
 			{
 				try
 				{
@@ -150,7 +161,7 @@ namespace Jalvifen.ViewModels
 						App.HandleException(ex,true);
 					});
 				}
-			}));
+			});
 		});
 	}
 }

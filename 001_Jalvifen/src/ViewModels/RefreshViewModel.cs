@@ -577,7 +577,9 @@ namespace Jalvifen.ViewModels
             catch (StoragePermissionNotAcceptedException exception)
             {
                 App.HandleException(new Exception(TextResources.ErrStorageDenied), false);
-                await Page.DisplayAlert(TextResources.LblError, TextResources.ErrStorageDenied, TextResources.BtnOk);
+                // A sync started without the popup (an opened notification's) has no Page, so the
+                // main page shows the alert.
+                await (Page ?? Application.Current.MainPage).DisplayAlert(TextResources.LblError, TextResources.ErrStorageDenied, TextResources.BtnOk);
             }
             catch (EncryptionException encryptionException)
             {
@@ -593,7 +595,7 @@ namespace Jalvifen.ViewModels
                 await BaseRepository.RemoveDatabase();
 
                 App.HandleException(exception, false);
-                await Page.DisplayAlert(TextResources.LblError, ErrorHandler.GetErrorMessage(exception), TextResources.BtnOk);
+                await (Page ?? Application.Current.MainPage).DisplayAlert(TextResources.LblError, ErrorHandler.GetErrorMessage(exception), TextResources.BtnOk);
             }
             finally
             {
@@ -635,7 +637,7 @@ namespace Jalvifen.ViewModels
             var productCount = await SyncService.SyncProductModelCount(lastSyncDateTime);
             int productenRetryCount = 0;
             List<ProductModel> resultProducten = new List<ProductModel>();
-            // When the first page fails, this forces one pass through the loop so the request is
+            // When a page fails, this forces another pass through the loop so the request is
             // retried there.
             bool enterLoopAnyway = false;
 
@@ -692,6 +694,10 @@ namespace Jalvifen.ViewModels
                     {
                         throw new SyncRetryFailedException(typeof(ProductModel), exception);
                     }
+
+                    // The failed page is asked for again, and the page before it is not added twice.
+                    resultProducten = new List<ProductModel>();
+                    enterLoopAnyway = true;
                 }
             }
 
@@ -758,8 +764,8 @@ namespace Jalvifen.ViewModels
         public ICommand UpdateCommand => _updateCommand ?? (_updateCommand = new Command(async () => await Update()));
 
         /// <summary>
-        /// Static, so it is shared by every instance. Update's finally resets it too, covering a
-        /// throw before Sync's own finally runs.
+        /// Static, so it is shared by every instance. Update's finally resets it too after a sync
+        /// that Update started, covering a throw before Sync's own finally runs.
         /// </summary>
         public static bool IsSyncing { get; internal set; }
 
@@ -768,6 +774,8 @@ namespace Jalvifen.ViewModels
         /// </summary>
         public async Task Update()
         {
+            // Set once this call starts a sync, so an early return leaves a running sync's flag alone.
+            var syncStarted = false;
             try
             {
                 // With no connection this returns silently, and nothing is shown to the user.
@@ -782,6 +790,7 @@ namespace Jalvifen.ViewModels
                 }
 
                 IsBusy = true;
+                syncStarted = true;
                 await Sync(SyncMode.All);
             }
             catch (Exception exception)
@@ -792,7 +801,10 @@ namespace Jalvifen.ViewModels
             finally
             {
                 IsBusy = false;
-                IsSyncing = false;
+                if (syncStarted)
+                {
+                    IsSyncing = false;
+                }
             }
         }
 
