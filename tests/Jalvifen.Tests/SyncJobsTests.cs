@@ -398,8 +398,7 @@ namespace Jalvifen.Tests
             using var link = Change("HomepageItemHomepageSetModel", rows => rows.Add(new JsonObject { ["Id"] = 7, ["HomepageSetId"] = 7, ["HomepageItemId"] = 7, ["ChangedOn"] = DateTime.UtcNow }));
             using var app = new AppDriver();
             app.SignInAndSync();
-            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(new Android.Content.Intent("com.symetec.push.RECEIVED").PutExtra("com.symetec.push.message",
-                new Com.Symetec.Android.PushMessage { Id = 7, Title = "Soon", TimeSent = 7, Data = new Org.Json.JSONObject("{\"MessageType\":\"C\",\"CampaignId\":\"SOON\"}") })));
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 7, "{\"MessageType\":\"C\",\"CampaignId\":\"SOON\"}")));
             var page = app.Tab<NotificationPage>();
             var notifications = (NotificationViewModel)page.BindingContext;
             Assert.True(app.WaitFor(() => notifications.Items.Count == 1));
