@@ -36,7 +36,23 @@ namespace Jalvifen.Tests
         /// <summary>The backend's catalogue (seed.json's tables); lock it to change rows.</summary>
         public System.Text.Json.Nodes.JsonObject Catalogue => (System.Text.Json.Nodes.JsonObject)_server.Services.GetService(typeof(System.Text.Json.Nodes.JsonObject));
 
+        /// <summary>Points the app at a closed local port, as if the backend were gone, until disposed.</summary>
+        public static IDisposable Offline()
+        {
+            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
+            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+            return new Undo(() => Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint));
+        }
+
         public void Dispose() => _server.StopAsync().Wait();
+    }
+
+    /// <summary>Runs its action once, when disposed.</summary>
+    sealed class Undo : IDisposable
+    {
+        Action _undo;
+        public Undo(Action undo) => _undo = undo;
+        public void Dispose() { _undo?.Invoke(); _undo = null; }
     }
 
     [CollectionDefinition("App")]

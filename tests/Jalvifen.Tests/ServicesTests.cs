@@ -1,4 +1,3 @@
-using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Jalvifen.Services;
@@ -25,16 +24,8 @@ namespace Jalvifen.Tests
         public async Task ASignInWhoseLookupFailsKeepsNoCredentials()
         {
             var account = AppDriver.NewAccount();
-            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
-            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
-            try
-            {
+            using (BackendFixture.Offline())
                 await Assert.ThrowsAsync<HttpRequestException>(() => UserService.Signin(account));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
-            }
             Assert.Null(Settings.User);
         }
     }

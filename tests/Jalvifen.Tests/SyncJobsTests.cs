@@ -43,11 +43,13 @@ namespace Jalvifen.Tests
             return new Undo(() => { lock (catalogue) catalogue[table] = saved; });
         }
 
-        sealed class Undo : IDisposable
+        const string SpringCampaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
+
+        /// <summary>Delivers a push for the spring campaign as Android does, and waits until the app has stored it.</summary>
+        static void Receive(AppDriver app, long id)
         {
-            Action _undo;
-            public Undo(Action undo) => _undo = undo;
-            public void Dispose() { _undo?.Invoke(); _undo = null; }
+            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", id, SpringCampaign)));
+            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId(id.ToString()).Result != null, 15000));
         }
 
         /// <summary>Holds the backend's catalogue, so its sync requests wait (a slow backend) until this thread disposes it.</summary>
@@ -149,16 +151,14 @@ namespace Jalvifen.Tests
 
             // An update that fails midway (the backend is gone) removes the database and keeps the last sync time.
             var alerts = Alerts();
-            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
             using (Change("ProductModel", rows => rows[0]["ChangedOn"] = DateTime.UtcNow))
             {
                 app.TapMenu(TextResources.LblSync);
                 app.Page<RefreshPage>();
-                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
+                using var offline = BackendFixture.Offline();
                 app.Click(app.Button(TextResources.LblUpdate));
                 Assert.True(app.WaitFor(() => alerts.Any()));
             }
-            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
             Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
             Assert.Equal(0, await SyncRepository.RecordCount<ProductModel>());
             Assert.Equal(lastSync, Settings.User.LastSyncDateTime);
@@ -176,17 +176,17 @@ namespace Jalvifen.Tests
         {
             using var app = new AppDriver();
             app.SignInAndSync();
-            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
             using (Stall())
             {
                 // The More tab's check for updates waits for a slow backend; meanwhile a full sync fails (the connection is gone)
                 // and the main page shows again, whose first download check returns at once as a check is running.
                 var more = app.Tab<UserMenuPage>();
                 Assert.True(BaseViewModel.IsCheckingForUpdates);
-                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
-                app.TapItem(app.All<ListView>(more).Single(), app.Run(() => more.ViewModel.Items.Single(i => i.Title == TextResources.LblFullSync)));
-                Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
-                Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+                using (BackendFixture.Offline())
+                {
+                    app.TapItem(app.All<ListView>(more).Single(), app.Run(() => more.ViewModel.Items.Single(i => i.Title == TextResources.LblFullSync)));
+                    Assert.True(app.WaitFor(() => !RefreshViewModel.IsSyncing && app.Current is HomePage));
+                }
                 Assert.True(BaseViewModel.IsCheckingForUpdates);
             }
         }
@@ -196,16 +196,14 @@ namespace Jalvifen.Tests
         {
             using var app = new AppDriver();
             app.SignInAndSync();
-            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
-            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9001, campaign)));
-            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9001").Result != null, 15000));
+            Receive(app, 9001);
             using var product = Change("ProductModel", rows => rows[0]["ChangedOn"] = DateTime.UtcNow);
             app.Run(() => App.Mainpage.SelectTab<ListsPage>());   // the check for updates as a tab shows offers them
             app.Page<RefreshPage>();
             using (Stall())
             {
                 // The user opens the notification, whose campaign sync waits for a slow backend, and taps Update.
-                app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9001, campaign)));
+                app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9001, SpringCampaign)));
                 Assert.True(app.WaitFor(() => RefreshViewModel.IsSyncing));
                 app.Click(app.Button(TextResources.LblUpdate));
                 Assert.True(RefreshViewModel.IsSyncing);
@@ -220,16 +218,14 @@ namespace Jalvifen.Tests
         {
             using var app = new AppDriver();
             app.SignInAndSync();
-            const string campaign = "{\"MessageType\":\"C\",\"CampaignId\":\"SPRING2026\"}";
-            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("RECEIVED", 9002, campaign)));
-            Assert.True(SpinWait.SpinUntil(() => NotificationRepository.GetOneByMsgId("9002").Result != null, 15000));
+            Receive(app, 9002);
             var alerts = Alerts();
-            var endpoint = Environment.GetEnvironmentVariable("JALVIFEN_ENDPOINT");
-            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", "http://127.0.0.1:1");
-            app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9002, campaign)));
-            // Its campaign sync fails: the app says so, removes the half-synced data, and then says that the campaign needs a sync.
-            Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
-            Environment.SetEnvironmentVariable("JALVIFEN_ENDPOINT", endpoint);
+            using (BackendFixture.Offline())
+            {
+                app.Run(() => Jalvifen.Droid.MainActivity.Instance.SendBroadcast(ListsNotificationsSettingsJobsTests.Push("OPENED", 9002, SpringCampaign)));
+                // Its campaign sync fails: the app says so, removes the half-synced data, and then says that the campaign needs a sync.
+                Assert.True(app.WaitFor(() => alerts.Contains(TextResources.ErrSyncFirst)));
+            }
             Assert.Contains(alerts, a => a.StartsWith($"Syncing {nameof(AssetModel)} failed"));
         }
 
