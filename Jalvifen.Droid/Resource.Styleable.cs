@@ -1,5 +1,5 @@
 // The declarations of the Styleable fields that Resource.Designer.cs assigns, and the resource ids
-// that the code names (Resources/ beside src/ holds the files).
+// that the code names (Resources/ holds the files).
 namespace Jalvifen.Droid
 {
 	public partial class Resource
