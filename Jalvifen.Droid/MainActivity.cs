@@ -49,7 +49,7 @@ namespace Jalvifen.Droid
         }
         private async void RequestPermission()
         {
-            var status = await CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Location);
+            await CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Location);
         }
 
         protected override void OnCreate(Bundle savedInstanceState)
