@@ -70,7 +70,7 @@ namespace Jalvifen.Droid.BroadcastReceivers
             Notification.Builder builder = new Notification.Builder(context);
             // From Android O a notification needs a channel; "general" is created on first use and
             // reused afterwards.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var notificationManager = (NotificationManager)context.GetSystemService(Context.NotificationService);
                 // Without a notification manager no notification is returned.
@@ -98,7 +98,7 @@ namespace Jalvifen.Droid.BroadcastReceivers
 
             // Before JellyBean the builder exposes its result through the Notification property
             // rather than Build().
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.JellyBean)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 return builder.Build();
             }
