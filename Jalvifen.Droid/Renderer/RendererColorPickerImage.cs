@@ -93,7 +93,7 @@ namespace Jalvifen.Droid.Renderer
                 int Red;
                 int Green;
                 int Blue;
-                GetAverageColor(Xaxis, Yaxis, bitmap, out Red, out Green, out Blue);
+                GetPixelColor(Xaxis, Yaxis, bitmap, out Red, out Green, out Blue);
 
                 // X2 pads each 0 to 255 channel to two hex digits, so 255, 8, 0 gives #FF0800.
                 customImage.HEXValue = string.Format("#{0:X2}{1:X2}{2:X2}", Red, Green, Blue);
@@ -110,7 +110,7 @@ namespace Jalvifen.Droid.Renderer
         /// <summary>
         /// Samples the single pixel at (x, y) and falls back to black when Rgb cannot read it.
         /// </summary>
-        public void GetAverageColor(int x, int y, Bitmap bitmap, out int colorR, out int colorG, out int colorB)
+        public void GetPixelColor(int x, int y, Bitmap bitmap, out int colorR, out int colorG, out int colorB)
         {
 
             Rgb(x, y, bitmap, out int? r, out int? g, out int? b);
