@@ -160,8 +160,8 @@ namespace Jalvifen.Droid.Renderer
             string color = "#000000";
             if ((rX < bitmap.Width) && (rY < bitmap.Height))
             {
-                int hex = bitmap.GetPixel(rX, rY);
-                color = string.Format("#{0:X2}{1:X2}{2:X2}", Color.GetRedComponent(hex), Color.GetGreenComponent(hex), Color.GetBlueComponent(hex));
+                int pixel = bitmap.GetPixel(rX, rY);
+                color = string.Format("#{0:X2}{1:X2}{2:X2}", Color.GetRedComponent(pixel), Color.GetGreenComponent(pixel), Color.GetBlueComponent(pixel));
             }
             else
             {
