@@ -73,8 +73,7 @@ namespace Jalvifen.Services.Service
         {
             // Passes the service result through unchanged, so a null result reaches the caller as
             // null.
-            var model = await GetServiceModelAsync<List<ProductAttributeModel>>($"{Constants.BaseEndpoint}/api/{_apiVersion}/Sync/GetProductAttributes/{languageCode}?datetimeFrom={GetDateTimeString(lastDateTime)}", httpClient);
-            return model;
+            return await GetServiceModelAsync<List<ProductAttributeModel>>($"{Constants.BaseEndpoint}/api/{_apiVersion}/Sync/GetProductAttributes/{languageCode}?datetimeFrom={GetDateTimeString(lastDateTime)}", httpClient);
         }
 
         /// <summary>

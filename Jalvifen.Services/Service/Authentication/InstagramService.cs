@@ -31,8 +31,7 @@ namespace Jalvifen.Services.Service.Authentication
 
             using (var httpClient = new HttpClient())
             {
-                var requestUri = url;
-                var result = await httpClient.GetByteArrayAsync(requestUri);
+                var result = await httpClient.GetByteArrayAsync(url);
                 return Convert.ToBase64String(result);
             }
         }
