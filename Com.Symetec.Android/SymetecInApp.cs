@@ -80,8 +80,8 @@ namespace Com.Symetec.Android
         {
             JniArgumentValue* args = stackalloc JniArgumentValue[1];
             // The handler must be a Java.Lang.Object so Java receives a real object implementing
-            // the interface; the double cast only reaches its handle.
-            args[0] = new JniArgumentValue(handler == null ? IntPtr.Zero : ((Java.Lang.Object)(object)handler).Handle);
+            // the interface; the cast only reaches its handle.
+            args[0] = new JniArgumentValue(handler == null ? IntPtr.Zero : ((Java.Lang.Object)handler).Handle);
 
             _members.StaticMethods.InvokeVoidMethod("setDeepLinkHandler.(Lcom/symetec/android/InAppDeepLinkHandlerInterface;)V", args);
         }
