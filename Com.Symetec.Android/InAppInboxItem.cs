@@ -1,4 +1,4 @@
-// Binding class that the given 006 files name and no file holds: the Java
+// Binding class that the other files of this binding name: the Java
 // com.symetec.android.InAppInboxItem peer, with only what the binding uses (its handle).
 using System;
 using Android.Runtime;

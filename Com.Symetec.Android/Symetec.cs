@@ -1,4 +1,4 @@
-// Binding classes that the given 006 files name and no file holds: the Java class
+// Binding classes that the other files of this binding name: the Java class
 // com.symetec.android.Symetec and its nested Callback and ResultCallback types, which
 // PushSubscriptionManager takes as parameters; only the peer members are bound.
 using System;

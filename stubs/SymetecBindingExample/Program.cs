@@ -1,4 +1,4 @@
-// Example: calls the push SDK binding (006) on the JNI stand-in of stubs/Mono.Android, which
+// Example: calls the push SDK binding (Com.Symetec.Android) on the JNI stand-in of stubs/Mono.Android, which
 // prints each Java call ("[JNI] ...") with its JNI id and arguments; with no Java VM, what Java
 // would return is null.
 using System;
