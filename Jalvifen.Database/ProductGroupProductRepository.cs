@@ -64,8 +64,7 @@ namespace Jalvifen.Database
                 nameof(CompanyModel) +
                 " CM ON CM.Id = CPM.CompanyId WHERE UP.ProductGroupId IN (" +
                 pgIds + ")";
-            var getPublicCompanies = await Connection.QueryAsync<CompanyModel>(sql.ToString());
-            List<CompanyModel> companies = getPublicCompanies;
+            List<CompanyModel> companies = await Connection.QueryAsync<CompanyModel>(sql.ToString());
             // A null type, or a type other than Grower and Breeder, returns every matched company
             // unfiltered.
             if (companyType.HasValue)

@@ -14,8 +14,7 @@ namespace Jalvifen.Database.Images
             var bytes =await ImageCache.Current.Get(url);
             // The stream factory wraps the same byte array each time, so the image can be reloaded
             // without fetching it again.
-            var result = ImageSource.FromStream(() => new MemoryStream(bytes));
-            return result;
+            return ImageSource.FromStream(() => new MemoryStream(bytes));
         }
 
         /// <summary>
@@ -51,8 +50,7 @@ namespace Jalvifen.Database.Images
                 {
                     return null;
                 }
-                var bytes = await ImageCache.Current.Get(value);
-                return bytes;
+                return await ImageCache.Current.Get(value);
             }
             catch
             {

@@ -43,9 +43,7 @@ namespace Jalvifen.Database.Repository
             string query = "SELECT PM.*, CM.distance as ColorDistance FROM VColorMatch CM INNER JOIN ProductModel PM ON CM.ProductId = PM.Id " +
                            " WHERE rpar = ? AND gpar = ? AND bpar = ? AND CM.distance <= ? ORDER BY CM.distance";
 
-            var matches = await Connection.QueryAsync<ProductModel>(query, r, g, b, distance);
-
-            return matches;
+            return await Connection.QueryAsync<ProductModel>(query, r, g, b, distance);
         }
     }
 }

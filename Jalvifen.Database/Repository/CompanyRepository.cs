@@ -17,45 +17,38 @@ namespace Jalvifen.Database.Repository
         {
             // Both flags must match exactly; for example (true, false) leaves out companies that
             // are growers and breeders at once.
-            var results = await Connection.Table<CompanyModel>().Where(f => f.IsBreeder == isBreeder && f.IsGrower== isGrower).OrderBy(c => c.Name).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(f => f.IsBreeder == isBreeder && f.IsGrower== isGrower).OrderBy(c => c.Name).ToListAsync();
         }
 
         public static async Task<List<CompanyModel>> Get(List<int> companyids)
         {
             // Contains becomes an SQL IN list; an empty id list returns no rows.
-            var results = await Connection.Table<CompanyModel>().Where(f => companyids.Contains(f.Id)).OrderBy(c => c.Name).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(f => companyids.Contains(f.Id)).OrderBy(c => c.Name).ToListAsync();
         }
 
         public static async Task<List<CompanyModel>> GetAllGrowers()
         {
-            var results = await Connection.Table<CompanyModel>().Where(g => g.IsGrower == true).OrderBy(c => c.Name).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(g => g.IsGrower == true).OrderBy(c => c.Name).ToListAsync();
         }
 
         public static async Task<List<CompanyModel>> GetAllBreeders()
         {
-            var results = await Connection.Table<CompanyModel>().Where(b => b.IsBreeder == true).OrderBy(c => c.Name).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(b => b.IsBreeder == true).OrderBy(c => c.Name).ToListAsync();
         }
 
         public static async Task<CompanyModel> GetOneById(int id)
         {
-            var results = await Connection.Table<CompanyModel>().Where(f => f.Id == id).FirstOrDefaultAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(f => f.Id == id).FirstOrDefaultAsync();
         }
 
         public static async Task<CompanyModel> GetOneByJalvifenId(string jalvifenId)
         {
-            var results = await Connection.Table<CompanyModel>().Where(f => f.JalvifenId == jalvifenId).FirstOrDefaultAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(f => f.JalvifenId == jalvifenId).FirstOrDefaultAsync();
         }
 
         public static async Task<List<CompanyAssetModel>> GetAssetsById(int id)
         {
-            var results = await Connection.Table<CompanyAssetModel>().Where(f => f.CompanyId == id).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyAssetModel>().Where(f => f.CompanyId == id).ToListAsync();
         }
 
 
@@ -67,9 +60,7 @@ namespace Jalvifen.Database.Repository
         {
             string query = "SELECT * FROM  CompanyModel WHERE Name LIKE ? ORDER BY Name LIMIT 100";
 
-            var list = await Connection.QueryAsync<CompanyModel>(query, "%" + name + "%");
-
-            return list;
+            return await Connection.QueryAsync<CompanyModel>(query, "%" + name + "%");
         }
 
         public static async Task<List<CompanyModel>> SearchCompanyByName(string name, CompanyType companyType)
@@ -97,8 +88,7 @@ namespace Jalvifen.Database.Repository
             var companyIds = companyProducts.Select(g => g.CompanyId);
 
             // Results come back in table order, not sorted by name.
-            var results = await Connection.Table<CompanyModel>().Where(g => companyIds.Contains(g.Id)).ToListAsync();
-            return results;
+            return await Connection.Table<CompanyModel>().Where(g => companyIds.Contains(g.Id)).ToListAsync();
         }
 
         /// <summary>

@@ -13,8 +13,7 @@ namespace Jalvifen.Database.Repository
 
         public static async Task<List<FlowerCareModel>> GetAll()
         {
-            var results = await Connection.Table<FlowerCareModel>().ToListAsync();
-            return results;
+            return await Connection.Table<FlowerCareModel>().ToListAsync();
         }
 
 
@@ -33,14 +32,12 @@ namespace Jalvifen.Database.Repository
         {
             // FirstAsync throws when no row has this id, unlike CompanyRepository.GetOneById,
             // which returns null.
-            var results = await Connection.Table<FlowerCareModel>().Where(f => f.Id == id).FirstAsync();
-            return results;
+            return await Connection.Table<FlowerCareModel>().Where(f => f.Id == id).FirstAsync();
         }
 
         public static async Task<List<FlowerCareAssetModel>> GetAssetsById(int id)
         {
-            var results = await Connection.Table<FlowerCareAssetModel>().Where(f => f.FlowerCareId == id).ToListAsync();
-            return results;
+            return await Connection.Table<FlowerCareAssetModel>().Where(f => f.FlowerCareId == id).ToListAsync();
         }
     }
 }

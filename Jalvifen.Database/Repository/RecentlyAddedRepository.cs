@@ -14,8 +14,7 @@ namespace Jalvifen.Database.Repository
             // The table is created here if it does not exist yet, so a first read returns an empty
             // list instead of failing on a missing table.
             await Connection.CreateTableAsync<RecentlyAddedModel>();
-            var cam = await Connection.Table<RecentlyAddedModel>().OrderBy(r => r.SequenceNumber).ToListAsync();
-            return cam;
+            return await Connection.Table<RecentlyAddedModel>().OrderBy(r => r.SequenceNumber).ToListAsync();
         }
 
     }
