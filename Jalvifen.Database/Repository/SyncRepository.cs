@@ -1,3 +1,4 @@
+using Jalvifen.Database.Images;
 using Jalvifen.Model.Sync;
 using SQLite;
 using System;
@@ -264,7 +265,7 @@ namespace Jalvifen.Database.Repository
             try
             {
                 // The default cutoff of seven days matches ImageCache.CacheLifetimeDays.
-                var dt = datetime ?? DateTime.Now.AddDays(-7);
+                var dt = datetime ?? DateTime.Now.AddDays(-ImageCache.CacheLifetimeDays);
                 var images = await Connection.Table<ImageCacheModel>().Where(
                         r => r.CreatedOnDateTime < dt
                 ).ToListAsync();
