@@ -70,7 +70,7 @@ namespace Jalvifen.Database.Repository
         public static async Task<List<NotificationModel>> GetActiveCampaigns()
         {
             return await Invoke(async () => await Connection.Table<NotificationModel>().
-                                                                Where(c => c.NotificationType == "C" &&
+                                                                Where(c => c.NotificationType == NotificationType.Campaign &&
                                                                 c.ValidFromDateTime <= DateTime.Now &&
                                                                 c.ValidUntilDateTime >= DateTime.Now).
                                                                  OrderByDescending(n => n.ReceiveDateTime).

@@ -1,4 +1,5 @@
 using Jalvifen.Database.DerivedModels;
+using Jalvifen.Model.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +96,7 @@ namespace Jalvifen.Database.Repository
             int avaliabilityTypeId = 0;
 
             var avaliablityType = await Connection.Table<Jalvifen.Model.Sync.AvailabilityTypeModel>()
-                .FirstOrDefaultAsync(f => f.Code == "MONTH_UNAVAILABLE");
+                .FirstOrDefaultAsync(f => f.Code == AvailabilityTypeCode.MonthUnavailable);
 
             if(avaliablityType != null)
             {
