@@ -102,8 +102,8 @@ namespace Jalvifen.Database.Repository
         public static async Task<string> GetHomePageUriByFlowerCareId(int id)
         {
             int assetLabelId = await GetAssetLabelId("FlowercareLinks");
-            var productAsset = await FlowerCareRepository.GetAssetsById(id);
-            var assetIds = productAsset.Select(d => d.AssetId);
+            var flowerCareAssets = await FlowerCareRepository.GetAssetsById(id);
+            var assetIds = flowerCareAssets.Select(d => d.AssetId);
             var assets = await Connection.Table<AssetModel>()
             .Where(a =>
                 assetIds.Contains(a.Id) && a.AssetLabelId == assetLabelId
@@ -188,8 +188,8 @@ namespace Jalvifen.Database.Repository
         {
             int assetLabelId = await GetAssetLabelId(assetLabelName);
 
-            var productAsset = await FlowerCareRepository.GetAssetsById(flowercareId);
-            var assetIds = productAsset.Select(d => d.AssetId);
+            var flowerCareAssets = await FlowerCareRepository.GetAssetsById(flowercareId);
+            var assetIds = flowerCareAssets.Select(d => d.AssetId);
             var assets = await Connection.Table<AssetModel>()
                 .Where(a =>
                     assetIds.Contains(a.Id) && a.AssetLabelId == assetLabelId
@@ -199,8 +199,8 @@ namespace Jalvifen.Database.Repository
         private static async Task<List<string>> GetFlowerCareVideoLink(int flowercareId, string assetLabelName)
         {
             int assetLabelId = await GetAssetLabelId(assetLabelName);
-            var productAsset = await FlowerCareRepository.GetAssetsById(flowercareId);
-            var assetIds = productAsset.Select(d => d.AssetId);
+            var flowerCareAssets = await FlowerCareRepository.GetAssetsById(flowercareId);
+            var assetIds = flowerCareAssets.Select(d => d.AssetId);
             var assets = await Connection.Table<AssetModel>()
                 .Where(a =>
                     assetIds.Contains(a.Id) && a.AssetLabelId == assetLabelId
@@ -242,8 +242,8 @@ namespace Jalvifen.Database.Repository
         /// </summary>
         public static async Task<string> GetCompanyHeaderLogo(int companyId)
         {
-            var service = await GetCompanyAssets(companyId, "CompanyHeader");
-            var file = service.Any() ? Constants.AmazonS3BaseUrl + service.First() : string.Empty;
+            var fileNames = await GetCompanyAssets(companyId, "CompanyHeader");
+            var file = fileNames.Any() ? Constants.AmazonS3BaseUrl + fileNames.First() : string.Empty;
             if (!string.IsNullOrEmpty(file) && !file.EndsWith(".jpg")) file += ".jpg";
             file = file.Replace(".jpg", ".M.jpg");
             return file;
@@ -263,22 +263,22 @@ namespace Jalvifen.Database.Repository
         }
         public static async Task<string> GetFlowerCareHeader(int flowercareId)
         {
-            var service = await GetFlowerCareAssets(flowercareId, "FlowercareHeader");
+            var fileNames = await GetFlowerCareAssets(flowercareId, "FlowercareHeader");
             // Any ".jpg" is removed before ".S.jpg" is appended, so "a.jpg" and "a" both give base
             // + "a.S.jpg".
-            return service.Any() ? (Constants.AmazonS3BaseUrl + service.First()).Replace(".jpg", String.Empty) + ".S.jpg" : string.Empty;
+            return fileNames.Any() ? (Constants.AmazonS3BaseUrl + fileNames.First()).Replace(".jpg", String.Empty) + ".S.jpg" : string.Empty;
         }
 
         public static async Task<string> GetFlowerCareLogo(int flowercareId)
         {
-            var service = await GetFlowerCareAssets(flowercareId, "FlowercareLogo");
-            return service.Any() ? (Constants.AmazonS3BaseUrl + service.First()).Replace(".jpg", String.Empty) + ".S.jpg" : string.Empty;
+            var fileNames = await GetFlowerCareAssets(flowercareId, "FlowercareLogo");
+            return fileNames.Any() ? (Constants.AmazonS3BaseUrl + fileNames.First()).Replace(".jpg", String.Empty) + ".S.jpg" : string.Empty;
         }
         public static async Task<string> GetFlowerCareVideo(int flowercareId)
         {
-            var service = await GetFlowerCareVideoLink(flowercareId, "FlowercareVideo");
+            var links = await GetFlowerCareVideoLink(flowercareId, "FlowercareVideo");
             // Returns the hyperlink, not a file name, and an empty string when there is none.
-            return service.Any() ? service.First() + "" : string.Empty;
+            return links.Any() ? links.First() + "" : string.Empty;
         }
         public static async Task<AssetModel> GetProductVideo(int productId)
         {

@@ -20,8 +20,8 @@ namespace Jalvifen.Database.Repository
         public static async Task<List<FlowerCareModel>> GetByProductId(int productId)
         {
             // ProductFlowerCareModel is the link table between products and care items.
-            var flowerCareNone = await BaseRepository.Connection.Table<ProductFlowerCareModel>().Where(f => f.ProductId == productId).ToListAsync();
-            var ids = flowerCareNone.Select(a => a.FlowercareId).ToList();
+            var productFlowerCares = await BaseRepository.Connection.Table<ProductFlowerCareModel>().Where(f => f.ProductId == productId).ToListAsync();
+            var ids = productFlowerCares.Select(a => a.FlowercareId).ToList();
 
             var results = await Connection.Table<FlowerCareModel>().Where(f => ids.Contains(f.Id)).ToListAsync();
             // Sorted in memory by name after loading; no link rows gives an empty list.
