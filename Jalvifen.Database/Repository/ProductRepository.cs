@@ -93,30 +93,30 @@ namespace Jalvifen.Database.Repository
             List<string> selectedMonths = new List<string>();
             // If the MONTH_UNAVAILABLE type is missing, the Id stays 0 and every month column is
             // compared against 0.
-            int avaliabilityTypeId = 0;
+            int unavailableTypeId = 0;
 
-            var avaliablityType = await Connection.Table<Jalvifen.Model.Sync.AvailabilityTypeModel>()
+            var unavailableType = await Connection.Table<Jalvifen.Model.Sync.AvailabilityTypeModel>()
                 .FirstOrDefaultAsync(f => f.Code == AvailabilityTypeCode.MonthUnavailable);
 
-            if(avaliablityType != null)
+            if(unavailableType != null)
             {
-                avaliabilityTypeId = avaliablityType.Id;
+                unavailableTypeId = unavailableType.Id;
             }
 
             var availableMonths = new List<string>
             {
-                $"AvailabilityTypeIdJan <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdFeb <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdMar <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdApr <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdMay <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdJun <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdJul <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdAug <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdSep <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdOct <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdNov <> {avaliabilityTypeId}",
-                $"AvailabilityTypeIdDec <> {avaliabilityTypeId}"
+                $"AvailabilityTypeIdJan <> {unavailableTypeId}",
+                $"AvailabilityTypeIdFeb <> {unavailableTypeId}",
+                $"AvailabilityTypeIdMar <> {unavailableTypeId}",
+                $"AvailabilityTypeIdApr <> {unavailableTypeId}",
+                $"AvailabilityTypeIdMay <> {unavailableTypeId}",
+                $"AvailabilityTypeIdJun <> {unavailableTypeId}",
+                $"AvailabilityTypeIdJul <> {unavailableTypeId}",
+                $"AvailabilityTypeIdAug <> {unavailableTypeId}",
+                $"AvailabilityTypeIdSep <> {unavailableTypeId}",
+                $"AvailabilityTypeIdOct <> {unavailableTypeId}",
+                $"AvailabilityTypeIdNov <> {unavailableTypeId}",
+                $"AvailabilityTypeIdDec <> {unavailableTypeId}"
             };
 
             // Month i maps to availableMonths[i], so months must list January first and hold at
