@@ -17,16 +17,16 @@ namespace Jalvifen.Database
         /// <summary>
         /// Groups ordered by name; a non-empty filter keeps names containing it, ignoring case.
         /// </summary>
-        public static async Task<List<ProductGroupModel>> Get(string where = null)
+        public static async Task<List<ProductGroupModel>> Get(string nameFilter = null)
         {
             AsyncTableQuery<ProductGroupModel> query =
                 Connection.Table<ProductGroupModel>()
                 .OrderBy(p => p.Name);
 
-            if (!string.IsNullOrEmpty(where))
+            if (!string.IsNullOrEmpty(nameFilter))
             {
                 query =
-                    query.Where(a => a.Name.ToLower().Contains(where.ToLower()));
+                    query.Where(a => a.Name.ToLower().Contains(nameFilter.ToLower()));
             }
             return await query.ToListAsync();
         }

@@ -39,18 +39,18 @@ namespace Jalvifen.Database.Repository
         /// An Id of 0 marks a notification not yet stored. The returned count is the number of rows
         /// the insert or update touched.
         /// </summary>
-        public static async Task<int> Save(NotificationModel nl)
+        public static async Task<int> Save(NotificationModel notification)
         {
             return await Invoke(async () =>
             {
                 int insertUpdateResult;
-                if (nl.Id == 0)
+                if (notification.Id == 0)
                 {
-                    insertUpdateResult = await Connection.InsertAsync(nl);
+                    insertUpdateResult = await Connection.InsertAsync(notification);
                 }
                 else
                 {
-                    insertUpdateResult = await Connection.UpdateAsync(nl);
+                    insertUpdateResult = await Connection.UpdateAsync(notification);
                 }
 
                 return insertUpdateResult;
@@ -58,9 +58,9 @@ namespace Jalvifen.Database.Repository
         }
 
 
-        public static async Task<int> Delete(NotificationModel nl)
+        public static async Task<int> Delete(NotificationModel notification)
         {
-            return await Invoke(async () => await Connection.DeleteAsync(nl));
+            return await Invoke(async () => await Connection.DeleteAsync(notification));
         }
 
         /// <summary>

@@ -218,9 +218,9 @@ namespace Jalvifen.Database.Repository
                 Thumbnail = p.Thumbnail,
                 Title = p.Name
             });
-            foreach (var recentA in recentlyAdded)
+            foreach (var recentlyAddedItem in recentlyAdded)
             {
-                await Connection.InsertAsync(recentA);
+                await Connection.InsertAsync(recentlyAddedItem);
                 seqNo++;
             }
         }
@@ -265,9 +265,9 @@ namespace Jalvifen.Database.Repository
             try
             {
                 // The default cutoff of seven days matches ImageCache.CacheLifetimeDays.
-                var dt = datetime ?? DateTime.Now.AddDays(-ImageCache.CacheLifetimeDays);
+                var cutoff = datetime ?? DateTime.Now.AddDays(-ImageCache.CacheLifetimeDays);
                 var images = await Connection.Table<ImageCacheModel>().Where(
-                        r => r.CreatedOnDateTime < dt
+                        r => r.CreatedOnDateTime < cutoff
                 ).ToListAsync();
                 // Ids are quoted as text literals with embedded single quotes doubled, for example
                 // O'k becomes 'O''k'.

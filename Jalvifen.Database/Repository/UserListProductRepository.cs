@@ -30,8 +30,8 @@ namespace Jalvifen.Database.Repository
         }
         public static async Task<bool> IsInList(int productId, int listId)
         {
-            var ul = await Connection.Table<UserListProductModel>().FirstOrDefaultAsync(u => u.UserListId == listId && u.ProductId == productId);
-            if (ul == null)
+            var userListProduct = await Connection.Table<UserListProductModel>().FirstOrDefaultAsync(u => u.UserListId == listId && u.ProductId == productId);
+            if (userListProduct == null)
                 return false;
 
             return true;
@@ -45,8 +45,8 @@ namespace Jalvifen.Database.Repository
             if (favList == null)
                 return false;
 
-            var ul = await Connection.Table<UserListProductModel>().FirstOrDefaultAsync(u => u.UserListId == favList.Id && u.ProductId == productId);
-            if (ul == null)
+            var userListProduct = await Connection.Table<UserListProductModel>().FirstOrDefaultAsync(u => u.UserListId == favList.Id && u.ProductId == productId);
+            if (userListProduct == null)
                 return false;
 
             return true;
@@ -84,25 +84,25 @@ namespace Jalvifen.Database.Repository
             await Connection.DeleteAsync(ulp);
         }
 
-        public static async Task<int> Save(UserListProductModel ul)
+        public static async Task<int> Save(UserListProductModel userListProduct)
         {
             return await Invoke(async () =>
             {
                 // An Id of 0 marks a row that has not been saved yet; the insert assigns its key.
-                if (ul.Id == 0)
+                if (userListProduct.Id == 0)
                 {
-                    return await Connection.InsertAsync(ul);
+                    return await Connection.InsertAsync(userListProduct);
                 }
 
-                return await Connection.UpdateAsync(ul);
+                return await Connection.UpdateAsync(userListProduct);
             });
         }
 
-        public static async Task<int> Delete(UserListProductModel ul)
+        public static async Task<int> Delete(UserListProductModel userListProduct)
         {
             // Matches on product and list rather than Id, so it deletes every duplicate link and
             // also works on an instance that was never saved.
-            return await Connection.Table<UserListProductModel>().Where(f => f.ProductId == ul.ProductId && f.UserListId == ul.UserListId).DeleteAsync();
+            return await Connection.Table<UserListProductModel>().Where(f => f.ProductId == userListProduct.ProductId && f.UserListId == userListProduct.UserListId).DeleteAsync();
         }
 
         /// <summary>
