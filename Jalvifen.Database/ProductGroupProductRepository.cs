@@ -43,8 +43,8 @@ namespace Jalvifen.Database
                 " UP INNER JOIN VAvailabilityProduct P ON UP.ProductId = P.Id WHERE UP.ProductGroupId IN (" +
                 pgIds + ")";
             // The same query is run twice and only the second result is returned.
-            var getProducts = await Connection.QueryAsync<VAvailabilityProductModel>(sql.ToString());
-            return await Connection.QueryAsync<VAvailabilityProductModel>(sql.ToString());
+            var getProducts = await Connection.QueryAsync<VAvailabilityProductModel>(sql);
+            return await Connection.QueryAsync<VAvailabilityProductModel>(sql);
         }
         /// <summary>
         /// Companies that sell any product in the selected groups, optionally narrowed to growers
@@ -64,12 +64,12 @@ namespace Jalvifen.Database
                 nameof(CompanyModel) +
                 " CM ON CM.Id = CPM.CompanyId WHERE UP.ProductGroupId IN (" +
                 pgIds + ")";
-            List<CompanyModel> companies = await Connection.QueryAsync<CompanyModel>(sql.ToString());
+            List<CompanyModel> companies = await Connection.QueryAsync<CompanyModel>(sql);
             // A null type, or a type other than Grower and Breeder, returns every matched company
             // unfiltered.
             if (companyType.HasValue)
             {
-                switch ((CompanyType)companyType)
+                switch (companyType)
                 {
                     case CompanyType.Grower:
                         companies = companies.Where(r => r.IsGrower == true).ToList();
