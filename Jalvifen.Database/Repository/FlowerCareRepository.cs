@@ -13,16 +13,15 @@ namespace Jalvifen.Database.Repository
 
         public static async Task<List<FlowerCareModel>> GetAll()
         {
-            var results = await Connection.Table<FlowerCareModel>().ToListAsync();
-            return results;
+            return await Connection.Table<FlowerCareModel>().ToListAsync();
         }
 
 
         public static async Task<List<FlowerCareModel>> GetByProductId(int productId)
         {
             // ProductFlowerCareModel is the link table between products and care items.
-            var flowerCareNone = await BaseRepository.Connection.Table<ProductFlowerCareModel>().Where(f => f.ProductId == productId).ToListAsync();
-            var ids = flowerCareNone.Select(a => a.FlowercareId).ToList();
+            var productFlowerCares = await BaseRepository.Connection.Table<ProductFlowerCareModel>().Where(f => f.ProductId == productId).ToListAsync();
+            var ids = productFlowerCares.Select(a => a.FlowercareId).ToList();
 
             var results = await Connection.Table<FlowerCareModel>().Where(f => ids.Contains(f.Id)).ToListAsync();
             // Sorted in memory by name after loading; no link rows gives an empty list.
@@ -33,14 +32,12 @@ namespace Jalvifen.Database.Repository
         {
             // FirstAsync throws when no row has this id, unlike CompanyRepository.GetOneById,
             // which returns null.
-            var results = await Connection.Table<FlowerCareModel>().Where(f => f.Id == id).FirstAsync();
-            return results;
+            return await Connection.Table<FlowerCareModel>().Where(f => f.Id == id).FirstAsync();
         }
 
         public static async Task<List<FlowerCareAssetModel>> GetAssetsById(int id)
         {
-            var results = await Connection.Table<FlowerCareAssetModel>().Where(f => f.FlowerCareId == id).ToListAsync();
-            return results;
+            return await Connection.Table<FlowerCareAssetModel>().Where(f => f.FlowerCareId == id).ToListAsync();
         }
     }
 }
