@@ -72,10 +72,10 @@ namespace Jalvifen.ViewModels
 
             try
             {
-                // _cancellationToken is a plain flag set by CancelCommand. It is checked only
+                // _cancelRequested is a plain flag set by CancelCommand. It is checked only
                 // between steps, so a request that is already running finishes first and its
                 // result is then dropped.
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
@@ -114,7 +114,7 @@ namespace Jalvifen.ViewModels
                     return;
                 }
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
@@ -149,110 +149,110 @@ namespace Jalvifen.ViewModels
                 List<UpdateModel> primaryKeys = new List<UpdateModel>();
 
                 // Afbeeldingen
-                var updateModelA = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetModel));
+                var assetUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetModel));
 
                 // SingleOrDefault above throws if the mutation list names a table twice. That
                 // exception lands in the general catch, which removes the database.
                 assets = await DoSync(
                     async () => await SyncService.SyncAssetModels(lastSyncDateTime, languageCode, httpClient),
                     TextResources.LblSyncingAssets,
-                    updateModelA,
+                    assetUpdate,
                     lastSyncDateTime
                 );
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
-                var updateModelB = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetLabelModel));
+                var assetLabelUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetLabelModel));
                 assetlabels = await DoSync(
                     async () => await SyncService.SyncAssetLabelModels(lastSyncDateTime, languageCode, httpClient),
                     TextResources.LblSyncingAssets,
-                    updateModelB,
+                    assetLabelUpdate,
                     lastSyncDateTime
                 );
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
-                var updateModelC = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetTypeModel));
+                var assetTypeUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(AssetTypeModel));
                 assettypes = await DoSync(
                     async () => await SyncService.SyncAssetTypeModels(lastSyncDateTime, languageCode, httpClient),
                     TextResources.LblSyncingAssets,
-                    updateModelC,
+                    assetTypeUpdate,
                     lastSyncDateTime
                 );
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
                 if (syncMode == SyncMode.All || syncMode == SyncMode.Campaign)
                 {
-                    var updateModelD = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemTypeModel));
+                    var homepageItemTypeUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemTypeModel));
                     homepageitemtypes = await DoSync(
                         async () => await SyncService.SyncHomepageItemTypeModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingHomePage,
-                        updateModelD,
+                        homepageItemTypeUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelE = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemHomepageSetModel));
+                    var homepageItemHomepageSetUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemHomepageSetModel));
                     homepagesetitems = await DoSync(
                         async () => await SyncService.SyncHomepageItemHomepageSets(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingHomePage,
-                        updateModelE,
+                        homepageItemHomepageSetUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelF = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageSetModel));
+                    var homepageSetUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageSetModel));
                     homepagesets = await DoSync(
                         async () => await SyncService.SyncHomepageSets(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingHomePage,
-                        updateModelF,
+                        homepageSetUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelG = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemModel));
+                    var homepageItemUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(HomepageItemModel));
                     homepageitems = await DoSync(
                         async () => await SyncService.SyncHomepageItemModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingHomePage,
-                        updateModelG,
+                        homepageItemUpdate,
                         lastSyncDateTime
                     );
                 }
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
                 if (syncMode == SyncMode.All || syncMode == SyncMode.Product)
                 {
-                    UpdateModel updateModelH = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductModel));
+                    UpdateModel productUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductModel));
                     // Products are fetched when the server gives no change date or reports a
                     // change after the last sync. Either branch adds one progress step, so the
                     // step count stays 25 in All mode.
-                    if (updateModelH?.UpdatedOn == null || updateModelH.UpdatedOn > lastSyncDateTime)
+                    if (productUpdate?.UpdatedOn == null || productUpdate.UpdatedOn > lastSyncDateTime)
                     {
                         await SyncProducten(products, lastSyncDateTime, languageCode, httpClient);
                         IncrementSyncProgress();
@@ -262,111 +262,111 @@ namespace Jalvifen.ViewModels
                         IncrementSyncProgress();
                     }
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelI = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductAttributeModel));
+                    var productAttributeUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductAttributeModel));
 
                     productAttributes = await DoSync(
                         async () => await SyncService.SyncProductAttributes(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingProductAttributes,
-                        updateModelI,
+                        productAttributeUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelJ = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(FlowerCareModel));
+                    var flowerCareUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(FlowerCareModel));
 
                     flowercare = await DoSync(
                         async () => await SyncService.SyncFlowercareModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingFlowercare,
-                        updateModelJ,
+                        flowerCareUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelK = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductFlowerCareModel));
+                    var productFlowerCareUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductFlowerCareModel));
 
                     productflowercare = await DoSync(
                         async () => await SyncService.SyncProductFlowerCareModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingFlowercare,
-                        updateModelK,
+                        productFlowerCareUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelL = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductAssetModel));
+                    var productAssetUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(ProductAssetModel));
 
                     productassets = await DoSync(
                         async () => await SyncService.SyncProductAssetsModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingProducts,
-                        updateModelL,
+                        productAssetUpdate,
                         lastSyncDateTime
                     );
                 }
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
                 if (syncMode == SyncMode.All || syncMode == SyncMode.Product || syncMode == SyncMode.Company)
                 {
-                    var updateModelM = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(FlowerCareAssetModel));
+                    var flowerCareAssetUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(FlowerCareAssetModel));
 
                     flowercareassets = await DoSync(
                         async () => await SyncService.SyncFlowerCareAssetModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingBreeders,
-                        updateModelM,
+                        flowerCareAssetUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelN = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(CompanyProductModel));
+                    var companyProductUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(CompanyProductModel));
 
                     companyproducts = await DoSync(
                         async () => await SyncService.SyncCompanyProductModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingProducts,
-                        updateModelN,
+                        companyProductUpdate,
                         lastSyncDateTime
                     );
                 }
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
 
                 if (syncMode == SyncMode.All || syncMode == SyncMode.Company)
                 {
-                    var updateModelO = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(CompanyModel));
+                    var companyUpdate = updateModels.SingleOrDefault(a => a.UpdatedTable == nameof(CompanyModel));
                     companies = await DoSync(
                         async () => await SyncService.SyncCompanyModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingBreeders,
-                        updateModelO,
+                        companyUpdate,
                         lastSyncDateTime
                     );
                 }
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
@@ -376,121 +376,121 @@ namespace Jalvifen.ViewModels
                 // once, or the sync fails and the local store is removed.
                 if (syncMode == SyncMode.All)
                 {
-                    var updateModelP = updateModels.Single(a => a.UpdatedTable == nameof(ProductKeywordModel));
+                    var productKeywordUpdate = updateModels.Single(a => a.UpdatedTable == nameof(ProductKeywordModel));
 
                     productkeywords = await DoSync(
                         async () => await SyncService.SyncProductKeywordModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingProducts,
-                        updateModelP,
+                        productKeywordUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelQ = updateModels.Single(a => a.UpdatedTable == nameof(KeywordModel));
+                    var keywordUpdate = updateModels.Single(a => a.UpdatedTable == nameof(KeywordModel));
 
                     keywords = await DoSync(
                         async () => await SyncService.SyncKeywordModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingProducts,
-                        updateModelQ,
+                        keywordUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelR = updateModels.Single(a => a.UpdatedTable == nameof(ProductGroupModel));
+                    var productGroupUpdate = updateModels.Single(a => a.UpdatedTable == nameof(ProductGroupModel));
 
                     productgroups = await DoSync(
                         async () => await SyncService.SyncProductGroupModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingProductgroups,
-                        updateModelR,
+                        productGroupUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelS = updateModels.Single(a => a.UpdatedTable == nameof(ProductGroupProductModel));
+                    var productGroupProductUpdate = updateModels.Single(a => a.UpdatedTable == nameof(ProductGroupProductModel));
 
                     productgroupproducts = await DoSync(
                         async () => await SyncService.SyncProductGroupProductsModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingProductgroups,
-                        updateModelS,
+                        productGroupProductUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelT = updateModels.Single(a => a.UpdatedTable == nameof(ProductColorModel));
+                    var productColorUpdate = updateModels.Single(a => a.UpdatedTable == nameof(ProductColorModel));
 
                     productcolors = await DoSync(
                         async () => await SyncService.SyncProductColorModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingProductColors,
-                        updateModelT,
+                        productColorUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelU = updateModels.Single(a => a.UpdatedTable == nameof(AvailabilityTypeModel));
+                    var availabilityTypeUpdate = updateModels.Single(a => a.UpdatedTable == nameof(AvailabilityTypeModel));
 
                     availabilitytypes = await DoSync(
                         async () => await SyncService.SyncAvailabilityTypeModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingAvailability,
-                        updateModelU,
+                        availabilityTypeUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelV = updateModels.Single(a => a.UpdatedTable == nameof(CountryModel));
+                    var countryUpdate = updateModels.Single(a => a.UpdatedTable == nameof(CountryModel));
                     countries = await DoSync(
                         async () => await SyncService.SyncCountryModels(lastSyncDateTime, languageCode, httpClient),
                         TextResources.LblSyncingCountries,
-                        updateModelV,
+                        countryUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelW = updateModels.Single(a => a.UpdatedTable == nameof(CompanyAssetModel));
+                    var companyAssetUpdate = updateModels.Single(a => a.UpdatedTable == nameof(CompanyAssetModel));
                     companyassets = await DoSync(
                         async () => await SyncService.SyncCompanyAssetModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingBreeders,
-                        updateModelW,
+                        companyAssetUpdate,
                         lastSyncDateTime
                     );
 
-                    if (_cancellationToken)
+                    if (_cancelRequested)
                     {
                         return;
                     }
 
-                    var updateModelX = updateModels.Single(a => a.UpdatedTable == nameof(TrendingColorsModel));
+                    var trendingColorsUpdate = updateModels.Single(a => a.UpdatedTable == nameof(TrendingColorsModel));
                     trendingcolors = await DoSync(
                         async () => await SyncService.SyncTrendingColorsModels(lastSyncDateTime, httpClient),
                         TextResources.LblSyncingProducts,
-                        updateModelX,
+                        trendingColorsUpdate,
                         lastSyncDateTime
                     );
                 }
@@ -509,7 +509,7 @@ namespace Jalvifen.ViewModels
                 // Runs even when the sync was cancelled, since the cancel check comes after it.
                 await SyncRepository.CleanUpCachedImages();
 
-                if (_cancellationToken)
+                if (_cancelRequested)
                 {
                     return;
                 }
@@ -523,7 +523,7 @@ namespace Jalvifen.ViewModels
                 {
                     SyncProgressText = TextResources.LblInsertingData;
 
-                    if (_cancellationToken == false)
+                    if (_cancelRequested == false)
                     {
                         await SyncRepository.InsertData(
                             products,
@@ -560,7 +560,7 @@ namespace Jalvifen.ViewModels
 
                     // Only a full, uncancelled sync moves the sync time forward. Partial modes
                     // fetch with the old date, so they keep the full run's window.
-                    if (syncMode == SyncMode.All && !_cancellationToken)
+                    if (syncMode == SyncMode.All && !_cancelRequested)
                     {
                         userSettings.LastSyncDateTime = newLastSyncDateTime;
                     }
@@ -604,7 +604,7 @@ namespace Jalvifen.ViewModels
                 httpClient.Dispose();
 
                 // Cleared so the next sync is not cancelled at once by a cancel from this run.
-                _cancellationToken = false;
+                _cancelRequested = false;
 
                 // Make sure to always reset when the process is terminated. Otherwise the app might break.
                 try
@@ -719,7 +719,7 @@ namespace Jalvifen.ViewModels
             int retryCount = 0;
             List<T> result = null;
 
-            while (result == null && !_cancellationToken)
+            while (result == null && !_cancelRequested)
             {
                 // A null updateModel or UpdatedOn means the change date is unknown, so the table
                 // is fetched. It is skipped only when the server's date is not later than the last
@@ -810,13 +810,13 @@ namespace Jalvifen.ViewModels
 
         private ICommand _cancelCommand;
 
-        private bool _cancellationToken;
+        private bool _cancelRequested;
 
         public ICommand CancelCommand => _cancelCommand ?? (_cancelCommand = new Command(async () =>
         {
             // Only raises the flag. Sync stops at its next check and then pops every popup in its
             // finally.
-            _cancellationToken = true;
+            _cancelRequested = true;
 
             SymetecHelper.TrackEvent("dataSync.cancelled");
 
