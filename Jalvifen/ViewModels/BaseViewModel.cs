@@ -391,9 +391,9 @@ namespace Jalvifen.ViewModels
                     }
                 }
             }
-            catch (EncryptionException eex)
+            catch (EncryptionException encryptionException)
             {
-                await eex.Handle();
+                await encryptionException.Handle();
             }
 
             catch (Exception ex)
@@ -415,13 +415,13 @@ namespace Jalvifen.ViewModels
         private static async Task<bool> IsCountDiscrepancyPositive<TModel>(List<UpdateModel> updateModels) where TModel : new()
         {
 
-            var count = await SyncRepository.RecordCount<TModel>();
+            var localCount = await SyncRepository.RecordCount<TModel>();
             var modelName = typeof(TModel).Name;
 
-            var count2 = updateModels.Single(u => u.UpdatedTable == modelName).AmountOfRecords;
+            var serverCount = updateModels.Single(u => u.UpdatedTable == modelName).AmountOfRecords;
 
 
-            return count > count2;
+            return localCount > serverCount;
         }
 
         private static async Task<bool> IsUpdateAvailable(List<UpdateModel> updateModels)
