@@ -89,14 +89,14 @@ namespace Jalvifen.ViewModels
                             // A type other than "C", "P" or "B" triggers no sync, and OpenHomePage
                             // then opens nothing; a missing record triggers none either, and
                             // OpenHomePage says to sync first.
-                            if (notification?.NotificationType == "C")
+                            if (notification?.NotificationType == NotificationType.Campaign)
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Campaign);
-                            } else if (notification?.NotificationType == "P")
+                            } else if (notification?.NotificationType == NotificationType.Product)
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Product);
                             }
-                            else if (notification?.NotificationType == "B")
+                            else if (notification?.NotificationType == NotificationType.Company)
                             {
                                 await new RefreshViewModel().Sync(SyncMode.Company);
                             }
@@ -136,7 +136,7 @@ namespace Jalvifen.ViewModels
 
             switch (notification.NotificationType)
             {
-                case "C":
+                case NotificationType.Campaign:
                     var allItems = (await HomepageItemRepository.GetCampaignHomepageItems((notification.CampaignId))).OrderBy(g => g.SequenceNumber);
                     //default to the first item with a sequence number
                     var item = allItems.Where(g => g.SequenceNumber != 0).ElementAtOrDefault(0);
@@ -161,7 +161,7 @@ namespace Jalvifen.ViewModels
 
                     await NavigationService.PushAsync(new HomeCampaignDetailPage(new HomeCampaignDetailViewModel(item)));
                     break;
-                case "B":
+                case NotificationType.Company:
                     // For "B" and "P" notifications CampaignId carries the company or product id.
                     var company = await CompanyRepository.GetOneByJalvifenId(notification.CampaignId);
 
@@ -178,7 +178,7 @@ namespace Jalvifen.ViewModels
 
 
                     break;
-                case "P":
+                case NotificationType.Product:
                     var productId = notification.CampaignId;
                     var productModels = await ProductRepository.GetByJalvifenId(new List<string>() { productId });
 
