@@ -35,7 +35,7 @@ namespace Jalvifen.ViewModels.Authentication
         /// Static so values set before a new view model is created in InvokeSignupFromPopup are
         /// still there when the signup runs.
         /// </summary>
-        protected static string SignupParameter;
+        protected static string SignupEmailAddress;
         protected static string Occupation;
 
         ///<summary>
@@ -301,12 +301,12 @@ namespace Jalvifen.ViewModels.Authentication
             new TViewModel().InvokeLinkAccount();
         }
 
-        public static async Task InvokeSignupFromPopup<TViewModel>(string occupation, string p = null)
+        public static async Task InvokeSignupFromPopup<TViewModel>(string occupation, string emailAddress = null)
             where TViewModel : AuthenticationViewModel, new()
         {
             // These are stored before the new view model is created so the signup flow can read
             // them.
-            SignupParameter = p;
+            SignupEmailAddress = emailAddress;
             Occupation = occupation;
             await NavigationService.PopAllPopupAsync();
             new TViewModel().InvokeSignup();

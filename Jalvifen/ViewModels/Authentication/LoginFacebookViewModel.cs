@@ -29,7 +29,7 @@ namespace Jalvifen.ViewModels.Authentication
                     Name = profile.Name,
                     Username = $"facebook_{profile.Id}",
                     Password = profile.Id,
-                    EmailAddress = SignupParameter ?? profile.Email,
+                    EmailAddress = SignupEmailAddress ?? profile.Email,
                     Occupation = Occupation,
                     PictureBytes = await FacebookService.GetFacebookProfilePicture(accessToken)
                 };

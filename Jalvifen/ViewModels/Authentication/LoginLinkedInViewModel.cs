@@ -37,7 +37,7 @@ namespace Jalvifen.ViewModels.Authentication
                         Name = $"{profile["localizedFirstName"]} {profile["localizedLastName"]}",
                         Username = $"linkedin_{id}",
                         Password = id,
-                        EmailAddress = SignupParameter,
+                        EmailAddress = SignupEmailAddress,
                         Occupation = Occupation
                     };
                 }
