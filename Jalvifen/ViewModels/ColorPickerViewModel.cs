@@ -303,14 +303,13 @@ namespace Jalvifen.ViewModels
                     // Matches on the undarkened Red, Green and Blue values, with 100 passed as the
                     // last argument.
                     var matches = await ColorMatchRepository.GetMatches(Red, Green, Blue, 100);
-                    var results = matches;
 
                     // Loading is hidden and subscribers are called on the UI thread, because this
                     // runs inside Task.Run.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         UserDialogs.Instance.HideLoading();
-                        OnColorSelected(new ColorPickedEventsArgs(results, Hex, Red, Green, Blue));
+                        OnColorSelected(new ColorPickedEventsArgs(matches, Hex, Red, Green, Blue));
                     });
                 });
             }
@@ -335,8 +334,7 @@ namespace Jalvifen.ViewModels
             _parent.Cursor.IsVisible = true;
             Y = image.PressedY;
             Y -= (float)_parent.Cursor.Height / 2;
-            var foo = image.PressedX;
-            X = foo - (float)_parent.Cursor.Width / 2;
+            X = image.PressedX - (float)_parent.Cursor.Width / 2;
             RelativeLayout.SetXConstraint(_parent.Cursor, Constraint.Constant(X));
             RelativeLayout.SetYConstraint(_parent.Cursor, Constraint.Constant(Y));
             ConfigureColor(image.HEXValue);

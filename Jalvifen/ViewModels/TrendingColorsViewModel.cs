@@ -46,9 +46,7 @@ namespace Jalvifen.ViewModels
                 Items = new ObservableCollection<TrendingColorsModel>(collection);
                 foreach (var item in Items)
                 {
-                    var x = item;
-                    var url = await AssetRepository.GetTrendingColorUriById(item.AssetId);
-                    x.Url = url;
+                    item.Url = await AssetRepository.GetTrendingColorUriById(item.AssetId);
                 }
             }
             catch (Exception ex)
