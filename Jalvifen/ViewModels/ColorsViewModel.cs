@@ -43,9 +43,9 @@ namespace Jalvifen.ViewModels
             // The popup is closed before the page is pushed, so the page does not open underneath
             // it.
             await NavigationService.PopPopupAsync();
-            var trendPage = new ColorPickerPage(ColorPickerVariant.Picker);
-            trendPage.ColorConfirmEvent += ColorEvent;
-            await NavigationService.PushAsync(trendPage);
+            var pickerPage = new ColorPickerPage(ColorPickerVariant.Picker);
+            pickerPage.ColorConfirmEvent += ColorEvent;
+            await NavigationService.PushAsync(pickerPage);
 
         }
 
@@ -78,9 +78,9 @@ namespace Jalvifen.ViewModels
 
             var stream = file.GetStream();
             var imageBytes = ColorPickerViewModel.ReadImageStreamFully(stream);
-            var vm = new ColorPickerPage(ColorPickerVariant.Gallery, imageBytes);
-            vm.ColorConfirmEvent += ColorEvent;
-            await NavigationService.PushAsync(vm);
+            var pickerPage = new ColorPickerPage(ColorPickerVariant.Gallery, imageBytes);
+            pickerPage.ColorConfirmEvent += ColorEvent;
+            await NavigationService.PushAsync(pickerPage);
         }
 
         async void OpenCamera()
@@ -138,9 +138,9 @@ namespace Jalvifen.ViewModels
 
                 var stream = file.GetStream();
                 var imageBytes = ColorPickerViewModel.ReadImageStreamFully(stream);
-                var vm = new ColorPickerPage(ColorPickerVariant.Camera, imageBytes);
-                vm.ColorConfirmEvent += ColorEvent;
-                await NavigationService.PushAsync(vm);
+                var pickerPage = new ColorPickerPage(ColorPickerVariant.Camera, imageBytes);
+                pickerPage.ColorConfirmEvent += ColorEvent;
+                await NavigationService.PushAsync(pickerPage);
             }
             catch (MediaPermissionException)
             {
