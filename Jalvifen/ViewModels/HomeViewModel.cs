@@ -129,7 +129,7 @@ namespace Jalvifen.ViewModels
                     var assettypes = await SyncService.SyncAssetTypeModels(Settings.User.LastSyncDateTime,
                         Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName.ToUpper());
                     // Only id entries for the HomepageItemModel table are passed on to the insert.
-                    var ids = (await SyncService.GetIdsList()).Where(i => i.UpdatedTable == "HomepageItemModel");
+                    var ids = (await SyncService.GetIdsList()).Where(i => i.UpdatedTable == nameof(HomepageItemModel));
 
                     await SyncRepository.InsertHomePageData(homepageitemhomepagesets, homepageitems, homepageitemtypes,
                         homepagesets, assets, assetlabels, assettypes, ids.ToList());
@@ -168,9 +168,9 @@ namespace Jalvifen.ViewModels
                 // Duplicate campaign ids would otherwise add the same campaign items twice.
                 var activeCampaignsUnique = activeCampaigns.Distinct();
 
-                foreach (var unique in activeCampaignsUnique)
+                foreach (var campaignId in activeCampaignsUnique)
                 {
-                    _homepageItems.AddRange(await HomepageItemRepository.GetCampaignHomepageItems(unique));
+                    _homepageItems.AddRange(await HomepageItemRepository.GetCampaignHomepageItems(campaignId));
                 }
 
                 var campaignPageNoCampaign = await HomepageItemRepository.GetWithoutCampaign();
@@ -206,11 +206,9 @@ namespace Jalvifen.ViewModels
 
                         if (last is HorizontalHomePageModel)
                         {
-                            HorizontalHomePageModel horizHomePageModel = (HorizontalHomePageModel)last;
-
                             if (last.Models.Count == 1)
                             {
-                                await PopulateHomePageListModel(horizHomePageModel, pageItem);
+                                await PopulateHomePageListModel(last, pageItem);
                             }
                             else
                             {
@@ -312,10 +310,10 @@ namespace Jalvifen.ViewModels
         {
             try
             {
-                List<RecentlyAddedModel> nf = await RecentlyAddedRepository.Get();
+                List<RecentlyAddedModel> recentlyAdded = await RecentlyAddedRepository.Get();
 
                 NewFlowers.Clear();
-                nf.ForEach(NewFlowers.Add);
+                recentlyAdded.ForEach(NewFlowers.Add);
                 // Runs after the new flowers are added, so the first call fills DetailViewModels
                 // from them.
                 LoadDetails();
