@@ -90,21 +90,21 @@ namespace Jalvifen.ViewModels
         {
             // Sort option indexes shift when a colour search is active: option 0 becomes distance
             // order, and title ascending and descending move from 0 and 1 to 1 and 2.
-            var colorSearchIndex = 0;
-            var nameSearchIndex = 1;
+            var titleAscendingIndex = 0;
+            var titleDescendingIndex = 1;
             if (SearchViewModel.SearchFilter.ColorSearch != null)
             {
-                colorSearchIndex = 1;
-                nameSearchIndex = 2;
+                titleAscendingIndex = 1;
+                titleDescendingIndex = 2;
             }
 
             // Distance is taken from each product's ColorDistance, so ordering by it only has
             // meaning when a colour search produced the list.
             if (SearchViewModel.SearchFilter.ColorSearch != null && SelectedSort == 0)
                 SearchResults = new ObservableCollection<IMenuItem>(SearchResults.OrderBy(x => x.Distance).ToList());
-            else if (SelectedSort == colorSearchIndex)
+            else if (SelectedSort == titleAscendingIndex)
                 SearchResults = new ObservableCollection<IMenuItem>(SearchResults.OrderBy(x => x.Title).ToList());
-            else if (SelectedSort == nameSearchIndex)
+            else if (SelectedSort == titleDescendingIndex)
                 SearchResults = new ObservableCollection<IMenuItem>(SearchResults.OrderByDescending(x => x.Title).ToList());
         }
 
@@ -162,13 +162,13 @@ namespace Jalvifen.ViewModels
             ProductModels.Clear();
             SearchResults.Clear();
 
-            var skitemodels = await ProductRepository.SearchName(SearchViewModel.SearchFilter.TextSearch);
+            var nameMatches = await ProductRepository.SearchName(SearchViewModel.SearchFilter.TextSearch);
 
             // An empty text search returns every name match and is not treated as "no results";
             // only a non-empty text with zero matches ends the search early.
             if (SearchViewModel.SearchFilter.TextSearch != "")
             {
-                if (!skitemodels.Any())
+                if (!nameMatches.Any())
                     return ReturnEmptyList();
             }
 
@@ -176,7 +176,7 @@ namespace Jalvifen.ViewModels
             // ProductModels was cleared above, so this seeds the list with the text matches before
             // the other filters narrow it.
             if (ProductModels.Count == 0)
-                ProductModels.AddRange(skitemodels);
+                ProductModels.AddRange(nameMatches);
 
             if (SearchViewModel.SearchFilter.ColorSearch != null)
             {
@@ -331,10 +331,9 @@ namespace Jalvifen.ViewModels
                     if (NavigationService.NavigationStack.Any(P => P is ProductDetailPageNoSwipe))
                         return;
 
-                    var productId = productmodel.Id;
                     // Single throws unless exactly one product in ProductModels has this id; the
                     // lookup reads the current list when the item is tapped.
-                    await NavigationService.PushAsync(new ProductDetailPageNoSwipe(new ProductDetailViewModel(ProductModels.Single(s => s.Id == Convert.ToInt32(productId)))));
+                    await NavigationService.PushAsync(new ProductDetailPageNoSwipe(new ProductDetailViewModel(ProductModels.Single(s => s.Id == productmodel.Id))));
                 }
             }) { DataItem = productmodel, Distance = productmodel.ColorDistance };
         }
