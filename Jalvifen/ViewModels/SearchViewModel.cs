@@ -218,7 +218,7 @@ namespace Jalvifen.ViewModels
             // Only the first five matches are listed; the rest are reachable through the show-more
             // flag set below.
             ProductSearchResultsLimited = AllProductModels.Take(5).ToList();
-            SearchResultViewModel(ProductSearchResultsLimited);
+            FillProductSearchResults(ProductSearchResultsLimited);
             
             ShowMoreProducts = AllProductModels.Count > 5;
             NoProducts = AllProductModels.Count == 0;
@@ -232,7 +232,7 @@ namespace Jalvifen.ViewModels
             BreederSearchResultsLimited = companySearchResults.Where(c => c.IsBreeder).Take(5).ToList();
             BreederModels = BreederSearchResultsLimited;
             AllBreederModels = companySearchResults.Where(c => c.IsBreeder).ToList();
-            await SearchResultCompanyViewModel(BreederSearchResultsLimited, BreederSearchResults);
+            await FillCompanySearchResults(BreederSearchResultsLimited, BreederSearchResults);
             ShowMoreBreeders = companySearchResults.Where(c => c.IsBreeder).Count() > 5;
             NoBreeders = companySearchResults.Where(c => c.IsBreeder).Count() == 0;
             // Company lists use a 30 header, e.g. 5 breeders give 64 * 5 + 30 = 350.
@@ -242,7 +242,7 @@ namespace Jalvifen.ViewModels
             GrowerSearchResultsLimited = companySearchResults.Where(c => c.IsGrower).Take(5).ToList();
             GrowerModels = GrowerSearchResultsLimited;
             AllGrowerModels = companySearchResults.Where(c => c.IsGrower).ToList();
-            await SearchResultCompanyViewModel(GrowerSearchResultsLimited, GrowerSearchResults);
+            await FillCompanySearchResults(GrowerSearchResultsLimited, GrowerSearchResults);
             ShowMoreGrowers = companySearchResults.Where(c => c.IsGrower).Count() > 5;
             NoGrowers = companySearchResults.Where(c => c.IsGrower).Count() == 0;
             GrowerSearchResultsHeight = 64 * GrowerSearchResultsLimited.Count + 30;
@@ -275,7 +275,7 @@ namespace Jalvifen.ViewModels
         /// Clears the target collection, then adds one menu item per company with its logo; tapping
         /// opens the company detail page.
         /// </summary>
-        public async Task SearchResultCompanyViewModel(List<CompanyModel> companies, ObservableCollection<IMenuItem> resultItems)
+        public async Task FillCompanySearchResults(List<CompanyModel> companies, ObservableCollection<IMenuItem> resultItems)
         {
             resultItems.Clear();
             foreach (var item in companies)
@@ -292,7 +292,7 @@ namespace Jalvifen.ViewModels
 
                             return;
                         await NavigationService.PushAsync(new CompanyDetailPageNoSwipe(
-                            new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id.Get<int>()))));
+                            new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id))));
                     }
                 })
                 {
@@ -310,7 +310,7 @@ namespace Jalvifen.ViewModels
         /// Replaces ProductModels with the given list; the tap handler looks products up there, so
         /// it must contain exactly one model per id.
         /// </summary>
-        public void SearchResultViewModel(List<ProductModel> products)
+        public void FillProductSearchResults(List<ProductModel> products)
         {
             ProductSearchResults.Clear();
             ProductModels = products;
@@ -327,14 +327,12 @@ namespace Jalvifen.ViewModels
                             // repeated taps cannot push a second one.
                             if (NavigationService.NavigationStack.Any(P => P is ProductDetailPageNoSwipe))
                                 return;
-                            var id = p.Id;
-                           
                             // Single throws if ProductModels was replaced by a later search that
                             // no longer holds this id.
                             await NavigationService.PushAsync(new ProductDetailPageNoSwipe(
                                 new ProductDetailViewModel(
                                     ProductModels.Single(
-                                        d => d.Id == Convert.ToInt32(id)))));
+                                        d => d.Id == p.Id))));
                         }
                     })
                 {
