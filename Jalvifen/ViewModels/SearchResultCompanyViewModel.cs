@@ -65,8 +65,7 @@ namespace Jalvifen.ViewModels
                 Task.WaitAll(
                         Task.Run(async () =>
                         {
-                            var logoUrl = await AssetRepository.GetCompanyLogoUri(item.LogoAssetId.GetValueOrDefault());
-                            url = logoUrl;
+                            url = await AssetRepository.GetCompanyLogoUri(item.LogoAssetId.GetValueOrDefault());
                         })
                     );
 
@@ -84,7 +83,7 @@ namespace Jalvifen.ViewModels
                                 return;
                             }
 
-                            await NavigationService.PushAsync(new CompanyDetailPageNoSwipe(new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id.Get<int>()))));
+                            await NavigationService.PushAsync(new CompanyDetailPageNoSwipe(new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id))));
                         }
                     })
                 {
@@ -162,7 +161,7 @@ namespace Jalvifen.ViewModels
             {
                 // Recorded before the empty group list is reset to null further down, so an empty
                 // selection still counts as filtered here.
-                IsFiltered = SearchViewModel.SearchFilter.ProductGroupSearch != null ? true : false;
+                IsFiltered = SearchViewModel.SearchFilter.ProductGroupSearch != null;
                 UserDialogs.Instance.ShowLoading();
 
                 CompanyModels.Clear();
@@ -272,8 +271,7 @@ namespace Jalvifen.ViewModels
                 Task.WaitAll(
                                 Task.Run(async () =>
                                 {
-                                    var logoUrl = await AssetRepository.GetCompanyLogoUri(item.LogoAssetId.GetValueOrDefault());
-                                    url = logoUrl;
+                                    url = await AssetRepository.GetCompanyLogoUri(item.LogoAssetId.GetValueOrDefault());
                                 })
                             );
 
@@ -289,7 +287,7 @@ namespace Jalvifen.ViewModels
                                     return;
                                 }
 
-                                await NavigationService.PushAsync(new CompanyDetailPageNoSwipe(new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id.Get<int>()))));
+                                await NavigationService.PushAsync(new CompanyDetailPageNoSwipe(new CompanyDetailViewModel(await CompanyRepository.GetOneById(item.Id))));
                             }
                         })
                 {
