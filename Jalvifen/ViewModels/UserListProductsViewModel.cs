@@ -48,7 +48,7 @@ namespace Jalvifen.ViewModels
             ProductModels = new List<ExtendedProductModel>();
             // The fetch runs on a worker thread and is waited on synchronously, so the caller
             // blocks until ProductModels is filled before the menu items are built.
-            var t1 = Task.Run(async () =>
+            Task.WaitAll(Task.Run(async () =>
             {
                 var newModels = await UserListProductRepository.GetUserListProductsAll(ListId);
                 foreach (var model in newModels)
@@ -59,9 +59,7 @@ namespace Jalvifen.ViewModels
                         ViewModel = this
                     });
                 }
-            });
-
-            Task.WaitAll(t1);
+            }));
 
             // Each item captures its own product; the tap handler looks it up again by Id, so
             // duplicate Ids in ProductModels would make Single throw.
@@ -75,10 +73,9 @@ namespace Jalvifen.ViewModels
                         // again before the first push completes.
                         if (NavigationService.NavigationStack.Any(P => P is ProductDetailPageNoSwipe))
                             return;
-                        var id = p.ProductModel.Id;
                         await NavigationService.PushAsync(
                             new ProductDetailPageNoSwipe(
-                                new ProductDetailViewModel(ProductModels.Single(c => c.ProductModel.Id == Convert.ToInt32(id)).ProductModel)));
+                                new ProductDetailViewModel(ProductModels.Single(c => c.ProductModel.Id == p.ProductModel.Id).ProductModel)));
                     }
                 })
                 {
