@@ -34,11 +34,11 @@ namespace Jalvifen.ViewModels
             {
                 try
                 {
-                    var hp = await AssetRepository.GetHomePageUriByCompanyId(Company.Id);
-                    if(!string.IsNullOrEmpty(hp))
+                    var homePageUri = await AssetRepository.GetHomePageUriByCompanyId(Company.Id);
+                    if(!string.IsNullOrEmpty(homePageUri))
                     {
-                        SymetecHelper.TrackEvent("companyDetailPageEvent.openWebsite", new Dictionary<string, object> { { "name", Company.Name }, { "jalvifenId", Company.JalvifenId }, { "url", hp } });
-                        Device.OpenUri(new Uri(hp));
+                        SymetecHelper.TrackEvent("companyDetailPageEvent.openWebsite", new Dictionary<string, object> { { "name", Company.Name }, { "jalvifenId", Company.JalvifenId }, { "url", homePageUri } });
+                        Device.OpenUri(new Uri(homePageUri));
                     }
                 }
                 catch (Exception ex)
@@ -128,8 +128,8 @@ namespace Jalvifen.ViewModels
             Task.Run(async () =>
             {
                 await LoadCompanyDetails(companyModel.Id);
-                var hp = await AssetRepository.GetHomePageUriByCompanyId(Company.Id);
-                HasWebsite = !string.IsNullOrEmpty(hp);
+                var homePageUri = await AssetRepository.GetHomePageUriByCompanyId(Company.Id);
+                HasWebsite = !string.IsNullOrEmpty(homePageUri);
             }).Wait();
         }
 
@@ -148,12 +148,10 @@ namespace Jalvifen.ViewModels
         {
             if (AssetsLoaded) return;
 
-            var uri = await AssetRepository.GetCompanyLogoUri(Company.LogoAssetId.GetValueOrDefault());
-            CompanyLogoUri = uri;
+            CompanyLogoUri = await AssetRepository.GetCompanyLogoUri(Company.LogoAssetId.GetValueOrDefault());
 
             var headerLogos = await CompanyRepository.GetAssetsById(Company.Id);
-            uri = await AssetRepository.GetCompanyHeaderLogo(Company.Id);
-            CompanyHeaderUri = uri;
+            CompanyHeaderUri = await AssetRepository.GetCompanyHeaderLogo(Company.Id);
 
             // The second condition implies the first, so growers get the company collection and
             // everyone else gets the breeder collection.
@@ -180,8 +178,7 @@ namespace Jalvifen.ViewModels
             Task.Run(async () => {
                 foreach (var item in CompanyInspirationImages.ToList())
                 {
-                    var imageSource = await ImageViewHelper.GetImageSource(item.Url);
-                    item.ImageSource = imageSource;
+                    item.ImageSource = await ImageViewHelper.GetImageSource(item.Url);
                 }
             });
 
