@@ -18,28 +18,28 @@ namespace Jalvifen.ViewModels
         }
 
         /// <summary>
-        /// Holds the URI returned for slot 1's asset, not the id itself. Slots 2 to 4 work the same
-        /// way.
+        /// Holds the URI returned for slot 1's asset (StoryAssetId1 of the item). Slots 2 to 4 work
+        /// the same way.
         /// </summary>
-        public string StoryAssetId1
+        public string StoryAssetUri1
         {
             get => GetValue<string>();
             set => SetValue(value);
         }
 
-        public string StoryAssetId2
+        public string StoryAssetUri2
         {
             get => GetValue<string>();
             set => SetValue(value);
         }
 
-        public string StoryAssetId3
+        public string StoryAssetUri3
         {
             get => GetValue<string>();
             set => SetValue(value);
         }
 
-        public string StoryAssetId4
+        public string StoryAssetUri4
         {
             get => GetValue<string>();
             set => SetValue(value);
@@ -59,26 +59,22 @@ namespace Jalvifen.ViewModels
             // id becomes 0 through GetValueOrDefault, so the lookup still runs with id 0.
             Task.WaitAll(Task.Run(async () =>
             {
-                var asset = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId1.GetValueOrDefault());
-                StoryAssetId1 = asset;
+                StoryAssetUri1 = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId1.GetValueOrDefault());
             }));
 
             Task.WaitAll(Task.Run(async () =>
             {
-                var asset = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId2.GetValueOrDefault());
-                StoryAssetId2 = asset;
+                StoryAssetUri2 = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId2.GetValueOrDefault());
             }));
 
             Task.WaitAll(Task.Run(async () =>
             {
-                var asset = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId3.GetValueOrDefault());
-                StoryAssetId3 = asset;
+                StoryAssetUri3 = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId3.GetValueOrDefault());
             }));
 
             Task.WaitAll(Task.Run(async () =>
             {
-                var asset = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId4.GetValueOrDefault());
-                StoryAssetId4 = asset;
+                StoryAssetUri4 = await AssetRepository.GetHomePageUriById(HomePageDataModel.DataItem.StoryAssetId4.GetValueOrDefault());
             }));
         }
     }
