@@ -146,9 +146,7 @@ namespace Jalvifen.ViewModels
                         return;
                     }
 
-                    var bytes = await ImageCache.Current.Get(value);
-
-                    ImageBytes = bytes;
+                    ImageBytes = await ImageCache.Current.Get(value);
 
                     // ImageSource is computed from ImageBytes, so it needs its own change notice.
                     // A failed fetch is swallowed and leaves ImageBytes unchanged.
