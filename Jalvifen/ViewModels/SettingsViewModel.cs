@@ -107,9 +107,9 @@ namespace Jalvifen.ViewModels
         public ICommand PromptInfo => new Command(async () =>
         {
             await DialogService.DisplayAlert(
-                TextResources.LblLocation.ToString(),
-                TextResources.LblLocationServicesDescription.ToString(),
-                TextResources.BtnOk.ToString()
+                TextResources.LblLocation,
+                TextResources.LblLocationServicesDescription,
+                TextResources.BtnOk
                 );
         });
 
@@ -140,8 +140,8 @@ namespace Jalvifen.ViewModels
             if (await DialogService.DisplayAlert(
                 TextResources.LblSendLocation,
                 TextResources.LblExplanationLocation,
-                TextResources.BtnOk.ToString(),
-                TextResources.BtnCancel.ToString()
+                TextResources.BtnOk,
+                TextResources.BtnCancel
                 )== false)
             {
                 // Declining the dialog reverts the switch through the setter, which also stops the
@@ -166,7 +166,7 @@ namespace Jalvifen.ViewModels
                     {
                         // A denied permission reverts the switch and shows a one-second toast.
                         LocationActive = false;
-                        UserDialogs.Instance.Toast(TextResources.ErrLocationNotAccepted.ToString(), TimeSpan.FromSeconds(1));
+                        UserDialogs.Instance.Toast(TextResources.ErrLocationNotAccepted, TimeSpan.FromSeconds(1));
                         return;
                     }
                     locationHelper.StartService();
