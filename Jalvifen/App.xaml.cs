@@ -138,9 +138,9 @@ namespace Jalvifen
                 UserDialogs.Instance.HideLoading();
                 ErrorHandler.HandleException(ex, RootNavigationPage?.CurrentPage ?? RootNavigationPage.RootPage, showMessage);
             }
-            catch (Exception ex1)
+            catch (Exception handlerException)
             {
-                AppCenterLogger.TrackError(ex1);
+                AppCenterLogger.TrackError(handlerException);
             }
             finally
             {
@@ -161,9 +161,9 @@ namespace Jalvifen
                 ErrorHandler.HandleException(ex, page, false);
                 await page.DisplayAlert(TextResources.LblError, ErrorHandler.GetErrorMessage(ex), TextResources.BtnOk);
             }
-            catch (Exception ex1)
+            catch (Exception handlerException)
             {
-                AppCenterLogger.TrackError(ex1);
+                AppCenterLogger.TrackError(handlerException);
             }
             finally
             {
