@@ -117,7 +117,7 @@ namespace Jalvifen.Views.DetailPages
             try
             {
                 var attributes =
-                    (List<ProductAttributeModel>) await ProductAttributeRepository.Get(ViewModel.Id);
+                    await ProductAttributeRepository.Get(ViewModel.Id);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {

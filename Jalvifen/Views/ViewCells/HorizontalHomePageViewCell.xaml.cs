@@ -23,7 +23,7 @@ namespace Jalvifen.Views.ViewCells
         {
             InitializeComponent();
 
-            StyleId = $"none";
+            StyleId = "none";
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Jalvifen.Views.ViewCells
         /// </summary>
         public override void BindCell()
         {
-            var model = GetViewModel<RecentlyAddedModel>() as RecentlyAddedModel;
+            var model = GetViewModel<RecentlyAddedModel>();
 
             if (model != null)
             {
