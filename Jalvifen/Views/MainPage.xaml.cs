@@ -121,11 +121,11 @@ namespace Jalvifen.Views
         /// <summary>
         /// Each tab is added in its own try, so one failing tab doesn't stop the rest.
         /// </summary>
-        private void InvokeAddTab(System.Action a)
+        private void InvokeAddTab(System.Action addTab)
         {
             try
             {
-                a();
+                addTab();
             }
             catch (System.Exception ex)
             {

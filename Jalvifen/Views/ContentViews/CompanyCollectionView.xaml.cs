@@ -50,8 +50,8 @@ namespace Jalvifen.Views.ContentViews
 
                 // The sender is the outer tile, whose Tag is bound to ProductId; inner views are
                 // input-transparent so taps reach it.
-                var p = await ProductRepository.GetOneById(Convert.ToInt32(((CustomStackLayout)sender).Tag));
-                ProductDetailViewModel vm = new ProductDetailViewModel(p);
+                var product = await ProductRepository.GetOneById(Convert.ToInt32(((CustomStackLayout)sender).Tag));
+                ProductDetailViewModel vm = new ProductDetailViewModel(product);
                 await Utils.NavigationService.PushAsync(new ProductDetailPageNoSwipe(vm));
 
             }

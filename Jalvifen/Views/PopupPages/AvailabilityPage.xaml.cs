@@ -42,8 +42,8 @@ namespace Jalvifen.Views.PopupPages
         {
             try
             {
-				Month cat = args.Item as Month;
-				cat.IsSelected = !cat.IsSelected;
+				Month month = args.Item as Month;
+				month.IsSelected = !month.IsSelected;
 
 			}
 			catch (Exception e)

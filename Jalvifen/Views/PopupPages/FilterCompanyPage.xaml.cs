@@ -45,10 +45,10 @@ namespace Jalvifen.Views.PopupPages
             // Copies the current filter's selection onto the shared ProductGroupViewModel by Id
             // before the picker opens, so the picker starts from the applied filter. Groups absent
             // from either list are left as they are.
-            var items = _searchFilter.ProductGroupSearch.Join(productGroupViewModel.ProductGroups, bItem => bItem.Id, aItem => aItem.Id, (bItem, aItem) => new { bItem, aItem });
+            var items = _searchFilter.ProductGroupSearch.Join(productGroupViewModel.ProductGroups, filterGroup => filterGroup.Id, shownGroup => shownGroup.Id, (filterGroup, shownGroup) => new { filterGroup, shownGroup });
             foreach (var item in items)
             {
-                item.aItem.IsSelected = item.bItem.IsSelected;
+                item.shownGroup.IsSelected = item.filterGroup.IsSelected;
             }
             }
             var productGroupPage = new ProductGroupPage(productGroupViewModel);

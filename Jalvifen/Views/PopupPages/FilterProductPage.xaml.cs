@@ -79,11 +79,11 @@ namespace Jalvifen.Views.PopupPages
 				// Selection state is copied only for groups whose Id appears in both lists; groups
 				// missing from the stored filter keep their current state.
 				foreach (var item in _searchFilter.ProductGroupSearch.Join(productGroupViewModel.ProductGroups,
-																		  bItem => bItem.Id,
-																		  aItem => aItem.Id,
-																		  (bItem, aItem) => new { bItem, aItem }))
+																		  filterGroup => filterGroup.Id,
+																		  shownGroup => shownGroup.Id,
+																		  (filterGroup, shownGroup) => new { filterGroup, shownGroup }))
 				{
-					item.aItem.IsSelected = item.bItem.IsSelected;
+					item.shownGroup.IsSelected = item.filterGroup.IsSelected;
 				}
 			}
 

@@ -100,9 +100,9 @@ namespace Jalvifen.Views.PopupPages
 
         private void SortCollection(object sender, EventArgs e)
         {
-            Picker pickerLanguage = (Picker) sender;
+            Picker pickerSort = (Picker) sender;
             // Index follows the picker items: 0 is "Sort A-Z", 1 is "Sort Z-A".
-            ViewModel.SelectedSort = pickerLanguage.SelectedIndex;
+            ViewModel.SelectedSort = pickerSort.SelectedIndex;
             ViewModel.Sort();
         }
 

@@ -93,7 +93,7 @@ namespace Jalvifen.Views.RootPages
           HomePage homepage = App.Mainpage.GetTab<HomePage>();
           // Only one detail page may sit on the stack; a second tap while one is open does
           // nothing, and the loading dialog is still disposed by the using block.
-          if (NavigationService.NavigationStack.Any(P => P is DetailPages.ProductDetailPageNoSwipe))
+          if (NavigationService.NavigationStack.Any(page => page is DetailPages.ProductDetailPageNoSwipe))
           {
             return;
           }
@@ -101,10 +101,10 @@ namespace Jalvifen.Views.RootPages
           // lacks or repeats that Id, which lands in the catch.
           string flowerid = ((Controls.CustomStackLayout)sender).Tag.ToString();
 
-          ViewModels.ProductDetailViewModel pdvm = new ViewModels.ProductDetailViewModel(
+          ViewModels.ProductDetailViewModel productDetailViewModel = new ViewModels.ProductDetailViewModel(
             homepage.ViewModel.NewFlowers.Single(n => n.Id == Convert.ToInt32(flowerid)));
 
-          await App.RootNavigationPage.PushAsync(new DetailPages.ProductDetailPageNoSwipe(pdvm));
+          await App.RootNavigationPage.PushAsync(new DetailPages.ProductDetailPageNoSwipe(productDetailViewModel));
         }
       }
       catch(Exception exc)

@@ -48,7 +48,7 @@ namespace Jalvifen.Views.ViewCells
                    
                     // Returning here leaves the using block, so the loading dialog is disposed and
                     // closed; a second tap while a detail page is open does nothing.
-                    if (NavigationService.NavigationStack.Any(P => P is ProductDetailPageNoSwipe))
+                    if (NavigationService.NavigationStack.Any(page => page is ProductDetailPageNoSwipe))
                         return;
                     
                     // The tapped stack carries the model Id set in BindCell; Convert.ToInt32

@@ -41,11 +41,11 @@ namespace Jalvifen.Views.ViewCells
         {
             try
             {
-                var r = await HomepageItemRepository.GetTypeById(GetViewModel<HomePageListModel>().Models[0].DataItem.HomepageItemTypeId);
+                var itemType = await HomepageItemRepository.GetTypeById(GetViewModel<HomePageListModel>().Models[0].DataItem.HomepageItemTypeId);
 
                 var model = GetViewModel<HomePageListModel>();
 
-                switch (r.Name)
+                switch (itemType.Name)
                 {
                     case "FlowerPage":
                         // With no ProductId the tap does nothing.
