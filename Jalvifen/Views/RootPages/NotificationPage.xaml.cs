@@ -97,15 +97,15 @@ namespace Jalvifen.Views.RootPages
                             {
                                 // "I" syncs nothing but still opens the content. Unknown or null
                                 // types fall to the default case and sync everything.
-                                case "I":
+                                case NotificationType.Info:
                                     break;
-                                case "P":
+                                case NotificationType.Product:
                                     await new RefreshViewModel().Sync(SyncMode.Product);
                                     break;
-                                case "C":
+                                case NotificationType.Campaign:
                                     await new RefreshViewModel().Sync(SyncMode.Campaign);
                                     break;
-                                case "B":
+                                case NotificationType.Company:
                                     await new RefreshViewModel().Sync(SyncMode.Company);
                                     break;
                                 default:
