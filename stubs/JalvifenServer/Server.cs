@@ -1,4 +1,4 @@
-// Stand-in for the Jalvifen backend (the HTTP API that 005 UserService and SyncService call, and
+// Stand-in for the Jalvifen backend (the HTTP API that the services' UserService and SyncService call, and
 // the image store that Constants.AmazonS3BaseUrl points at). Users live in memory; the catalogue
 // is seed.json: one JSON array of rows per table, keyed by the app's model class name. Each row
 // carries a ChangedOn time (used for datetimeFrom and UpdatedOn, not sent; UpdatedOn goes out in the

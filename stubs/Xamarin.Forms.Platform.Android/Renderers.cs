@@ -1,4 +1,4 @@
-// Stand-in for the renderer base classes of Xamarin.Forms.Platform.Android that 002's renderers derive from:
+// Stand-in for the renderer base classes of Xamarin.Forms.Platform.Android that the Droid head's renderers derive from:
 // a renderer gets its element, a stand-in native control (created before the element is handed on, as the
 // real renderers do), OnElementChanged and the element's property changes; an image view gets the image's pixels.
 using System;

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Jalvifen.Tests
 {
-    /// <summary>Issue 11: signing in and up, the password, the account and logging out, through the app's screens.</summary>
+    /// <summary>Signing in and up, the password, the account and logging out, through the app's screens.</summary>
     [Collection("App")]
     public class AccountJobsTests
     {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Jalvifen.Tests
 {
-    /// <summary>Issue 13: search, filters, colours and sorting, run on the synced seed catalogue as their users run them.</summary>
+    /// <summary>Search, filters, colours and sorting, run on the synced seed catalogue as their users run them.</summary>
     [Collection("App")]
     public class SearchJobsTests
     {

@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Jalvifen.Tests
 {
-    /// <summary>Issue 12: sync, home feed and the detail pages, run as their users run them.</summary>
+    /// <summary>Sync, home feed and the detail pages, run as their users run them.</summary>
     [Collection("App")]
     public class SyncJobsTests
     {
